@@ -1,0 +1,24 @@
+using System.Windows.Controls;
+
+namespace WorkSpacesClient.Windows.UseCases.Authenticate.Reauthenticate
+{
+    /// <summary>
+    ///     Interaction logic for ReauthenticateView.xaml
+    /// </summary>
+    public partial class ReauthenticateView : UserControl
+    {
+        #region Constructor
+
+        /// <summary>
+        ///     Reauthenticate constructor.
+        /// </summary>
+        public ReauthenticateView()
+        {
+            // Loads the XAML layout: a 15-unit title bar row above the browser, which spans all
+            // three columns.
+            InitializeComponent();
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,29 @@
+using WorkSpacesClient.Common.UseCases.RegistrationUseCase;
+using WorkSpacesClient.Common.UseCases.SmartCardPinUseCase;
+using WorkSpacesClient.Windows.Infrastructure;
+using WorkSpacesClient.Windows.InSession;
+using WorkSpacesClient.Windows.UseCases.RegistrationUseCase;
+
+namespace WorkSpacesClient.Windows.UseCases.SmartCardPinUseCase
+{
+    /// <summary>
+    /// Routes from the smart-card PIN screen back to registration.
+    /// </summary>
+    public class SmartCardPinRouter : ISmartCardPinRouter
+    {
+        private readonly INavigationService _navigationService;
+        private readonly WindowsSessionFactory _sessionFactory;
+
+        public SmartCardPinRouter(INavigationService navigationService, WindowsSessionFactory sessionFactory)
+        {
+            _navigationService = navigationService;
+            _sessionFactory = sessionFactory;
+        }
+
+        public void NavigateToRegisterUsecase()
+        {
+            // Registration opens here with no startup config, unlike the startup route.
+            _navigationService.NavigateTo<RegistrationViewModel, RegistrationPresenter, IRegistrationPresenterInput, IRegistrationPresenterOutput>();
+        }
+    }
+}
