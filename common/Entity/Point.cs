@@ -1,0 +1,15 @@
+namespace WorkSpacesClient.Common.Entity
+{
+    public class Point
+    {
+        public Point(double x, double y)
+        {
+            X = x;
+            Y = y;
+        }
+
+        public double X { get; }
+
+        public double Y { get; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace WorkSpacesClient.Common.Infrastructure.ExceptionHandler
+{
+    public enum ErrorCode
+    {
+        InSessionGenericError
+    }
+}

@@ -1,0 +1,15 @@
+// The Windows files import these namespaces without naming a type of them. A namespace of a
+// referenced assembly exists only while it holds a type, so each holds an empty anchor.
+namespace WorkSpacesClient.Common.Models
+{
+    internal static class NamespaceAnchor
+    {
+    }
+}
+
+namespace WorkSpacesClient.Common.Entity.Exceptions
+{
+    internal static class NamespaceAnchor
+    {
+    }
+}

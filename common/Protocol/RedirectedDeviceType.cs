@@ -1,0 +1,16 @@
+namespace WorkSpacesClient.Common.Protocol
+{
+    /// <summary>
+    /// Kinds of local device that can be redirected into the session; PRODUCT is a device that
+    /// is never offered.
+    /// </summary>
+    public enum RedirectedDeviceType
+    {
+        PRODUCT,
+        Audio,
+        Video,
+        Storage,
+        Scanner,
+        Smartcard
+    }
+}

@@ -1,0 +1,161 @@
+using System.Runtime.CompilerServices;
+
+namespace WorkSpacesClient.Common.Services.Localization
+{
+    /// <summary>
+    /// The client's strings in the current language. Each key is a static property (read at call
+    /// time, and by reflection for enum descriptions); its text lives in the language files.
+    /// </summary>
+    public static class LocalizedStrings
+    {
+        public static LocalizationManager LocalizationManager { get; } = new LocalizationManager();
+
+        public static string AMAZON_WORKSPACES_PRICING => Get();
+
+        public static string CANCEL_BUTTON => Get();
+
+        public static string CERTIFICATE_DIALOG_DESCRIPTION => Get();
+
+        public static string CERTIFICATE_DIALOG_TITLE => Get();
+
+        public static string CHANGE_COMPUTE_TYPE_DIALOG_TITLE => Get();
+
+        public static string CHANGE_LANGUAGE_DIALOG_TITLE => Get();
+
+        public static string CHANGE_REGISTRATION_CODE => Get();
+
+        public static string CHANGING_YOUR_COMPUTE_TYPE => Get();
+
+        public static string CONNECTION_IN_PROGRESS_INTERNET => Get();
+
+        public static string CONNECTION_IN_PROGRESS_NETWORK => Get();
+
+        public static string CONNECTION_IN_PROGRESS_ROUND_TRIP_TIME => Get();
+
+        public static string CONNECTION_IN_PROGRESS_TCP => Get();
+
+        public static string CONNECTION_IN_PROGRESS_UDP => Get();
+
+        public static string CONNECTION_IN_PROGRESS_WORKSPACES => Get();
+
+        public static string CONNECTION_SUCCESS_INTERNET => Get();
+
+        public static string CONNECTION_SUCCESS_NETWORK => Get();
+
+        public static string CONNECTION_SUCCESS_ROUND_TRIP_TIME => Get();
+
+        public static string CONNECTION_SUCCESS_TCP => Get();
+
+        public static string CONNECTION_SUCCESS_UDP => Get();
+
+        public static string CONNECTION_SUCCESS_WORKSPACES => Get();
+
+        public static string CONNECTION_UNAVAILABLE_INTERNET => Get();
+
+        public static string CONNECTION_UNAVAILABLE_NETWORK => Get();
+
+        public static string CONNECTION_UNAVAILABLE_ROUND_TRIP_TIME => Get();
+
+        public static string CONNECTION_UNAVAILABLE_TCP => Get();
+
+        public static string CONNECTION_UNAVAILABLE_UDP => Get();
+
+        public static string CONNECTION_UNAVAILABLE_WORKSPACES => Get();
+
+        public static string DEVICE_REDIRECT_DIALOG_TITLE => Get();
+
+        public static string DEV_USE_LOCAL_COMBO_ITEM => Get();
+
+        public static string DEV_USE_REMOTE_COMBO_ITEM => Get();
+
+        public static string HARDWARE_ACCELERATION_DIALOG_TITLE => Get();
+
+        public static string INCREASE_FROM_MAXIMUM_VOLUME_SIZE_MESSAGE => Get();
+
+        public static string INCREASE_VOLUME_SIZE_CONTINUE_OPERATION_MESSAGE => Get();
+
+        public static string INCREASE_VOLUME_SIZE_DIALOG_TITLE => Get();
+
+        public static string INCREASE_VOLUME_SIZE_MESSAGE => Get();
+
+        public static string INCREASE_VOLUME_SIZE_TO_NEW_SIZE => Get();
+
+        public static string INCREASING_VOLUME_SIZE_STRING_FORMAT => Get();
+
+        public static string INCREASING_YOUR_DISK_SIZE => Get();
+
+        public static string KEEP_ME_LOGGED_IN => Get();
+
+        public static string NETWORK_DIALOG => Get();
+
+        public static string NO_CONNECTION_INTERNET => Get();
+
+        public static string NO_CONNECTION_NETWORK => Get();
+
+        public static string NO_CONNECTION_ONE_PROTOCOL_TCP => Get();
+
+        public static string NO_CONNECTION_ONE_PROTOCOL_UDP => Get();
+
+        public static string NO_CONNECTION_ROUND_TRIP_TIME => Get();
+
+        public static string NO_CONNECTION_TCP => Get();
+
+        public static string NO_CONNECTION_UDP => Get();
+
+        public static string NO_CONNECTION_WARNING_ROUND_TRIP_TIME => Get();
+
+        public static string NO_CONNECTION_WORKSPACES => Get();
+
+        public static string PROCESS_TAKE_AN_HOUR => Get();
+
+        public static string PROXY_DIALOG_TITLE => Get();
+
+        public static string REBOOT_WORKSPACE => Get();
+
+        public static string REBUILDING_YOUR_WORKSPACE => Get();
+
+        public static string REBUILD_WORKSPACE => Get();
+
+        public static string RECONNECT => Get();
+
+        public static string REGISTER_BUTTON_TEXT_CONTINUE => Get();
+
+        public static string REGISTER_BUTTON_TEXT_REGISTER => Get();
+
+        public static string REGISTRATION_PAGE_EXISTING_REG_CODE_INTRO_MSG => Get();
+
+        public static string REGISTRATION_PAGE_INTRO_MSG => Get();
+
+        public static string RESTARTING_YOUR_WORKSPACE => Get();
+
+        public static string RUNNING_MODE_ALWAYS_ON_DESCRIPTION => Get();
+
+        public static string RUNNING_MODE_AUTO_STOP_DESCRIPTION => Get();
+
+        public static string SELF_SERVICE_CHANGE_VOLUME_C_DRIVE => Get();
+
+        public static string SELF_SERVICE_CHANGE_VOLUME_D_DRIVE => Get();
+
+        public static string SELF_SERVICE_SWITCH_RUNNING_MODE_ERROR => Get();
+
+        public static string SSO_CONTINUE_SIGN_IN_BUTTON => Get();
+
+        public static string SSO_SIGN_IN_DESCRIPTION => Get();
+
+        public static string SSO_SIGN_IN_WARNING => Get();
+
+        public static string STREAMING_SETTINGS_DIALOG_TITLE => Get();
+
+        public static string SWITCHED_TO_RUNNING_MODE => Get();
+
+        public static string SWITCHING_TO_RUNNING_MODE => Get();
+
+        public static string SWITCHING_YOUR_RUNNING_MODE => Get();
+
+        public static string SWITCH_RUNNING_MODE_DIALOG_TITLE => Get();
+
+        public static string WORKSPACE_INFO => Get();
+
+        public static string Get([CallerMemberName] string key = null) => LocalizationManager.GetString(key);
+    }
+}

@@ -1,0 +1,9 @@
+namespace WorkSpacesClient.Common.Services.Metrics
+{
+    public enum Dimension
+    {
+        ErrorCode,
+        ErrorMessage,
+        Url
+    }
+}
