@@ -1,3 +1,6 @@
+using System.Collections.Generic;
+using WorkSpacesClient.Common.UseCases.CoBrandingUseCase;
+
 namespace WorkSpacesClient.Common.Entity
 {
     /// <summary>
@@ -8,5 +11,17 @@ namespace WorkSpacesClient.Common.Entity
         public string Code { get; set; }
 
         public Region Region { get; set; }
+
+        /// <summary>
+        /// The organisation's directory the users sign in to.
+        /// </summary>
+        public string DirectoryId { get; set; }
+
+        /// <summary>
+        /// The sign-in methods the directory offers, by name, in order of preference.
+        /// </summary>
+        public List<string> AuthenticationMethods { get; set; } = new List<string>();
+
+        public PlatformWsAssetsDto Assets { get; set; }
     }
 }
