@@ -1,0 +1,6 @@
+namespace WorkSpacesClient.Common.UseCases.MenuUseCase
+{
+    public class MenuInteractor
+    {
+    }
+}
