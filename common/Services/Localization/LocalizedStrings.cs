@@ -86,6 +86,26 @@ namespace WorkSpacesClient.Common.Services.Localization
 
         public static string KEEP_ME_LOGGED_IN => Get();
 
+        public static string MENU_ABOUT => Get();
+
+        public static string MENU_DESKTOP => Get();
+
+        public static string MENU_FULL_SCREEN => Get();
+
+        public static string MENU_MANAGE_REGISTRATIONS => Get();
+
+        public static string MENU_QUIT => Get();
+
+        public static string MENU_SEND_CTRL_ALT_DEL => Get();
+
+        public static string MENU_SEND_FEEDBACK => Get();
+
+        public static string MENU_SESSION => Get();
+
+        public static string MENU_SETTINGS => Get();
+
+        public static string MENU_SUPPORT => Get();
+
         public static string NETWORK_DIALOG => Get();
 
         public static string NO_CONNECTION_INTERNET => Get();

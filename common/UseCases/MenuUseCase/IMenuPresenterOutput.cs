@@ -1,0 +1,9 @@
+using WorkSpacesClient.Common.Infrastructure;
+
+namespace WorkSpacesClient.Common.UseCases.MenuUseCase
+{
+    public interface IMenuPresenterOutput : IPresenterOutputBase
+    {
+        void RenderMenu(MenusDto menus);
+    }
+}

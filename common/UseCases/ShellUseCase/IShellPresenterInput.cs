@@ -1,0 +1,9 @@
+using WorkSpacesClient.Common.Infrastructure;
+
+namespace WorkSpacesClient.Common.UseCases.ShellUseCase
+{
+    public interface IShellPresenterInput : IPresenterInputBase
+    {
+        void NavigateToManageRegistrations();
+    }
+}
