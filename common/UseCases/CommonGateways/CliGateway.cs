@@ -49,7 +49,6 @@ namespace WorkSpacesClient.Common.UseCases.CommonGateways
 
         public void Parse(IReadOnlyList<string> args)
         {
-            args = args ?? Array.Empty<string>();
             var options = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
             string command = null;
             for (var i = 0; i < args.Count; i++)

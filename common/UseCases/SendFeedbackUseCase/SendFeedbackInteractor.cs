@@ -9,7 +9,7 @@ namespace WorkSpacesClient.Common.UseCases.SendFeedbackUseCase
     /// </summary>
     public class SendFeedbackInteractor
     {
-        public const string FeedbackAddress = "feedback@support.example";
+        private const string FeedbackAddress = "feedback@support.example";
 
         private readonly IDevice _device;
 
