@@ -1,0 +1,10 @@
+// Stand-in for CefSharp's CefState: whether a browser setting is on.
+namespace CefSharp
+{
+    public enum CefState
+    {
+        Default,
+        Enabled,
+        Disabled
+    }
+}

@@ -1,0 +1,10 @@
+// Stand-in for CefSharp's IFrame: a frame of a page.
+using System.Threading.Tasks;
+
+namespace CefSharp
+{
+    public interface IFrame
+    {
+        Task<JavascriptResponse> EvaluateScriptAsync(string script);
+    }
+}

@@ -1,0 +1,7 @@
+// Stand-in for CefSharp's ISslInfo: a parameter or result type of the handler interfaces; no member is used.
+namespace CefSharp
+{
+    public interface ISslInfo
+    {
+    }
+}
