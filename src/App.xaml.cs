@@ -1,0 +1,52 @@
+using System.Windows;
+using Autofac;
+using WorkSpacesClient.Common.Infrastructure.Diagnostics;
+using WorkSpacesClient.Common.Services.Localization;
+using WorkSpacesClient.Common.UseCases.SettingUseCase;
+using WorkSpacesClient.Common.UseCases.ShellUseCase;
+using WorkSpacesClient.Common.UseCases.StartupUseCase;
+using WorkSpacesClient.Windows.UI.Injection;
+using WorkSpacesClient.Windows.UseCases.ShellUseCase;
+using WorkSpacesClient.Windows.WindowManager;
+
+namespace WorkSpacesClient.Windows
+{
+    /// <summary>
+    /// Starts the client, and the sign-in helper process too (the command line tells them apart):
+    /// the main window exists before the start-up use case runs, since that registers it with the
+    /// menu and shows the first page in it.
+    /// </summary>
+    public partial class App : Application
+    {
+        private IContainer _container;
+
+        protected override void OnStartup(StartupEventArgs e)
+        {
+            base.OnStartup(e);
+            DispatcherUnhandledException += (sender, args) => Log.Error($"Unhandled exception: {args.Exception}");
+            _container = ContainerConfig.Build();
+            LocalizedStrings.LocalizationManager.SetLocale(_container.Resolve<ISettingsInteractor>().Locale);
+
+            var mainWindow = (MainWindow)_container.Resolve<IMainWindow>();
+            var shellViewModel = _container.Resolve<ShellViewModel>();
+            var shellPresenter = _container.Resolve<ShellPresenter>();
+            shellViewModel.Presenter = shellPresenter;
+            shellPresenter.SetPresenterOutput(shellViewModel);
+            mainWindow.DataContext = shellViewModel;
+            MainWindow = mainWindow;
+            mainWindow.Show();
+
+            // Session windows are redrawn whenever the client comes back to the front.
+            var windowManager = _container.Resolve<IWpfWindowManager>();
+            Activated += (sender, args) => windowManager.HandleWindowActivated();
+
+            _container.Resolve<StartupPresenter>().BeginUseCase(e.Args);
+        }
+
+        protected override void OnExit(ExitEventArgs e)
+        {
+            _container?.Dispose();
+            base.OnExit(e);
+        }
+    }
+}
