@@ -15,5 +15,23 @@ namespace WorkSpacesClient.Common.Entity
         public SecureString CachedPassword { get; set; }
 
         public string CachedAuthCode { get; set; }
+
+        /// <summary>
+        /// True once a sign-in has left a user and an auth code (the password is absent for single
+        /// sign-on and device sign-in).
+        /// </summary>
+        public bool HasCredentials => CachedUsername != null && CachedAuthCode != null;
+
+        public void CacheCredentials(string userName, SecureString password, string authCode)
+        {
+            CachedUsername = userName;
+            CachedPassword = password;
+            CachedAuthCode = authCode;
+        }
+
+        public void ClearCredentials()
+        {
+            CacheCredentials(null, null, null);
+        }
     }
 }

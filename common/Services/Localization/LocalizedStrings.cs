@@ -138,6 +138,30 @@ namespace WorkSpacesClient.Common.Services.Localization
 
         public static string SELF_SERVICE_SWITCH_RUNNING_MODE_ERROR => Get();
 
+        public static string SIGN_IN_AGAIN => Get();
+
+        public static string SIGN_IN_DEVICE_NOT_ENROLLED => Get();
+
+        public static string SIGN_IN_FAILED => Get();
+
+        public static string SIGN_IN_NO_METHOD => Get();
+
+        public static string SIGN_IN_PAGE_LOAD_FAILED => Get();
+
+        public static string SIGN_IN_PAGE_TIMED_OUT => Get();
+
+        public static string SIGN_IN_PREPARING => Get();
+
+        public static string SIGN_IN_RECONNECTING => Get();
+
+        public static string SIGN_IN_REFUSED => Get();
+
+        public static string SIGN_IN_REGISTRATION_UNKNOWN => Get();
+
+        public static string SIGN_IN_SERVICE_UNAVAILABLE => Get();
+
+        public static string SIGN_IN_WITH_DEVICE => Get();
+
         public static string SSO_CONTINUE_SIGN_IN_BUTTON => Get();
 
         public static string SSO_SIGN_IN_DESCRIPTION => Get();

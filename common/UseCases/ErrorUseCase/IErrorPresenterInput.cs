@@ -1,0 +1,14 @@
+using WorkSpacesClient.Common.Infrastructure;
+
+namespace WorkSpacesClient.Common.UseCases.ErrorUseCase
+{
+    /// <summary>
+    /// The error page's actions.
+    /// </summary>
+    public interface IErrorPresenterInput : IPresenterInputBase
+    {
+        void Retry();
+
+        void ChangeRegistrationCode();
+    }
+}

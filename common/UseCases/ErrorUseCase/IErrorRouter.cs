@@ -1,0 +1,9 @@
+namespace WorkSpacesClient.Common.UseCases.ErrorUseCase
+{
+    public interface IErrorRouter
+    {
+        void NavigateToBeginPreSessionUseCase();
+
+        void NavigateToRegisterUseCase();
+    }
+}
