@@ -20,3 +20,10 @@ namespace WorkSpacesClient.Common.UseCases.Infrastructure
     {
     }
 }
+
+namespace WorkSpacesClient.Common.Ipc
+{
+    internal static class NamespaceAnchor
+    {
+    }
+}

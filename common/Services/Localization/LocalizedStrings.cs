@@ -140,9 +140,13 @@ namespace WorkSpacesClient.Common.Services.Localization
 
         public static string SIGN_IN_AGAIN => Get();
 
+        public static string SIGN_IN_CANCELLED => Get();
+
         public static string SIGN_IN_DEVICE_NOT_ENROLLED => Get();
 
         public static string SIGN_IN_FAILED => Get();
+
+        public static string SIGN_IN_HELPER_FAILED => Get();
 
         public static string SIGN_IN_NO_METHOD => Get();
 

@@ -66,8 +66,7 @@ namespace WorkSpacesClient.Tests.SignIn
     }
 
     /// <summary>
-    /// A session for a registration, real settings in a temporary file, the sign-in stand-in, and
-    /// recording fakes of the sign-in router and the device.
+    /// A session, real settings in a temporary file, the sign-in stand-in, recording router and device.
     /// </summary>
     public class SignInWorld
     {

@@ -75,8 +75,7 @@ namespace WorkSpacesClient.Tests.SignIn
             gone.Settings.SaveCurrentRegistration(new RegistrationPersistenceDto { RegistrationCode = "GONE" });
             var (unknown, unknownRouter) = PreSession(gone, _ => null);
             await unknown.BeginUseCase();
-            Assert.Equal(1, router.Count("NavigateToRegisterUseCase"));
-            Assert.Equal(1, unknownRouter.Count("NavigateToErrorUseCase"));
+            Assert.Equal(new[] { "NavigateToRegisterUseCase", "NavigateToErrorUseCase" }, router.Calls.Concat(unknownRouter.Calls).Select(c => c.Name));
         }
 
         [Fact]

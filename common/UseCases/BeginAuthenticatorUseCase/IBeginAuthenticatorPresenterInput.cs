@@ -1,0 +1,8 @@
+using WorkSpacesClient.Common.UseCases.BaseTransitionPageUseCase;
+
+namespace WorkSpacesClient.Common.UseCases.BeginAuthenticatorUseCase
+{
+    public interface IBeginAuthenticatorPresenterInput : IBaseTransitionPresenterInput
+    {
+    }
+}

@@ -1,0 +1,4 @@
+namespace WorkSpacesClient.Common.UseCases.CommonGateways
+{
+    public class BrokerAllocateResourceResponseDto { }
+}
