@@ -25,7 +25,7 @@ namespace WorkSpacesClient.Common.UseCases.Authenticate.AuthDelegation
         private readonly ISessionManager _sessionManager;
         private readonly IStateManager _stateManager;
         private readonly ISettingsInteractor _settings;
-        private readonly RSA _keyPair = RSA.Create();
+        private readonly RSA _keyPair = new RSACryptoServiceProvider(2048);
         private int _finished;
 
         public AuthDelegationPresenter(IAuthenticateRouter router, ISessionManager sessionManager, IStateManager stateManager, ISettingsInteractor settings)
