@@ -75,7 +75,7 @@ namespace WorkSpacesClient.Tests.SignIn
 
         public SignInWorld(params string[] methods)
         {
-            Sessions.CurrentSession = new Session { RegistrationCode = new Registration { Code = "SLiad+ABC123", AuthenticationMethods = methods.ToList() } };
+            Sessions.CurrentSession = new Session { RegistrationCode = new Registration { Code = "TEST+ABC123", AuthenticationMethods = methods.ToList() } };
             Device.Answers["get_AssetsDirectory"] = _ => "/opt/client/Assets";
         }
 
