@@ -62,6 +62,8 @@ namespace WorkSpacesClient.Common.Services.Localization
 
         public static string CONNECTION_UNAVAILABLE_WORKSPACES => Get();
 
+        public static string DELETE_BUTTON => Get();
+
         public static string DEVICE_REDIRECT_DIALOG_TITLE => Get();
 
         public static string DEV_USE_LOCAL_COMBO_ITEM => Get();
