@@ -122,9 +122,13 @@ namespace WorkSpacesClient.Common.Services.Localization
 
         public static string REGISTER_BUTTON_TEXT_REGISTER => Get();
 
+        public static string REGISTRATION_CODE_INVALID => Get();
+
         public static string REGISTRATION_PAGE_EXISTING_REG_CODE_INTRO_MSG => Get();
 
         public static string REGISTRATION_PAGE_INTRO_MSG => Get();
+
+        public static string REGISTRATION_SERVICE_UNREACHABLE => Get();
 
         public static string RESTARTING_YOUR_WORKSPACE => Get();
 
