@@ -11,6 +11,11 @@ namespace WorkSpacesClient.Common.UseCases.CoBrandingUseCase
 
         public string BannerDescription { get; set; }
 
+        /// <summary>
+        /// The organisation's message for the health-check dialog, as HTML; empty for none.
+        /// </summary>
+        public string HealthCheckMessage { get; set; }
+
         public string SupportLinkUrl { get; set; }
 
         public string ItSupportUrl { get; set; }

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using WorkSpacesClient.Common.Entity;
 using WorkSpacesClient.Common.UseCases.CommonGateways.HttpClientWorker;
+using WorkSpacesClient.Common.UseCases.HealthCheckUseCase;
 using WorkSpacesClient.Common.UseCases.SettingUseCase.SettingPersistenceUseCase;
 using WorkSpacesClient.Common.UseCases.StreamingSettingsUseCase;
 
@@ -47,6 +48,13 @@ namespace WorkSpacesClient.Common.UseCases.SettingUseCase
         StreamingSettings StreamingSettings { get; }
 
         void SaveStreamingSettings(StreamingSettings streamingSettings);
+
+        /// <summary>
+        /// Where the health checks connect to.
+        /// </summary>
+        HealthCheckEndpoints HealthCheckEndpoints { get; }
+
+        void SaveHealthCheckEndpoints(HealthCheckEndpoints endpoints);
 
         bool IsWindowFullScreen { get; }
 

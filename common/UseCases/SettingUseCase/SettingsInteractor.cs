@@ -8,6 +8,7 @@ using WorkSpacesClient.Common.Infrastructure;
 using WorkSpacesClient.Common.Infrastructure.Diagnostics;
 using WorkSpacesClient.Common.Services.Localization;
 using WorkSpacesClient.Common.UseCases.CommonGateways.HttpClientWorker;
+using WorkSpacesClient.Common.UseCases.HealthCheckUseCase;
 using WorkSpacesClient.Common.UseCases.SettingUseCase.SettingPersistenceUseCase;
 using WorkSpacesClient.Common.UseCases.StreamingSettingsUseCase;
 
@@ -80,6 +81,10 @@ namespace WorkSpacesClient.Common.UseCases.SettingUseCase
 
         public void SaveStreamingSettings(StreamingSettings streamingSettings) => Update(s => s.StreamingSettings = streamingSettings.DeepClone());
 
+        public HealthCheckEndpoints HealthCheckEndpoints => _settings.HealthCheckEndpoints ?? new HealthCheckEndpoints();
+
+        public void SaveHealthCheckEndpoints(HealthCheckEndpoints endpoints) => Update(s => s.HealthCheckEndpoints = endpoints);
+
         public bool IsWindowFullScreen => _settings.IsWindowFullScreen;
 
         public void SaveIsWindowFullScreen(bool isFullScreen) => Update(s => s.IsWindowFullScreen = isFullScreen);
@@ -137,6 +142,8 @@ namespace WorkSpacesClient.Common.UseCases.SettingUseCase
             public bool IsHardwareAccelerationEnabled { get; set; } = true;
 
             public StreamingSettings StreamingSettings { get; set; }
+
+            public HealthCheckEndpoints HealthCheckEndpoints { get; set; }
 
             public bool IsWindowFullScreen { get; set; }
 

@@ -1,0 +1,8 @@
+using WorkSpacesClient.Common.Infrastructure;
+
+namespace WorkSpacesClient.Common.UseCases.HealthCheckUseCase
+{
+    public interface IHealthCheckPresenterInput : IPresenterInputBase
+    {
+    }
+}
