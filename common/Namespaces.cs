@@ -27,3 +27,10 @@ namespace WorkSpacesClient.Common.Ipc
     {
     }
 }
+
+namespace WorkSpacesClient.Common.UseCases.PreferencesUseCase
+{
+    internal static class NamespaceAnchor
+    {
+    }
+}
