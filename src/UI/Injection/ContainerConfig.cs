@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Text.RegularExpressions;
 using Autofac;
 using ServiceStandIn;
@@ -19,7 +20,8 @@ namespace WorkSpacesClient.Windows.UI.Injection
     /// <summary>
     /// The composition root. By convention: Common interactors, managers, gateways, services,
     /// checkers and events are one instance each, as themselves and behind their interfaces; the
-    /// service stand-ins take the outside services' place behind the gateway interfaces; view
+    /// service stand-ins (every class of theirs that implements a Common interface) take the
+    /// outside services' place behind the gateway interfaces; view
     /// models and presenters are built for each page or dialog and disposed by the service that
     /// shows them; routers are built where needed. The classes named below are registered
     /// after the conventions and so override them.
@@ -34,7 +36,7 @@ namespace WorkSpacesClient.Windows.UI.Injection
 
             builder.RegisterAssemblyTypes(common).Where(t => Regex.IsMatch(t.Name, "(Interactor|Manager|Gateway|Service|Checker|Event)$"))
                 .AsSelf().AsImplementedInterfaces().SingleInstance();
-            builder.RegisterAssemblyTypes(typeof(AuthCodes).Assembly).Where(t => t.Name.EndsWith("StandIn"))
+            builder.RegisterAssemblyTypes(typeof(AuthCodes).Assembly).Where(t => t.GetInterfaces().Any(i => i.Assembly == common))
                 .AsImplementedInterfaces().SingleInstance();
             builder.RegisterAssemblyTypes(common).Where(t => t.Name.EndsWith("Presenter")).AsSelf().ExternallyOwned();
             builder.RegisterAssemblyTypes(windows).Where(t => t.Name.EndsWith("ViewModel")).AsSelf().ExternallyOwned();
