@@ -12,6 +12,10 @@ namespace WorkSpacesClient.Common.Services.Localization
 
         public static string AMAZON_WORKSPACES_PRICING => Get();
 
+        public static string BACK_TO_LOGIN => Get();
+
+        public static string BACK_TO_PIN => Get();
+
         public static string CANCEL_BUTTON => Get();
 
         public static string CERTIFICATE_DIALOG_DESCRIPTION => Get();
@@ -25,6 +29,8 @@ namespace WorkSpacesClient.Common.Services.Localization
         public static string CHANGE_REGISTRATION_CODE => Get();
 
         public static string CHANGING_YOUR_COMPUTE_TYPE => Get();
+
+        public static string CLOSE_BUTTON => Get();
 
         public static string CONNECTION_IN_PROGRESS_INTERNET => Get();
 
@@ -70,6 +76,10 @@ namespace WorkSpacesClient.Common.Services.Localization
 
         public static string HARDWARE_ACCELERATION_DIALOG_TITLE => Get();
 
+        public static string HARDWARE_ACCELERATION_ENABLE => Get();
+
+        public static string HIGH_DPI_MODE => Get();
+
         public static string INCREASE_FROM_MAXIMUM_VOLUME_SIZE_MESSAGE => Get();
 
         public static string INCREASE_VOLUME_SIZE_CONTINUE_OPERATION_MESSAGE => Get();
@@ -84,7 +94,43 @@ namespace WorkSpacesClient.Common.Services.Localization
 
         public static string INCREASING_YOUR_DISK_SIZE => Get();
 
+        public static string INSTALL_DRIVER_BUTTON => Get();
+
         public static string KEEP_ME_LOGGED_IN => Get();
+
+        public static string LABEL_ADDRESS => Get();
+
+        public static string LABEL_CLIENT_VERSION => Get();
+
+        public static string LABEL_COMPUTE_TYPE => Get();
+
+        public static string LABEL_HOST_NAME => Get();
+
+        public static string LABEL_ID => Get();
+
+        public static string LABEL_IP_ADDRESS => Get();
+
+        public static string LABEL_PASSWORD => Get();
+
+        public static string LABEL_PORT => Get();
+
+        public static string LABEL_PROTOCOL => Get();
+
+        public static string LABEL_REGION => Get();
+
+        public static string LABEL_REGISTRATION_CODE => Get();
+
+        public static string LABEL_SESSION_IDS => Get();
+
+        public static string LABEL_STATUS => Get();
+
+        public static string LABEL_URL => Get();
+
+        public static string LABEL_USERNAME => Get();
+
+        public static string LABEL_WORKSPACE_NAME => Get();
+
+        public static string LEARN_MORE => Get();
 
         public static string NETWORK_DIALOG => Get();
 
@@ -108,13 +154,23 @@ namespace WorkSpacesClient.Common.Services.Localization
 
         public static string PROCESS_TAKE_AN_HOUR => Get();
 
+        public static string PROXY_CUSTOM => Get();
+
         public static string PROXY_DIALOG_TITLE => Get();
 
+        public static string PROXY_NONE => Get();
+
+        public static string PROXY_SYSTEM => Get();
+
         public static string REBOOT_WORKSPACE => Get();
+
+        public static string REBOOT_WORKSPACE_QUESTION => Get();
 
         public static string REBUILDING_YOUR_WORKSPACE => Get();
 
         public static string REBUILD_WORKSPACE => Get();
+
+        public static string REBUILD_WORKSPACE_QUESTION => Get();
 
         public static string RECONNECT => Get();
 
@@ -122,21 +178,29 @@ namespace WorkSpacesClient.Common.Services.Localization
 
         public static string REGISTER_BUTTON_TEXT_REGISTER => Get();
 
+        public static string REGISTRATION_PAGE_ALIAS_INTRO_MSG => Get();
+
         public static string REGISTRATION_PAGE_EXISTING_REG_CODE_INTRO_MSG => Get();
 
         public static string REGISTRATION_PAGE_INTRO_MSG => Get();
 
         public static string RESTARTING_YOUR_WORKSPACE => Get();
 
+        public static string RETRY_BUTTON => Get();
+
         public static string RUNNING_MODE_ALWAYS_ON_DESCRIPTION => Get();
 
         public static string RUNNING_MODE_AUTO_STOP_DESCRIPTION => Get();
+
+        public static string SAVE_BUTTON => Get();
 
         public static string SELF_SERVICE_CHANGE_VOLUME_C_DRIVE => Get();
 
         public static string SELF_SERVICE_CHANGE_VOLUME_D_DRIVE => Get();
 
         public static string SELF_SERVICE_SWITCH_RUNNING_MODE_ERROR => Get();
+
+        public static string SMART_CARD_PIN_PROMPT => Get();
 
         public static string SSO_CONTINUE_SIGN_IN_BUTTON => Get();
 
@@ -153,6 +217,8 @@ namespace WorkSpacesClient.Common.Services.Localization
         public static string SWITCHING_YOUR_RUNNING_MODE => Get();
 
         public static string SWITCH_RUNNING_MODE_DIALOG_TITLE => Get();
+
+        public static string TERMS_LINK => Get();
 
         public static string WORKSPACE_INFO => Get();
 
