@@ -13,3 +13,17 @@ namespace WorkSpacesClient.Common.Entity.Exceptions
     {
     }
 }
+
+namespace WorkSpacesClient.Common.InSession.Application
+{
+    internal static class NamespaceAnchor
+    {
+    }
+}
+
+namespace WorkSpacesClient.Common.InSession.Plugins.Clipboard
+{
+    internal static class NamespaceAnchor
+    {
+    }
+}

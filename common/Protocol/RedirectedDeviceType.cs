@@ -2,7 +2,7 @@ namespace WorkSpacesClient.Common.Protocol
 {
     /// <summary>
     /// Kinds of local device that can be redirected into the session; PRODUCT is a device that
-    /// is never offered.
+    /// is never offered, Other one of no listed kind.
     /// </summary>
     public enum RedirectedDeviceType
     {
@@ -11,6 +11,7 @@ namespace WorkSpacesClient.Common.Protocol
         Video,
         Storage,
         Scanner,
-        Smartcard
+        Smartcard,
+        Other
     }
 }

@@ -21,6 +21,10 @@ namespace WorkSpacesClient.Common.Services.Metrics
         MenuOptionReboot,
         MenuOptionRebuild,
         MenuOptionWorkspaceInfo,
-        MenuOptionStreamingSettings
+        MenuOptionStreamingSettings,
+        SessionSsigLatency,
+        SessionStreamingLatency,
+        SessionRoundTripTimeAverage,
+        SessionRoundTripTimeMaximum
     }
 }

@@ -8,6 +8,7 @@ namespace WorkSpacesClient.Common.Services.Metrics
         Registration,
         ClientCertificateSelection,
         StreamingSuccess,
-        USERPORTAL_LAUNCH
+        USERPORTAL_LAUNCH,
+        InSession
     }
 }

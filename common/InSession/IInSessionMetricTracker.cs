@@ -1,0 +1,9 @@
+namespace WorkSpacesClient.Common.InSession
+{
+    public interface IInSessionMetricTracker
+    {
+        void Start();
+
+        void Stop();
+    }
+}

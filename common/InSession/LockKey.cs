@@ -1,0 +1,10 @@
+namespace WorkSpacesClient.Common.InSession
+{
+    public enum LockKey
+    {
+        CapsLock,
+        NumLock,
+        ScrollLock,
+        Kana
+    }
+}

@@ -1,0 +1,37 @@
+using WorkSpacesClient.Common.Infrastructure.Diagnostics;
+
+namespace WorkSpacesClient.Common.InSession.Plugins
+{
+    /// <summary>
+    /// Audio input carried by the streaming protocol itself instead of the raw channel plugin.
+    /// It is switched on from the UI thread, where the capture devices are opened.
+    /// </summary>
+    public class AudioInProtocolPlugin : IPluginDetails
+    {
+        private readonly IMainThread _mainThread;
+
+        public AudioInProtocolPlugin(IMainThread mainThread)
+        {
+            _mainThread = mainThread;
+        }
+
+        public PluginType PluginType => PluginType.AudioIn;
+
+        public bool Started { get; private set; }
+
+        public void Start()
+        {
+            _mainThread.Invoke(() =>
+            {
+                Started = true;
+                Log.Info("Audio input over the protocol started");
+            });
+        }
+
+        public void Cleanup()
+        {
+            Started = false;
+            Log.Info("Audio input over the protocol stopped");
+        }
+    }
+}
