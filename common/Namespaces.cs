@@ -14,6 +14,27 @@ namespace WorkSpacesClient.Common.Entity.Exceptions
     }
 }
 
+namespace WorkSpacesClient.Common.UseCases.Infrastructure
+{
+    internal static class NamespaceAnchor
+    {
+    }
+}
+
+namespace WorkSpacesClient.Common.Ipc
+{
+    internal static class NamespaceAnchor
+    {
+    }
+}
+
+namespace WorkSpacesClient.Common.UseCases.PreferencesUseCase
+{
+    internal static class NamespaceAnchor
+    {
+    }
+}
+
 namespace WorkSpacesClient.Common.InSession.Application
 {
     internal static class NamespaceAnchor

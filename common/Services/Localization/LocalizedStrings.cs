@@ -86,6 +86,26 @@ namespace WorkSpacesClient.Common.Services.Localization
 
         public static string KEEP_ME_LOGGED_IN => Get();
 
+        public static string MENU_ABOUT => Get();
+
+        public static string MENU_DESKTOP => Get();
+
+        public static string MENU_FULL_SCREEN => Get();
+
+        public static string MENU_MANAGE_REGISTRATIONS => Get();
+
+        public static string MENU_QUIT => Get();
+
+        public static string MENU_SEND_CTRL_ALT_DEL => Get();
+
+        public static string MENU_SEND_FEEDBACK => Get();
+
+        public static string MENU_SESSION => Get();
+
+        public static string MENU_SETTINGS => Get();
+
+        public static string MENU_SUPPORT => Get();
+
         public static string NETWORK_DIALOG => Get();
 
         public static string NO_CONNECTION_INTERNET => Get();
@@ -122,9 +142,13 @@ namespace WorkSpacesClient.Common.Services.Localization
 
         public static string REGISTER_BUTTON_TEXT_REGISTER => Get();
 
+        public static string REGISTRATION_CODE_INVALID => Get();
+
         public static string REGISTRATION_PAGE_EXISTING_REG_CODE_INTRO_MSG => Get();
 
         public static string REGISTRATION_PAGE_INTRO_MSG => Get();
+
+        public static string REGISTRATION_SERVICE_UNREACHABLE => Get();
 
         public static string RESTARTING_YOUR_WORKSPACE => Get();
 
@@ -137,6 +161,34 @@ namespace WorkSpacesClient.Common.Services.Localization
         public static string SELF_SERVICE_CHANGE_VOLUME_D_DRIVE => Get();
 
         public static string SELF_SERVICE_SWITCH_RUNNING_MODE_ERROR => Get();
+
+        public static string SIGN_IN_AGAIN => Get();
+
+        public static string SIGN_IN_CANCELLED => Get();
+
+        public static string SIGN_IN_DEVICE_NOT_ENROLLED => Get();
+
+        public static string SIGN_IN_FAILED => Get();
+
+        public static string SIGN_IN_HELPER_FAILED => Get();
+
+        public static string SIGN_IN_NO_METHOD => Get();
+
+        public static string SIGN_IN_PAGE_LOAD_FAILED => Get();
+
+        public static string SIGN_IN_PAGE_TIMED_OUT => Get();
+
+        public static string SIGN_IN_PREPARING => Get();
+
+        public static string SIGN_IN_RECONNECTING => Get();
+
+        public static string SIGN_IN_REFUSED => Get();
+
+        public static string SIGN_IN_REGISTRATION_UNKNOWN => Get();
+
+        public static string SIGN_IN_SERVICE_UNAVAILABLE => Get();
+
+        public static string SIGN_IN_WITH_DEVICE => Get();
 
         public static string SSO_CONTINUE_SIGN_IN_BUTTON => Get();
 
