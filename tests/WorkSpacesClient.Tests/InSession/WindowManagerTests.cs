@@ -194,7 +194,7 @@ namespace WorkSpacesClient.Tests.InSession
     internal class RecordingWindowManager : WindowManagerBase<RecordingWindow>, IWindowManager
     {
         public RecordingWindowManager(WindowManagerTests.Session s, ISettingsInteractor settings)
-            : base(s.State, s, s.Disconnect, s.Protocols, null, settings, new MenuInteractor(), new SessionManager(), new InSessionInteractor())
+            : base(s.State, s, s.Disconnect, s.Protocols, null, settings, new MenuInteractor(s.State), new SessionManager(), new InSessionInteractor())
         {
         }
 
