@@ -34,3 +34,17 @@ namespace WorkSpacesClient.Common.UseCases.PreferencesUseCase
     {
     }
 }
+
+namespace WorkSpacesClient.Common.InSession.Application
+{
+    internal static class NamespaceAnchor
+    {
+    }
+}
+
+namespace WorkSpacesClient.Common.InSession.Plugins.Clipboard
+{
+    internal static class NamespaceAnchor
+    {
+    }
+}
