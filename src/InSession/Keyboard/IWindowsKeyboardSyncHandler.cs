@@ -7,7 +7,7 @@ namespace WorkSpacesClient.Windows.InSession.Keyboard
     public interface IWindowsKeyboardEventHandler
     {
         void KeyChanged(System.Windows.Input.KeyEventArgs e);
-        void SendVirtualKey(Keys key, bool isDown);
+        void SendVirtualKey(Keys key, bool isDown = true);
         void SendScanCode(uint scanCode, bool isDown, bool isExtended);
     }
     /// <summary>

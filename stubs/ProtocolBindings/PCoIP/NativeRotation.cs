@@ -4,5 +4,7 @@ namespace WorkSpacesClient.Binding.Windows.PCoIP
 {
     public enum NativeRotation
     {
+        PCOIP_ROTATION_LANDSCAPE = 0,
+        PCOIP_ROTATION_PORTRAIT = 1
     }
 }

@@ -1,8 +1,29 @@
 // Stand-in for the PCoIP client SDK binding's display-layout array, whose name the program never
-// writes (it is reached through var). Its members are left to the mapper that fills one.
+// writes (it is reached through var): native memory for Count display records of five 32-bit
+// integers each (x, y, width, height, rotation), the layout the display-layout callback reports
+// too. Its members are left to the mapper that fills one.
+using System;
+using System.Runtime.InteropServices;
+
 namespace WorkSpacesClient.Binding.Windows.PCoIP
 {
     public class NativeTopologyArray
     {
+        public const int RecordSize = 20;
+
+        public NativeTopologyArray(int count)
+        {
+            Count = count;
+            Pointer = Marshal.AllocHGlobal(Math.Max(count, 1) * RecordSize);
+        }
+
+        ~NativeTopologyArray()
+        {
+            Marshal.FreeHGlobal(Pointer);
+        }
+
+        public int Count { get; }
+
+        public IntPtr Pointer { get; }
     }
 }
