@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Security;
 
 namespace WorkSpacesClient.Common.Entity
@@ -15,5 +16,10 @@ namespace WorkSpacesClient.Common.Entity
         public SecureString CachedPassword { get; set; }
 
         public string CachedAuthCode { get; set; }
+
+        /// <summary>
+        /// The ids of the streaming sessions opened to the desktop in this sign-in session.
+        /// </summary>
+        public List<string> SessionIds { get; } = new List<string>();
     }
 }

@@ -26,6 +26,8 @@ namespace WorkSpacesClient.Common.Services.Localization
 
         public static string CHANGING_YOUR_COMPUTE_TYPE => Get();
 
+        public static string COMPUTE_TYPE_DESCRIPTION => Get();
+
         public static string CONNECTION_IN_PROGRESS_INTERNET => Get();
 
         public static string CONNECTION_IN_PROGRESS_NETWORK => Get();
@@ -136,6 +138,12 @@ namespace WorkSpacesClient.Common.Services.Localization
 
         public static string SELF_SERVICE_CHANGE_VOLUME_D_DRIVE => Get();
 
+        public static string SELF_SERVICE_ERROR_BUSY => Get();
+
+        public static string SELF_SERVICE_ERROR_FAILED => Get();
+
+        public static string SELF_SERVICE_ERROR_SIGN_IN => Get();
+
         public static string SELF_SERVICE_SWITCH_RUNNING_MODE_ERROR => Get();
 
         public static string SSO_CONTINUE_SIGN_IN_BUTTON => Get();
@@ -155,6 +163,16 @@ namespace WorkSpacesClient.Common.Services.Localization
         public static string SWITCH_RUNNING_MODE_DIALOG_TITLE => Get();
 
         public static string WORKSPACE_INFO => Get();
+
+        public static string WORKSPACE_STATE_AVAILABLE => Get();
+
+        public static string WORKSPACE_STATE_MODIFYING => Get();
+
+        public static string WORKSPACE_STATE_REBOOTING => Get();
+
+        public static string WORKSPACE_STATE_REBUILDING => Get();
+
+        public static string WORKSPACE_STATE_UNHEALTHY => Get();
 
         public static string Get([CallerMemberName] string key = null) => LocalizationManager.GetString(key);
     }

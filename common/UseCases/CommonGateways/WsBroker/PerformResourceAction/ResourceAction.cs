@@ -1,0 +1,12 @@
+namespace WorkSpacesClient.Common.UseCases.CommonGateways.WsBroker.PerformResourceAction
+{
+    public enum ResourceAction
+    {
+        Reboot,
+        Rebuild,
+        ModifyComputeType,
+        IncreaseRootVolume,
+        IncreaseUserVolume,
+        ModifyRunningMode
+    }
+}

@@ -1,0 +1,11 @@
+using WorkSpacesClient.Common.Infrastructure;
+
+namespace WorkSpacesClient.Common.UseCases.SelfServiceUseCase.SwitchRunningModeUseCase
+{
+    public interface ISwitchRunningModeTransitionPresenterOutput : IPresenterOutputBase
+    {
+        void ShowError();
+
+        void ShowSuccess();
+    }
+}
