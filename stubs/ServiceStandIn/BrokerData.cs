@@ -14,6 +14,8 @@ namespace ServiceStandIn
         /// </summary>
         public string StreamingHost { get; set; }
 
+        public int StreamingPort { get; set; }
+
         /// <summary>
         /// How many reads of a desktop a change takes before the desktop is available again.
         /// </summary>
@@ -43,6 +45,8 @@ namespace ServiceStandIn
         public int UserVolumeSizeGib { get; set; }
 
         public RunningMode RunningMode { get; set; }
+
+        public bool SmartCardPinRequired { get; set; }
 
         /// <summary>
         /// Reads left until the change under way ends.

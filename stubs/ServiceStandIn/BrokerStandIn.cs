@@ -1,10 +1,13 @@
 // Stand-in for the broker service, which commands the users' desktops. It keeps the desktops of
 // Data/desktops.json in memory, one per user, accepts only the auth codes the sign-in stand-in
 // issued (AuthCodes), and carries out each action on that state: a change passes through a busy
-// state for a few reads of the desktop and then the desktop is available again.
+// state for a few reads of the desktop and then the desktop is available again. An allocation
+// opens a session on an available desktop, streamed from the host of the data file's
+// "streamingHost" (this machine when it is empty).
 using System;
 using System.Linq;
 using System.Threading.Tasks;
+using WorkSpacesClient.Common.UseCases.CommonGateways;
 using WorkSpacesClient.Common.UseCases.CommonGateways.WsBroker;
 using WorkSpacesClient.Common.UseCases.CommonGateways.WsBroker.PerformResourceAction;
 
@@ -85,6 +88,30 @@ namespace ServiceStandIn
                 desktop.State = busyState;
                 desktop.ReadsLeft = Math.Max(1, _data.ReadsPerChange);
                 return true;
+            });
+        }
+
+        public Task<BrokerAllocateResourceResponseDto> AllocateResourceAsync(string authCode, string workspaceId)
+        {
+            return Run(() =>
+            {
+                Require(workspaceId != null, "desktop id");
+                var desktop = DesktopOf(authCode, workspaceId);
+                if (desktop.State != WorkspaceState.AVAILABLE)
+                {
+                    throw new WsBrokerException(BrokerErrorCode.WorkspaceBusy, $"The desktop is {desktop.State}");
+                }
+
+                return new BrokerAllocateResourceResponseDto
+                {
+                    WorkspaceId = desktop.WorkspaceId,
+                    Protocol = desktop.Protocol,
+                    Host = StreamingHost,
+                    Port = _data.StreamingPort,
+                    SessionId = Guid.NewGuid().ToString(),
+                    ConnectionToken = Guid.NewGuid().ToString("N"),
+                    IsSmartCardPinRequired = desktop.SmartCardPinRequired
+                };
             });
         }
 

@@ -5,6 +5,7 @@ using ServiceStandIn;
 using WorkSpacesClient.Common.Entity;
 using WorkSpacesClient.Common.Infrastructure;
 using WorkSpacesClient.Common.Services.Localization;
+using WorkSpacesClient.Common.UseCases.CommonGateways;
 using WorkSpacesClient.Common.UseCases.CommonGateways.WsBroker;
 using WorkSpacesClient.Common.UseCases.CommonGateways.WsBroker.PerformResourceAction;
 using WorkSpacesClient.Common.UseCases.SelfServiceUseCase;
@@ -173,6 +174,8 @@ namespace WorkSpacesClient.Tests.SelfService
             public Task<WorkspaceDescription> DescribeWorkspaceAsync(string authCode) => Task.FromResult(Desktop);
 
             public Task PerformResourceActionAsync(string authCode, ResourceActionRequest request) => Task.CompletedTask;
+
+            public Task<BrokerAllocateResourceResponseDto> AllocateResourceAsync(string authCode, string workspaceId) => throw new NotSupportedException();
         }
 
         private class Recorder : IRebootPresenterOutput, IRebuildPresenterOutput, IChangeComputeTypePresenterOutput,

@@ -19,5 +19,10 @@ namespace WorkSpacesClient.Common.UseCases.CommonGateways.WsBroker
         /// out afterwards.
         /// </summary>
         Task PerformResourceActionAsync(string authCode, ResourceActionRequest request);
+
+        /// <summary>
+        /// Opens a streaming session on the user's desktop and answers where to stream from.
+        /// </summary>
+        Task<BrokerAllocateResourceResponseDto> AllocateResourceAsync(string authCode, string workspaceId);
     }
 }

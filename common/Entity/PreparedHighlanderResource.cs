@@ -1,0 +1,19 @@
+namespace WorkSpacesClient.Common.Entity
+{
+    /// <summary>
+    /// A WSP session the broker has prepared: where to stream from and the token that admits
+    /// this client.
+    /// </summary>
+    public class PreparedHighlanderResource
+    {
+        public string WorkspaceId { get; set; }
+
+        public string Host { get; set; }
+
+        public int Port { get; set; }
+
+        public string SessionId { get; set; }
+
+        public string AuthToken { get; set; }
+    }
+}
