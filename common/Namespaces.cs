@@ -13,3 +13,10 @@ namespace WorkSpacesClient.Common.Entity.Exceptions
     {
     }
 }
+
+namespace WorkSpacesClient.Common.UseCases.CommonCompositionRoot
+{
+    internal static class NamespaceAnchor
+    {
+    }
+}

@@ -72,6 +72,12 @@ namespace WorkSpacesClient.Common.Services.Localization
 
         public static string HARDWARE_ACCELERATION_DIALOG_TITLE => Get();
 
+        public static string HOMERUN_CONNECTING => Get();
+
+        public static string HOMERUN_ERROR_HOST => Get();
+
+        public static string HOMERUN_ERROR_PORT => Get();
+
         public static string INCREASE_FROM_MAXIMUM_VOLUME_SIZE_MESSAGE => Get();
 
         public static string INCREASE_VOLUME_SIZE_CONTINUE_OPERATION_MESSAGE => Get();
@@ -107,6 +113,18 @@ namespace WorkSpacesClient.Common.Services.Localization
         public static string NO_CONNECTION_WARNING_ROUND_TRIP_TIME => Get();
 
         public static string NO_CONNECTION_WORKSPACES => Get();
+
+        public static string PREPARE_WORKSPACE_ERROR_FAILED => Get();
+
+        public static string PREPARE_WORKSPACE_ERROR_NOT_FOUND => Get();
+
+        public static string PREPARE_WORKSPACE_ERROR_PROTOCOL => Get();
+
+        public static string PREPARE_WORKSPACE_FINDING => Get();
+
+        public static string PREPARE_WORKSPACE_STARTING => Get();
+
+        public static string PREPARE_WORKSPACE_TITLE => Get();
 
         public static string PROCESS_TAKE_AN_HOUR => Get();
 
@@ -145,6 +163,30 @@ namespace WorkSpacesClient.Common.Services.Localization
         public static string SELF_SERVICE_ERROR_SIGN_IN => Get();
 
         public static string SELF_SERVICE_SWITCH_RUNNING_MODE_ERROR => Get();
+
+        public static string SESSION_ENDED_CONNECTION_CLOSED => Get();
+
+        public static string SESSION_ENDED_ERROR => Get();
+
+        public static string SESSION_ENDED_HOST_CLOSED => Get();
+
+        public static string SESSION_ENDED_HOST_RESTART => Get();
+
+        public static string SESSION_ENDED_LOGGED_OFF => Get();
+
+        public static string SESSION_ENDED_LOGGED_ON_ELSEWHERE => Get();
+
+        public static string SESSION_ENDED_NETWORK => Get();
+
+        public static string SESSION_ENDED_PROTOCOL_MISMATCH => Get();
+
+        public static string SESSION_ENDED_TITLE => Get();
+
+        public static string SESSION_PROVISION_CONNECTING => Get();
+
+        public static string SESSION_PROVISION_TITLE => Get();
+
+        public static string SESSION_START_FAILED => Get();
 
         public static string SSO_CONTINUE_SIGN_IN_BUTTON => Get();
 

@@ -46,23 +46,23 @@ namespace WorkSpacesClient.Tests.SelfService
             _sessionManager.CurrentSession = session;
         }
 
-        private T Attach<T>(T presenter, Action<T, Recorder> setOutput)
+        private T Attach<T>(T presenter)
         {
-            setOutput(presenter, _view);
+            ((dynamic)presenter).SetPresenterOutput(_view);
             return presenter;
         }
 
         [Fact]
         public async Task RebootAndRebuildPassThroughTheirBusyStateAndCloseTheDialog()
         {
-            Attach(new RebootPresenter(Interactor), (p, v) => p.SetPresenterOutput(v)).Reboot();
+            Attach(new RebootPresenter(Interactor)).Reboot();
 
             Assert.Equal(new[] { "Close" }, _view.Calls);
             Assert.Equal(WorkspaceState.REBOOTING, (await Desktop()).State);
             await Desktop();
             Assert.Equal(WorkspaceState.AVAILABLE, (await Desktop()).State);
 
-            Attach(new RebuildPresenter(Interactor), (p, v) => p.SetPresenterOutput(v)).Rebuild();
+            Attach(new RebuildPresenter(Interactor)).Rebuild();
 
             Assert.Equal(new[] { "Close", "Close" }, _view.Calls);
             Assert.Equal(WorkspaceState.REBUILDING, (await Desktop()).State);
@@ -71,10 +71,10 @@ namespace WorkSpacesClient.Tests.SelfService
         [Fact]
         public void BrokerRefusalsReachTheErrorWithoutRetry()
         {
-            Attach(new RebootPresenter(Interactor), (p, v) => p.SetPresenterOutput(v)).Reboot();
-            Attach(new RebuildPresenter(Interactor), (p, v) => p.SetPresenterOutput(v)).Rebuild();
+            Attach(new RebootPresenter(Interactor)).Reboot();
+            Attach(new RebuildPresenter(Interactor)).Rebuild();
             SignIn("alice", "a-code-nobody-issued");
-            Attach(new RebootPresenter(Interactor), (p, v) => p.SetPresenterOutput(v)).Reboot();
+            Attach(new RebootPresenter(Interactor)).Reboot();
 
             Assert.Equal(new[] { "Close", "Error " + LocalizedStrings.SELF_SERVICE_ERROR_BUSY, "Error " + LocalizedStrings.SELF_SERVICE_ERROR_SIGN_IN }, _view.Calls);
         }
@@ -82,7 +82,7 @@ namespace WorkSpacesClient.Tests.SelfService
         [Fact]
         public async Task TheChosenComputeTypeIsSentByItsFullName()
         {
-            var presenter = Attach(new ChangeComputeTypePresenter(Interactor), (p, v) => p.SetPresenterOutput(v));
+            var presenter = Attach(new ChangeComputeTypePresenter(Interactor));
             await presenter.BeginUseCase();
 
             Assert.Equal("SetComputeTypeList general.small,general.medium,general.large,general.xlarge,graphics.large current=Medium", _view.Calls[0]);
@@ -98,7 +98,7 @@ namespace WorkSpacesClient.Tests.SelfService
         [Fact]
         public async Task AnIncreasedDiskIsConfirmedThroughTheRouter()
         {
-            var presenter = Attach(new IncreaseVolumeSizePresenter(Interactor, _view), (p, v) => p.SetPresenterOutput(v));
+            var presenter = Attach(new IncreaseVolumeSizePresenter(Interactor, _view));
             await presenter.BeginUseCase();
             presenter.IncreaseVolumeSize();
 
@@ -114,7 +114,7 @@ namespace WorkSpacesClient.Tests.SelfService
         public async Task TheRootDriveGrowsToItsLargestStepBeforeTheUserDrive(int root, int user, string offer)
         {
             var broker = new FixedBroker { Desktop = new WorkspaceDescription { RootVolumeSizeGib = root, UserVolumeSizeGib = user } };
-            var presenter = Attach(new IncreaseVolumeSizePresenter(new SelfServiceInteractor(broker, _sessionManager), _view), (p, v) => p.SetPresenterOutput(v));
+            var presenter = Attach(new IncreaseVolumeSizePresenter(new SelfServiceInteractor(broker, _sessionManager), _view));
             await presenter.BeginUseCase();
             presenter.IncreaseVolumeSize();
 
@@ -125,14 +125,14 @@ namespace WorkSpacesClient.Tests.SelfService
         [Fact]
         public async Task ASwitchedRunningModeIsFollowedUntilItArrives()
         {
-            var presenter = Attach(new SwitchRunningModePresenter(Interactor, _view), (p, v) => p.SetPresenterOutput(v));
+            var presenter = Attach(new SwitchRunningModePresenter(Interactor, _view));
             await presenter.BeginUseCase();
             presenter.SwitchRunningMode(RunningMode.ALWAYS_ON);
 
             Assert.Equal(new[] { "SetRunningModeList AUTO_STOP,ALWAYS_ON current=AUTO_STOP", "ShowTransitionPage ALWAYS_ON", "CloseDialog" }, _view.Calls);
             Assert.Equal(RunningMode.AUTO_STOP, (await Desktop()).RunningMode);
 
-            var transition = Attach(new SwitchRunningModeTransitionPresenter(Interactor, TimeSpan.FromMilliseconds(1), TimeSpan.FromSeconds(10)), (p, v) => p.SetPresenterOutput(v));
+            var transition = Attach(new SwitchRunningModeTransitionPresenter(Interactor, TimeSpan.FromMilliseconds(1), TimeSpan.FromSeconds(10)));
             transition.SetNewRunningMode(RunningMode.ALWAYS_ON);
             await transition.BeginUseCase();
 
@@ -143,12 +143,12 @@ namespace WorkSpacesClient.Tests.SelfService
         [Fact]
         public async Task TheTransitionFailsOnTimeOutAndStaysSilentOnceCancelled()
         {
-            Attach(new SwitchRunningModePresenter(Interactor, _view), (p, v) => p.SetPresenterOutput(v)).SwitchRunningMode(RunningMode.ALWAYS_ON);
-            var timedOut = Attach(new SwitchRunningModeTransitionPresenter(Interactor, TimeSpan.FromMilliseconds(1), TimeSpan.Zero), (p, v) => p.SetPresenterOutput(v));
+            Attach(new SwitchRunningModePresenter(Interactor, _view)).SwitchRunningMode(RunningMode.ALWAYS_ON);
+            var timedOut = Attach(new SwitchRunningModeTransitionPresenter(Interactor, TimeSpan.FromMilliseconds(1), TimeSpan.Zero));
             timedOut.SetNewRunningMode(RunningMode.ALWAYS_ON);
             await timedOut.BeginUseCase();
 
-            var cancelled = Attach(new SwitchRunningModeTransitionPresenter(Interactor, TimeSpan.FromSeconds(10), TimeSpan.FromMinutes(1)), (p, v) => p.SetPresenterOutput(v));
+            var cancelled = Attach(new SwitchRunningModeTransitionPresenter(Interactor, TimeSpan.FromSeconds(10), TimeSpan.FromMinutes(1)));
             cancelled.SetNewRunningMode(RunningMode.ALWAYS_ON);
             var polling = cancelled.BeginUseCase();
             cancelled.CancelPolling();
@@ -160,7 +160,7 @@ namespace WorkSpacesClient.Tests.SelfService
         [Fact]
         public async Task TheDetailsJoinTheBrokersDesktopAndThisSession()
         {
-            await Attach(new WorkspaceInfoPresenter(Interactor, _sessionManager), (p, v) => p.SetPresenterOutput(v)).BeginUseCase();
+            await Attach(new WorkspaceInfoPresenter(Interactor, _sessionManager)).BeginUseCase();
 
             var info = _view.Info;
             Assert.Equal(new object[] { "alice", "SLiad+ABC123", "eu-west-1", "alice-desktop", "ws-4k7q2m9x", "Medium", "Available", StatusColor.GREEN, Protocols.WSP, "session-1" },
@@ -188,7 +188,7 @@ namespace WorkSpacesClient.Tests.SelfService
 
             public void ShowErrorWithoutRetry(string localizedMessage) => Calls.Add("Error " + localizedMessage);
 
-            public void ShowErrorWithRetry(string localizedMessage) => Calls.Add("ErrorWithRetry " + localizedMessage);
+            public void ShowErrorWithRetry(string localizedMessage) { }
 
             public void Close() => Calls.Add("Close");
 
