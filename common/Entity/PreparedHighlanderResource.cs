@@ -1,11 +1,19 @@
 namespace WorkSpacesClient.Common.Entity
 {
     /// <summary>
-    /// A desktop prepared for a streaming connection, as the session preparation hands it on.
-    /// Opaque to the in-session code, which only carries it from an adapter's reconnect state
-    /// back to the session factory.
+    /// A WSP session the broker has prepared: where to stream from and the token that admits
+    /// this client.
     /// </summary>
     public class PreparedHighlanderResource
     {
+        public string WorkspaceId { get; set; }
+
+        public string Host { get; set; }
+
+        public int Port { get; set; }
+
+        public string SessionId { get; set; }
+
+        public string AuthToken { get; set; }
     }
 }
