@@ -26,7 +26,7 @@ namespace WorkSpacesClient.Windows.UseCases.Authenticate.WarpDriveAuthentication
     /// <summary>
     /// Presents state for the WarpDrive authentication view
     /// </summary>
-    public class WarpDriveAuthenticationViewModel : WindowsViewModelBase<IWarpDriveAuthenticationPresenterInput>, IWarpDriveAuthenticationPresenterOutput
+    public partial class WarpDriveAuthenticationViewModel : WindowsViewModelBase<IWarpDriveAuthenticationPresenterInput>, IWarpDriveAuthenticationPresenterOutput
     {
         #region Constructors
 

@@ -1,0 +1,17 @@
+namespace WorkSpacesClient.Windows.UseCases.Authenticate.WarpDriveAuthentication
+{
+    public partial class WarpDriveAuthenticationViewModel
+    {
+        /// <summary>
+        /// Loads the sign-in page once both the view and the login address are known; called when
+        /// either arrives.
+        /// </summary>
+        private void BeginPage()
+        {
+            if (_view != null && _loginUri != null)
+            {
+                _view.SetBrowserUrl(_loginUri);
+            }
+        }
+    }
+}
