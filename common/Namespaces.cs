@@ -13,3 +13,17 @@ namespace WorkSpacesClient.Common.Entity.Exceptions
     {
     }
 }
+
+namespace WorkSpacesClient.Common.UseCases.Infrastructure
+{
+    internal static class NamespaceAnchor
+    {
+    }
+}
+
+namespace WorkSpacesClient.Common.Ipc
+{
+    internal static class NamespaceAnchor
+    {
+    }
+}
