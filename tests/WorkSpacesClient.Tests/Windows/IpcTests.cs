@@ -1,0 +1,89 @@
+using System;
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
+using Thrift;
+using Thrift.Protocol;
+using Thrift.Transport;
+using Thrift.Transport.Client;
+using WorkSpacesClient.Common.Entity;
+using WorkSpacesClient.Common.UseCases.Authenticate.AuthDelegation;
+using WorkSpacesClient.Common.UseCases.Authenticate.SSOAuthentication;
+using WorkSpacesClient.Common.UseCases.CommonGateways;
+using WorkSpacesClient.Tests.StartupMenu;
+using WorkSpacesClient.Windows.ipc;
+using WorkSpacesClient.Windows.ipc.model;
+using WorkSpacesClient.Windows.UseCases.Authenticate.AuthDelegation;
+using WorkSpacesClient.Windows.UseCases.Authenticate.SSOAuthentication;
+using Xunit;
+
+namespace WorkSpacesClient.Tests.Windows
+{
+    /// <summary>
+    /// Both ends of each pipe in this process (named pipes and the anonymous pipe work on Linux).
+    /// </summary>
+    public class IpcTests
+    {
+        [Fact]
+        public async Task TheHelpersCredentialReachesTheMainProcessAndCompletesTheSignIn()
+        {
+            var (output, log) = Recorder.Of<IAuthDelegationPresenterOutput>();
+            log.Returns["GetEncryptionKey"] = Task.FromResult("public-key");
+            log.Returns["ReceiveCredential"] = Task.CompletedTask;
+            var handler = new AuthDelegationHandler(output);
+            var pipeName = "signin-test-" + Guid.NewGuid().ToString("N");
+            await handler.StartServer(pipeName, "CODE");
+            var cli = new CliGateway();
+            cli.Parse(CliGateway.BuildAuthenticatorArguments(pipeName, handler.ReadPipeServer.ClientHandle).Split(' '));
+            var client = new AuthDelegatorClient(cli);
+            try
+            {
+                Assert.Equal("public-key", await client.ReceiveEncryptionKeyAsync());
+                await client.SendCredentialsAsync(new SecuredCredential { UserName = "user", AuthCode = "code" },
+                    new AppConfig { Left = 10, Top = 20, ProxyConfig = new ProxyConfig() });
+            }
+            finally
+            {
+                client.Disconnect();
+                handler.StopServer();
+            }
+
+            var credential = (SecuredCredential)log.Args[log.Calls.IndexOf("ReceiveCredential")][0];
+            Assert.Equal(("user", "code"), (credential.UserName, credential.AuthCode));
+            Assert.Equal("ShowUi", log.Calls.Last());
+        }
+
+        [Fact]
+        public async Task TheSingleSignOnResultIsTakenOnceFromThePipeNamedAfterTheState()
+        {
+            var (presenter, log) = Recorder.Of<ISSOAuthenticationPresenterInput>();
+            log.Returns["CompleteUseCaseAsync"] = Task.CompletedTask;
+            var state = "sso-test-" + Guid.NewGuid().ToString("N");
+            var handler = new SSOAuthenticationIpcHandler(presenter, new InlineContext());
+            await handler.StartServer(state);
+            try
+            {
+                using (var transport = new TBufferedTransport(new TNamedPipeTransport(state, new TConfiguration())))
+                {
+                    var client = new SSOAuthenticationService.Client(new TBinaryProtocol(transport));
+                    await client.OpenTransportAsync();
+                    var details = new SSOAuthenticationDetails { AuthState = state, AuthCode = "code" };
+                    Assert.Equal(SSOAuthenticationServerState.AuthFinished, await client.SendAuthenticationDetailsAsync(details));
+                    await client.SendAuthenticationDetailsAsync(details);
+                }
+            }
+            finally
+            {
+                handler.StopServer();
+            }
+
+            Assert.Equal("CompleteUseCaseAsync", Assert.Single(log.Calls));
+            Assert.Equal(new object[] { state, "code" }, log.Args[0]);
+        }
+
+        private class InlineContext : SynchronizationContext
+        {
+            public override void Post(SendOrPostCallback d, object state) => d(state);
+        }
+    }
+}
