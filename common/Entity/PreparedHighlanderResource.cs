@@ -1,3 +1,5 @@
+using System.Security;
+
 namespace WorkSpacesClient.Common.Entity
 {
     /// <summary>
@@ -15,5 +17,10 @@ namespace WorkSpacesClient.Common.Entity
         public string SessionId { get; set; }
 
         public string AuthToken { get; set; }
+
+        /// <summary>
+        /// The smart-card PIN the user entered, for a desktop that signs in with a smart card.
+        /// </summary>
+        public SecureString SmartCardPin { get; set; }
     }
 }

@@ -1,3 +1,5 @@
+using System.Security;
+using WorkSpacesClient.Common.UseCases.CommonGateways;
 using WorkSpacesClient.Common.UseCases.RegistrationUseCase;
 using WorkSpacesClient.Common.UseCases.SmartCardPinUseCase;
 using WorkSpacesClient.Windows.Infrastructure;
@@ -7,7 +9,7 @@ using WorkSpacesClient.Windows.UseCases.RegistrationUseCase;
 namespace WorkSpacesClient.Windows.UseCases.SmartCardPinUseCase
 {
     /// <summary>
-    /// Routes from the smart-card PIN screen back to registration.
+    /// Routes from the smart-card PIN screen back to registration, or on to the streaming session.
     /// </summary>
     public class SmartCardPinRouter : ISmartCardPinRouter
     {
@@ -24,6 +26,13 @@ namespace WorkSpacesClient.Windows.UseCases.SmartCardPinUseCase
         {
             // Registration opens here with no startup config, unlike the startup route.
             _navigationService.NavigateTo<RegistrationViewModel, RegistrationPresenter, IRegistrationPresenterInput, IRegistrationPresenterOutput>();
+        }
+
+        public void NavigateToStreamingUseCase(BrokerAllocateResourceResponseDto allocatedResource, SecureString pin)
+        {
+            var resource = allocatedResource.ToPreparedHighlanderResource();
+            resource.SmartCardPin = pin;
+            _sessionFactory.ConstructHighlanderSession(resource);
         }
     }
 }
