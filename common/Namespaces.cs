@@ -48,3 +48,10 @@ namespace WorkSpacesClient.Common.InSession.Plugins.Clipboard
     {
     }
 }
+
+namespace WorkSpacesClient.Common.UseCases.CommonCompositionRoot
+{
+    internal static class NamespaceAnchor
+    {
+    }
+}

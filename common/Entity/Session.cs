@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Security;
 
 namespace WorkSpacesClient.Common.Entity
@@ -33,5 +34,10 @@ namespace WorkSpacesClient.Common.Entity
         {
             CacheCredentials(null, null, null);
         }
+
+        /// <summary>
+        /// The ids of the streaming sessions opened to the desktop in this sign-in session.
+        /// </summary>
+        public List<string> SessionIds { get; } = new List<string>();
     }
 }

@@ -32,6 +32,8 @@ namespace WorkSpacesClient.Common.Services.Localization
 
         public static string CLOSE_BUTTON => Get();
 
+        public static string COMPUTE_TYPE_DESCRIPTION => Get();
+
         public static string CONNECTION_IN_PROGRESS_INTERNET => Get();
 
         public static string CONNECTION_IN_PROGRESS_NETWORK => Get();
@@ -81,6 +83,12 @@ namespace WorkSpacesClient.Common.Services.Localization
         public static string HARDWARE_ACCELERATION_ENABLE => Get();
 
         public static string HIGH_DPI_MODE => Get();
+
+        public static string HOMERUN_CONNECTING => Get();
+
+        public static string HOMERUN_ERROR_HOST => Get();
+
+        public static string HOMERUN_ERROR_PORT => Get();
 
         public static string INCREASE_FROM_MAXIMUM_VOLUME_SIZE_MESSAGE => Get();
 
@@ -174,6 +182,18 @@ namespace WorkSpacesClient.Common.Services.Localization
 
         public static string NO_CONNECTION_WORKSPACES => Get();
 
+        public static string PREPARE_WORKSPACE_ERROR_FAILED => Get();
+
+        public static string PREPARE_WORKSPACE_ERROR_NOT_FOUND => Get();
+
+        public static string PREPARE_WORKSPACE_ERROR_PROTOCOL => Get();
+
+        public static string PREPARE_WORKSPACE_FINDING => Get();
+
+        public static string PREPARE_WORKSPACE_STARTING => Get();
+
+        public static string PREPARE_WORKSPACE_TITLE => Get();
+
         public static string PROCESS_TAKE_AN_HOUR => Get();
 
         public static string PROXY_CUSTOM => Get();
@@ -224,7 +244,37 @@ namespace WorkSpacesClient.Common.Services.Localization
 
         public static string SELF_SERVICE_CHANGE_VOLUME_D_DRIVE => Get();
 
+        public static string SELF_SERVICE_ERROR_BUSY => Get();
+
+        public static string SELF_SERVICE_ERROR_FAILED => Get();
+
+        public static string SELF_SERVICE_ERROR_SIGN_IN => Get();
+
         public static string SELF_SERVICE_SWITCH_RUNNING_MODE_ERROR => Get();
+
+        public static string SESSION_ENDED_CONNECTION_CLOSED => Get();
+
+        public static string SESSION_ENDED_ERROR => Get();
+
+        public static string SESSION_ENDED_HOST_CLOSED => Get();
+
+        public static string SESSION_ENDED_HOST_RESTART => Get();
+
+        public static string SESSION_ENDED_LOGGED_OFF => Get();
+
+        public static string SESSION_ENDED_LOGGED_ON_ELSEWHERE => Get();
+
+        public static string SESSION_ENDED_NETWORK => Get();
+
+        public static string SESSION_ENDED_PROTOCOL_MISMATCH => Get();
+
+        public static string SESSION_ENDED_TITLE => Get();
+
+        public static string SESSION_PROVISION_CONNECTING => Get();
+
+        public static string SESSION_PROVISION_TITLE => Get();
+
+        public static string SESSION_START_FAILED => Get();
 
         public static string SIGN_IN_AGAIN => Get();
 
@@ -275,6 +325,16 @@ namespace WorkSpacesClient.Common.Services.Localization
         public static string TERMS_LINK => Get();
 
         public static string WORKSPACE_INFO => Get();
+
+        public static string WORKSPACE_STATE_AVAILABLE => Get();
+
+        public static string WORKSPACE_STATE_MODIFYING => Get();
+
+        public static string WORKSPACE_STATE_REBOOTING => Get();
+
+        public static string WORKSPACE_STATE_REBUILDING => Get();
+
+        public static string WORKSPACE_STATE_UNHEALTHY => Get();
 
         public static string Get([CallerMemberName] string key = null) => LocalizationManager.GetString(key);
     }
