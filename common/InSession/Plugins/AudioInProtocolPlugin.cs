@@ -6,7 +6,7 @@ namespace WorkSpacesClient.Common.InSession.Plugins
     /// Audio input carried by the streaming protocol itself instead of the raw channel plugin.
     /// It is switched on from the UI thread, where the capture devices are opened.
     /// </summary>
-    public class AudioInProtocolPlugin : IPluginDetails
+    public class AudioInProtocolPlugin : IPluginDetails, IAVPlugin
     {
         private readonly IMainThread _mainThread;
 

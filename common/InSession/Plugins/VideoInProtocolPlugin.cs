@@ -5,7 +5,7 @@ namespace WorkSpacesClient.Common.InSession.Plugins
     /// <summary>
     /// Video input carried by the streaming protocol itself; the camera is chosen by the user.
     /// </summary>
-    public class VideoInProtocolPlugin : IPluginDetails
+    public class VideoInProtocolPlugin : IPluginDetails, IAVPlugin
     {
         public PluginType PluginType => PluginType.VideoIn;
 

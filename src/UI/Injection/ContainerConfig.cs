@@ -57,6 +57,7 @@ namespace WorkSpacesClient.Windows.UI.Injection
 
             builder.RegisterType<WindowsSessionFactory>().AsSelf().AsImplementedInterfaces().SingleInstance();
             builder.RegisterType<WindowsPcoipProtocolAdapter>().AsSelf();
+            builder.RegisterType<WindowsHighlanderProtocolAdapter>().AsSelf();
             builder.RegisterType<HighlanderPluginLoader>().AsSelf();
             builder.RegisterType<UsbDevicesWatcher>().AsImplementedInterfaces().SingleInstance();
             builder.RegisterType<WindowsDevice>().AsImplementedInterfaces().SingleInstance();
