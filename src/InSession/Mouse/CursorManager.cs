@@ -11,7 +11,7 @@ namespace WorkSpacesClient.Windows.InSession.Mouse
     /// <summary>
     /// Turns the desktop's cursor shapes into cursors: each shape becomes a cursor file (one
     /// image: header, XOR plane, AND plane, rows bottom-up) whose image is handed to the system.
-    /// A shape seen before gets the same cursor back, so a session holds one handle per shape.
+    /// A shape seen before reuses its handle, so the process holds one handle per shape.
     /// </summary>
     public static class CursorManager
     {
@@ -49,7 +49,7 @@ namespace WorkSpacesClient.Windows.InSession.Mouse
         private static readonly int HeaderSize = Marshal.SizeOf<BitmapInfoHeader>();
         // Black and white, the palette of a monochrome image.
         private static readonly byte[] MonochromePalette = { 0, 0, 0, 0, 255, 255, 255, 0 };
-        private static readonly Dictionary<string, Cursor> KnownCursors = new Dictionary<string, Cursor>();
+        private static readonly Dictionary<string, IntPtr> KnownCursors = new Dictionary<string, IntPtr>();
 
         public static Cursor CreateImageCursor(ShapeData shape)
         {
@@ -186,7 +186,7 @@ namespace WorkSpacesClient.Windows.InSession.Mouse
             {
                 if (KnownCursors.TryGetValue(key, out var known))
                 {
-                    return known;
+                    return new Cursor(known);
                 }
 
                 var resource = new byte[4 + image.IconEntry.BytesInRes];
@@ -200,9 +200,8 @@ namespace WorkSpacesClient.Windows.InSession.Mouse
                     return System.Windows.Forms.Cursors.Arrow;
                 }
 
-                var cursor = new Cursor(handle);
-                KnownCursors[key] = cursor;
-                return cursor;
+                KnownCursors[key] = handle;
+                return new Cursor(handle);
             }
         }
 
