@@ -24,11 +24,10 @@ namespace WorkSpacesClient.Windows.InSession
     /// the window's keys, pointer and focus go to the session's handlers. In full screen it
     /// covers its screen, and its menu drops down from the top edge in overlayWindow.
     /// A window the user closes ends the session; the window manager then closes them all.
+    /// The window manager sends the layout, so the topology handler is not kept.
     /// </summary>
     public partial class SessionWindow : Window, ISessionWindow
     {
-        private const double OverlayHeight = 32;
-
         private readonly MenuCoordinator _menuCoordinator;
         private readonly IWpfWindowManager _windowManager;
         private WindowsMouseEventHandler _mouseEventHandler;
@@ -41,9 +40,6 @@ namespace WorkSpacesClient.Windows.InSession
 
         internal OverlayWindow overlayWindow;
 
-        /// <summary>
-        /// The topology handler is not needed here: the window manager sends the layout.
-        /// </summary>
         public SessionWindow(MenuCoordinator menuCoordinator, WindowsMouseEventHandler mouseEventHandler, IWindowsKeyboardSyncHandler keyboardHandler,
             TopologyChangedHandler topologyChangedHandler, FocusEvent focusEvent, IWpfWindowManager windowManager)
         {
@@ -53,9 +49,6 @@ namespace WorkSpacesClient.Windows.InSession
             UpdateWindow(mouseEventHandler, keyboardHandler, topologyChangedHandler, focusEvent);
         }
 
-        /// <summary>
-        /// The handlers of a resumed session replace those of the dropped one.
-        /// </summary>
         public void UpdateWindow(WindowsMouseEventHandler mouseEventHandler, IWindowsKeyboardSyncHandler keyboardHandler,
             TopologyChangedHandler topologyChangedHandler, FocusEvent focusEvent)
         {
@@ -65,7 +58,7 @@ namespace WorkSpacesClient.Windows.InSession
         }
 
         /// <summary>
-        /// Full screen covers the screen (given in pixels) with no frame and the menu in the overlay.
+        /// Full screen covers the screen (given in pixels) with no frame, the menu in the overlay.
         /// </summary>
         public void SetPosition(WindowPosition windowPosition)
         {
@@ -85,60 +78,33 @@ namespace WorkSpacesClient.Windows.InSession
             Top = overlayWindow.Top = bounds.Top;
             Width = overlayWindow.Width = bounds.Width;
             Height = bounds.Height;
-            overlayWindow.Height = OverlayHeight;
+            overlayWindow.Height = 32;
             overlayWindow.Show();
             overlayWindow.EnterFullScreen();
         }
 
-        /// <summary>
-        /// A null cursor hides the pointer.
-        /// </summary>
-        public void UpdateCursor(System.Windows.Forms.Cursor cursor)
-        {
+        // A null cursor hides the pointer.
+        public void UpdateCursor(System.Windows.Forms.Cursor cursor) =>
             SessionImage.Cursor = cursor == null ? Cursors.None : CursorInteropHelper.Create(new SafeFileHandle(cursor.Handle, false));
-        }
 
-        public void Redraw()
-        {
-            if (_bitmap != null)
-            {
-                MarkDirty(new Rectangle(0, 0, _bitmap.PixelWidth, _bitmap.PixelHeight));
-            }
-        }
+        public void Redraw() => MarkDirty(new Rectangle(0, 0, int.MaxValue, int.MaxValue));
 
-        public void UpdateWindowViewSize(Rectangle screenArea)
-        {
-            _screenArea = screenArea;
-        }
+        public void UpdateWindowViewSize(Rectangle screenArea) => _screenArea = screenArea;
 
-        public void SetAgentPerceivedWindowDimension(Rectangle screenArea)
-        {
-            _agentPerceivedRect = screenArea;
-        }
+        public void SetAgentPerceivedWindowDimension(Rectangle screenArea) => _agentPerceivedRect = screenArea;
 
         public void ResetImageSource()
         {
-            if (_screenArea.Width <= 0 || _screenArea.Height <= 0)
+            if (_screenArea.Width > 0 && _screenArea.Height > 0)
             {
-                return;
+                SessionImage.Source = _bitmap = new WriteableBitmap(_screenArea.Width, _screenArea.Height, 96, 96, PixelFormats.Bgr32, null);
             }
-
-            _bitmap = new WriteableBitmap(_screenArea.Width, _screenArea.Height, 96, 96, PixelFormats.Bgr32, null);
-            SessionImage.Source = _bitmap;
         }
 
-        /// <summary>
-        /// The protocol writes its pixels here (32-bit, rows of width x 4 bytes).
-        /// </summary>
-        public IntPtr GetImageBuffer()
-        {
-            return _bitmap?.BackBuffer ?? IntPtr.Zero;
-        }
+        // The protocol writes its pixels here (32-bit, rows of width x 4 bytes).
+        public IntPtr GetImageBuffer() => _bitmap?.BackBuffer ?? IntPtr.Zero;
 
-        public void RefreshScreen(Rectangle dirtyRectangle)
-        {
-            Dispatcher.BeginInvoke(new Action(() => MarkDirty(dirtyRectangle)));
-        }
+        public void RefreshScreen(Rectangle dirtyRectangle) => Dispatcher.BeginInvoke(new Action(() => MarkDirty(dirtyRectangle)));
 
         public void ShowReconnecting(bool isReconnecting)
         {
@@ -170,28 +136,18 @@ namespace WorkSpacesClient.Windows.InSession
 
         private void OnLoaded(object sender, RoutedEventArgs e)
         {
-            // The overlay is shown in full screen only; clicks pass through where it is transparent.
+            // Shown in full screen only; clicks pass through where it is transparent.
             overlayWindow = new OverlayWindow
             {
-                Owner = this,
-                WindowStyle = WindowStyle.None,
-                AllowsTransparency = true,
-                Background = Brushes.Transparent,
-                ShowInTaskbar = false,
-                ShowActivated = false
+                Owner = this, WindowStyle = WindowStyle.None, AllowsTransparency = true, Background = Brushes.Transparent,
+                ShowInTaskbar = false, ShowActivated = false
             };
             _menuCoordinator.RegisterWindow(this, true);
         }
 
-        private void OnActivated(object sender, EventArgs e)
-        {
-            _focusEvent.SetSessionFocused(true);
-        }
+        private void OnActivated(object sender, EventArgs e) => _focusEvent.SetSessionFocused(true);
 
-        private void OnDeactivated(object sender, EventArgs e)
-        {
-            _focusEvent.SetSessionFocused(false);
-        }
+        private void OnDeactivated(object sender, EventArgs e) => _focusEvent.SetSessionFocused(false);
 
         private void OnKey(object sender, KeyEventArgs e)
         {
@@ -199,10 +155,7 @@ namespace WorkSpacesClient.Windows.InSession
             e.Handled = true;
         }
 
-        private void OnWindowMouseMove(object sender, MouseEventArgs e)
-        {
-            overlayWindow?.MouseMovedInGrid(e.GetPosition(this).Y);
-        }
+        private void OnWindowMouseMove(object sender, MouseEventArgs e) => overlayWindow?.MouseMovedInGrid(e.GetPosition(this).Y);
 
         private void OnImageMouseMove(object sender, MouseEventArgs e)
         {
@@ -219,13 +172,12 @@ namespace WorkSpacesClient.Windows.InSession
             var (x, y) = ToDisplay(e);
             _mouseEventHandler.ButtonChanged(button, e.ButtonState == MouseButtonState.Pressed, x, y, _agentPerceivedRect);
 
-            // Held buttons keep the pointer, so their release is seen outside the image too.
+            // Held buttons keep the pointer, so that their release is seen outside the image too.
             if (e.ButtonState == MouseButtonState.Pressed)
             {
                 SessionImage.CaptureMouse();
             }
-            else if (e.LeftButton == MouseButtonState.Released && e.MiddleButton == MouseButtonState.Released
-                && e.RightButton == MouseButtonState.Released)
+            else if (e.LeftButton == MouseButtonState.Released && e.MiddleButton == MouseButtonState.Released && e.RightButton == MouseButtonState.Released)
             {
                 SessionImage.ReleaseMouseCapture();
             }
@@ -250,20 +202,13 @@ namespace WorkSpacesClient.Windows.InSession
         private void MarkDirty(Rectangle area)
         {
             var bitmap = _bitmap;
-            if (bitmap == null)
+            area.Intersect(new Rectangle(0, 0, bitmap?.PixelWidth ?? 0, bitmap?.PixelHeight ?? 0));
+            if (!area.IsEmpty)
             {
-                return;
+                bitmap.Lock();
+                bitmap.AddDirtyRect(new Int32Rect(area.X, area.Y, area.Width, area.Height));
+                bitmap.Unlock();
             }
-
-            area.Intersect(new Rectangle(0, 0, bitmap.PixelWidth, bitmap.PixelHeight));
-            if (area.IsEmpty)
-            {
-                return;
-            }
-
-            bitmap.Lock();
-            bitmap.AddDirtyRect(new Int32Rect(area.X, area.Y, area.Width, area.Height));
-            bitmap.Unlock();
         }
     }
 }

@@ -15,6 +15,7 @@ using WorkSpacesClient.Common.Protocol.ProtocolAdapter;
 using WorkSpacesClient.Common.Services.Metrics;
 using WorkSpacesClient.Windows.InSession.Keyboard;
 using WorkSpacesClient.Windows.WindowManager;
+using Client = HighlanderClientWrapper;
 
 namespace WorkSpacesClient.Windows.InSession.Highlander
 {
@@ -28,7 +29,6 @@ namespace WorkSpacesClient.Windows.InSession.Highlander
     public class WindowsHighlanderProtocolAdapter : IProtocolAdapter, IKeyboardEventProtocolAdapter, IMouseEventProtocolAdapter, IProtocolSettingsAdapter,
         ISetupProtocolAdapter, ITopologyUpdateProtocolAdapter, IKeyboardLockKeySyncAdapter, ISessionMetricsAdapter
     {
-        // Attempts to resume a dropped session before the session-ended page shows.
         private const int MaxAutoReconnectAttempts = 3;
 
         private readonly IWpfWindowManager _windowManager;
@@ -54,7 +54,7 @@ namespace WorkSpacesClient.Windows.InSession.Highlander
             _pluginLoader = pluginLoader;
             _hostConnectedEvent = hostConnectedEvent;
             _stateCallback = OnSessionState;
-            _locksCallback = OnKeyboardLocks;
+            _locksCallback = (locks, userArg) => _lockKeyStatesUpdated?.Invoke(new LockKeyStates((locks & 1) != 0, (locks & 2) != 0, (locks & 4) != 0, (locks & 8) != 0));
             _frameCallback = OnFrame;
         }
 
@@ -68,25 +68,13 @@ namespace WorkSpacesClient.Windows.InSession.Highlander
 
         public int MaxNumberOfScreens => 4;
 
-        public void SetResource(PreparedHighlanderResource resource)
-        {
-            _resource = resource;
-        }
+        public void SetResource(PreparedHighlanderResource resource) => _resource = resource;
 
-        public void SetResource(HighlanderResourceSummary resource)
-        {
-            _summary = resource;
-        }
+        public void SetResource(HighlanderResourceSummary resource) => _summary = resource;
 
-        public void SetMetricsTracker(IInSessionMetricTracker metricTracker)
-        {
-            _metricTracker = metricTracker;
-        }
+        public void SetMetricsTracker(IInSessionMetricTracker metricTracker) => _metricTracker = metricTracker;
 
-        /// <summary>
-        /// A smart-card desktop needs its plugin on the control channel before the host asks for
-        /// the certificate, so it is loaded before the connection.
-        /// </summary>
+        // A smart-card desktop needs its plugin before the host asks for the certificate.
         public void Initialize()
         {
             if (_resource?.SmartCardPin != null)
@@ -97,7 +85,7 @@ namespace WorkSpacesClient.Windows.InSession.Highlander
             var host = _resource?.Host ?? _summary?.Host;
             var port = _resource?.Port ?? _summary?.Port ?? 0;
             Log.Info($"Connecting to {host}:{port}");
-            HighlanderClientWrapper.session_connect(host, port, _resource?.SessionId, _resource?.AuthToken, _stateCallback, _locksCallback, IntPtr.Zero);
+            Client.session_connect(host, port, _resource?.SessionId, _resource?.AuthToken, _stateCallback, _locksCallback, IntPtr.Zero);
             _metricTracker?.Start();
         }
 
@@ -111,30 +99,19 @@ namespace WorkSpacesClient.Windows.InSession.Highlander
             _isConnected = false;
             _lockKeyStatesUpdated = null;
             _metricTracker?.Stop();
-            HighlanderClientWrapper.session_disconnect();
+            Client.session_disconnect();
         }
 
-        /// <summary>
-        /// The plugins are released once the client is done with them.
-        /// </summary>
         public void ShutDown()
         {
             _pluginLoader.CleanUpPlugins();
             _windowManager.UpdateAppState(WorkspaceAppState.StreamingStopped, true);
         }
 
-        /// <summary>
-        /// Only a session from the broker can be resumed: the connection-test form's cannot.
-        /// </summary>
-        public AutoReconnectState GetAutoReconnectState()
-        {
-            return _resource == null ? null : new AutoReconnectState(_resource, MaxAutoReconnectAttempts);
-        }
+        // A session from the broker can be resumed; one from the connection-test form cannot.
+        public AutoReconnectState GetAutoReconnectState() => _resource == null ? null : new AutoReconnectState(_resource, MaxAutoReconnectAttempts);
 
-        /// <summary>
-        /// The host takes the local layout as it is: each window gets a buffer of its display's
-        /// size, then the layout goes out. Runs on the main thread, once connected.
-        /// </summary>
+        // The host takes the local layout as it is: each window gets a buffer of its display's size.
         public void RequestTopology()
         {
             if (!_isConnected)
@@ -144,82 +121,47 @@ namespace WorkSpacesClient.Windows.InSession.Highlander
 
             var topologies = _windowManager.GetProtocolTopologies();
             _windowManager.RealignWindowOrderBasedOnRetrievedTopologies(topologies);
-            for (var index = 0; index < topologies.Count && index < _windowManager.GetInsessionWindowCount(); index++)
+            for (var i = 0; i < topologies.Count && i < _windowManager.GetInsessionWindowCount(); i++)
             {
-                var area = topologies[index].ScreenArea;
-                _windowManager.UpdateWindowViewSize(index, area);
-                _windowManager.SetAgentPerceivedWindowDimension(index, area);
-                _windowManager.ResetImageSource(index);
-                HighlanderClientWrapper.session_display_set(index, _windowManager.GetImageBuffer(index), area.Width, area.Height, _frameCallback, IntPtr.Zero);
+                var area = topologies[i].ScreenArea;
+                _windowManager.UpdateWindowViewSize(i, area);
+                _windowManager.SetAgentPerceivedWindowDimension(i, area);
+                _windowManager.ResetImageSource(i);
+                Client.session_display_set(i, _windowManager.GetImageBuffer(i), area.Width, area.Height, _frameCallback, IntPtr.Zero);
             }
 
-            HighlanderClientWrapper.session_layout_request(topologies
-                .SelectMany(t => new[] { t.ScreenArea.X, t.ScreenArea.Y, t.ScreenArea.Width, t.ScreenArea.Height }).ToArray());
+            Client.session_layout_request(topologies.SelectMany(t => new[] { t.ScreenArea.X, t.ScreenArea.Y, t.ScreenArea.Width, t.ScreenArea.Height }).ToArray());
         }
 
-        public List<Topology> AdjustScreenLocationsBasedOnProtocol(List<Topology> topologies)
-        {
-            return topologies;
-        }
+        public List<Topology> AdjustScreenLocationsBasedOnProtocol(List<Topology> topologies) => topologies;
 
-        public void CleanupResourcesForWindow(int index)
-        {
-            HighlanderClientWrapper.session_display_set(index, IntPtr.Zero, 0, 0, null, IntPtr.Zero);
-        }
+        public void CleanupResourcesForWindow(int index) => Client.session_display_set(index, IntPtr.Zero, 0, 0, null, IntPtr.Zero);
 
-        public void VirtualKeyCodeDown(int keycode)
-        {
-            HighlanderClientWrapper.session_key_send(keycode, true);
-        }
+        public void VirtualKeyCodeDown(int keycode) => Client.session_key_send(keycode, true);
 
-        public void VirtualKeyCodeUp(int keycode)
-        {
-            HighlanderClientWrapper.session_key_send(keycode, false);
-        }
+        public void VirtualKeyCodeUp(int keycode) => Client.session_key_send(keycode, false);
 
-        /// <summary>
-        /// The host takes key codes, so scan codes are sent as the key they stand for.
-        /// </summary>
-        public void ScanCodeDown(uint scancode, bool isExtended)
-        {
-            VirtualKeyCodeDown(KeyboardMap.MapScanCodeToVirtualKey(scancode, isExtended));
-        }
+        // The host takes key codes: a scan code goes as the key it stands for.
+        public void ScanCodeDown(uint scancode, bool isExtended) => VirtualKeyCodeDown(KeyboardMap.MapScanCodeToVirtualKey(scancode, isExtended));
 
-        public void ScanCodeUp(uint scancode, bool isExtended)
-        {
-            VirtualKeyCodeUp(KeyboardMap.MapScanCodeToVirtualKey(scancode, isExtended));
-        }
+        public void ScanCodeUp(uint scancode, bool isExtended) => VirtualKeyCodeUp(KeyboardMap.MapScanCodeToVirtualKey(scancode, isExtended));
 
-        public void UnicodeDown(char unicodeCharacter)
-        {
-            HighlanderClientWrapper.session_unicode_send(unicodeCharacter, true);
-        }
+        public void UnicodeDown(char unicodeCharacter) => Client.session_unicode_send(unicodeCharacter, true);
 
-        public void UnicodeUp(char unicodeCharacter)
-        {
-            HighlanderClientWrapper.session_unicode_send(unicodeCharacter, false);
-        }
+        public void UnicodeUp(char unicodeCharacter) => Client.session_unicode_send(unicodeCharacter, false);
 
-        public bool SetKeyboardLanguage(string language)
-        {
-            return true;
-        }
+        public bool SetKeyboardLanguage(string language) => true;
 
         public void SendMouseEvent(int x, int y, Rectangle agentPerceivedRect, MouseAdapter.MouseButtonPressedState mouseButtonPressedState, MouseAdapter.MouseButtonChanged buttonChanged)
         {
-            var buttons = (mouseButtonPressedState.LeftPressed ? 1u : 0) | (mouseButtonPressedState.MiddlePressed ? 2u : 0)
-                | (mouseButtonPressedState.RightPressed ? 4u : 0);
-            HighlanderClientWrapper.session_mouse_send(agentPerceivedRect.X + x, agentPerceivedRect.Y + y, mouseButtonPressedState.MouseWheelChangedY, buttons);
+            var state = mouseButtonPressedState;
+            var buttons = (state.LeftPressed ? 1u : 0) | (state.MiddlePressed ? 2u : 0) | (state.RightPressed ? 4u : 0);
+            Client.session_mouse_send(agentPerceivedRect.X + x, agentPerceivedRect.Y + y, state.MouseWheelChangedY, buttons);
         }
 
-        public void SendMouseMoveEvent(int x, int y, Rectangle agentPerceivedRect, MouseAdapter.MouseButtonPressedState mouseButtonPressedState)
-        {
+        public void SendMouseMoveEvent(int x, int y, Rectangle agentPerceivedRect, MouseAdapter.MouseButtonPressedState mouseButtonPressedState) =>
             SendMouseEvent(x, y, agentPerceivedRect, mouseButtonPressedState, MouseAdapter.MouseButtonChanged.NoChange);
-        }
 
-        /// <summary>
-        /// A press and a release toggle each lock key that differs.
-        /// </summary>
         public void SyncLockKeys(LockKeyStates newLockKeyStates, LockKeyStates existingLockKeyStates)
         {
             if (newLockKeyStates == null || existingLockKeyStates == null)
@@ -241,29 +183,17 @@ namespace WorkSpacesClient.Windows.InSession.Highlander
             }
         }
 
-        public void SetKeyboardStateUpdatedCallback(Action<LockKeyStates> action)
-        {
-            _lockKeyStatesUpdated = action;
-        }
+        public void SetKeyboardStateUpdatedCallback(Action<LockKeyStates> action) => _lockKeyStatesUpdated = action;
 
-        public bool IsSsigCompleted(out long latency)
-        {
-            return Stat(HighlanderClientWrapper.STAT_SSIG_COMPLETED, out latency);
-        }
+        public bool IsSsigCompleted(out long latency) => Stat(Client.STAT_SSIG_COMPLETED, out latency);
 
-        public bool IsStreaming(out long latency)
-        {
-            return Stat(HighlanderClientWrapper.STAT_STREAMING, out latency);
-        }
+        public bool IsStreaming(out long latency) => Stat(Client.STAT_STREAMING, out latency);
 
-        public long RoundTripTimeLatency()
-        {
-            return Stat(HighlanderClientWrapper.STAT_ROUND_TRIP_TIME, out var latency) ? latency : 0;
-        }
+        public long RoundTripTimeLatency() => Stat(Client.STAT_ROUND_TRIP_TIME, out var latency) ? latency : 0;
 
         private static bool Stat(int stat, out long value)
         {
-            var isKnown = HighlanderClientWrapper.session_stat_get(stat, out var reported);
+            var isKnown = Client.session_stat_get(stat, out var reported);
             value = isKnown ? reported : 0;
             return isKnown;
         }
@@ -276,19 +206,24 @@ namespace WorkSpacesClient.Windows.InSession.Highlander
             }
 
             Log.Debug($"Highlander session state {state}, cause {cause}");
-            _isConnected = state == HighlanderClientWrapper.SESSION_CONNECTED;
-            if (state == HighlanderClientWrapper.SESSION_DISCONNECTED)
+            _isConnected = state == Client.SESSION_CONNECTED;
+            if (state == Client.SESSION_DISCONNECTED)
             {
-                _windowManager.ExecuteOnMainThread(() => _windowManager.CloseInSession(ToDisconnectReason(cause), $"cause {cause}"));
+                var reason = cause == Client.CAUSE_HOST_NOT_FOUND ? DisconnectReason.DCNetworkHostAddressNotFound
+                    : cause == Client.CAUSE_CONNECTION_REFUSED ? DisconnectReason.DCNetworkConnectionRefused
+                    : cause == Client.CAUSE_CONNECTION_LOST ? DisconnectReason.DCNetworkConnectionLost
+                    : cause == Client.CAUSE_HOST_CLOSED ? DisconnectReason.DCHostClosed
+                    : DisconnectReason.Other;
+                _windowManager.ExecuteOnMainThread(() => _windowManager.CloseInSession(reason, $"cause {cause}"));
             }
-            else if (state == HighlanderClientWrapper.SESSION_RECONNECTING && !_isReconnecting)
+            else if (state == Client.SESSION_RECONNECTING && !_isReconnecting)
             {
                 _isReconnecting = true;
                 _windowManager.ExecuteOnMainThread(_windowManager.BeginReconnectSession);
             }
-            else if (state == HighlanderClientWrapper.SESSION_CONNECTED)
+            else if (state == Client.SESSION_CONNECTED)
             {
-                _pluginLoader.LoadPluginsWithPolicies(HighlanderClientWrapper.session_policies_get());
+                _pluginLoader.LoadPluginsWithPolicies(Client.session_policies_get());
                 _windowManager.ExecuteOnMainThread(() =>
                 {
                     if (_isReconnecting)
@@ -297,15 +232,9 @@ namespace WorkSpacesClient.Windows.InSession.Highlander
                         _windowManager.EndReconnectSession();
                     }
 
-                    // The window manager answers with the layout (RequestTopology).
                     _hostConnectedEvent.RaiseHostConnected();
                 });
             }
-        }
-
-        private void OnKeyboardLocks(uint locks, IntPtr userArg)
-        {
-            _lockKeyStatesUpdated?.Invoke(new LockKeyStates((locks & 1) != 0, (locks & 2) != 0, (locks & 4) != 0, (locks & 8) != 0));
         }
 
         private void OnFrame(int display, int x, int y, int width, int height, IntPtr userArg)
@@ -322,25 +251,6 @@ namespace WorkSpacesClient.Windows.InSession.Highlander
             }
 
             _windowManager.RefreshScreen(display, new Rectangle(x, y, width, height));
-        }
-
-        private static DisconnectReason ToDisconnectReason(int cause)
-        {
-            switch (cause)
-            {
-                case HighlanderClientWrapper.CAUSE_HOST_NOT_FOUND:
-                    return DisconnectReason.DCNetworkHostAddressNotFound;
-                case HighlanderClientWrapper.CAUSE_CONNECTION_REFUSED:
-                    return DisconnectReason.DCNetworkConnectionRefused;
-                case HighlanderClientWrapper.CAUSE_CONNECTION_LOST:
-                    return DisconnectReason.DCNetworkConnectionLost;
-                case HighlanderClientWrapper.CAUSE_HOST_CLOSED:
-                    return DisconnectReason.DCHostClosed;
-                case HighlanderClientWrapper.CAUSE_USER_LOGGED_OFF:
-                    return DisconnectReason.DCUserLoggedOff;
-                default:
-                    return DisconnectReason.Other;
-            }
         }
     }
 }

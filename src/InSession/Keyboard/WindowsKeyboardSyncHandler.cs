@@ -23,9 +23,7 @@ namespace WorkSpacesClient.Windows.InSession.Keyboard
         private readonly HashSet<Keys> _keysDown = new HashSet<Keys>();
         private LockKeyStates _desktopLockKeyStates;
 
-        /// <summary>
-        /// The window manager is not needed: the focus event and the main thread cover its part.
-        /// </summary>
+        // The window manager is not needed: the focus event and the main thread cover its part.
         public WindowsKeyboardSyncHandler(IWindowsKeyboardEventHandler keyboardHandler, IKeyboardLockKeySyncAdapter lockKeySyncAdapter,
             IMainThread mainThread, FocusEvent focusEvent, IWpfWindowManager windowManager)
         {
@@ -49,30 +47,17 @@ namespace WorkSpacesClient.Windows.InSession.Keyboard
             _keyboardHandler.SendVirtualKey(key, isDown);
         }
 
-        public void SendScanCode(uint scanCode, bool isDown, bool isExtended)
-        {
-            _keyboardHandler.SendScanCode(scanCode, isDown, isExtended);
-        }
+        public void SendScanCode(uint scanCode, bool isDown, bool isExtended) => _keyboardHandler.SendScanCode(scanCode, isDown, isExtended);
 
         public void SetKeyDownState(Keys key, bool isDown)
         {
             lock (_keysDown)
             {
-                if (isDown)
-                {
-                    _keysDown.Add(key);
-                }
-                else
-                {
-                    _keysDown.Remove(key);
-                }
+                _ = isDown ? _keysDown.Add(key) : _keysDown.Remove(key);
             }
         }
 
-        /// <summary>
-        /// Toggles on the desktop the lock keys that differ from this keyboard's. Nothing is sent
-        /// before the desktop has reported its lock keys.
-        /// </summary>
+        // Toggles on the desktop the lock keys that differ; nothing before the desktop reported its own.
         public void ReSyncKeys()
         {
             LockKeyStates local = null;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Runtime.InteropServices;
-using System.Security.Cryptography;
 using System.Windows.Forms;
 using WorkSpacesClient.Common.Infrastructure.Diagnostics;
 
@@ -18,30 +17,20 @@ namespace WorkSpacesClient.Windows.InSession.Mouse
         [StructLayout(LayoutKind.Sequential, Pack = 1)]
         public struct ICONDIRENTRY
         {
-            public byte Width;
-            public byte Height;
-            public byte ColorCount;
-            public byte Reserved;
-            public ushort HotspotX;
-            public ushort HotspotY;
-            public uint BytesInRes;
-            public uint ImageOffset;
+            public byte Width, Height, ColorCount, Reserved;
+            public ushort HotspotX, HotspotY;
+            public uint BytesInRes, ImageOffset;
         }
 
         [StructLayout(LayoutKind.Sequential)]
         public struct BitmapInfoHeader
         {
             public uint Size;
-            public int Width;
-            public int Height;
-            public ushort Planes;
-            public ushort BitCount;
-            public uint Compression;
-            public uint SizeImage;
-            public int XPelsPerMeter;
-            public int YPelsPerMeter;
-            public uint ClrUsed;
-            public uint ClrImportant;
+            public int Width, Height;
+            public ushort Planes, BitCount;
+            public uint Compression, SizeImage;
+            public int XPelsPerMeter, YPelsPerMeter;
+            public uint ClrUsed, ClrImportant;
         }
 
         private const int IconDirSize = 6;
@@ -51,19 +40,11 @@ namespace WorkSpacesClient.Windows.InSession.Mouse
         private static readonly byte[] MonochromePalette = { 0, 0, 0, 0, 255, 255, 255, 0 };
         private static readonly Dictionary<string, IntPtr> KnownCursors = new Dictionary<string, IntPtr>();
 
-        public static Cursor CreateImageCursor(ShapeData shape)
-        {
-            return ToCursor(BuildImageCursor(shape));
-        }
+        public static Cursor CreateImageCursor(ShapeData shape) => ToCursor(BuildImageCursor(shape));
 
-        public static Cursor CreateMaskedCursor(MaskedShapeData shape)
-        {
-            return ToCursor(BuildMaskedCursor(shape));
-        }
+        public static Cursor CreateMaskedCursor(MaskedShapeData shape) => ToCursor(BuildMaskedCursor(shape));
 
-        /// <summary>
-        /// 32-bit image: the XOR plane is the pixels; the AND plane masks the fully transparent ones.
-        /// </summary>
+        // 32-bit image: the XOR plane is the pixels; the AND plane masks the fully transparent ones.
         public static CursorImage BuildImageCursor(ShapeData shape)
         {
             int width = shape.Width, height = shape.Height, stride = width * 4, maskStride = MaskStride(width);
@@ -110,10 +91,7 @@ namespace WorkSpacesClient.Windows.InSession.Mouse
         }
 
         // A bitmap row of 1-bit pixels takes whole 4-byte units.
-        private static int MaskStride(int width)
-        {
-            return (width + 31) / 32 * 4;
-        }
+        private static int MaskStride(int width) => (width + 31) / 32 * 4;
 
         private static byte[] ToBitmapRows(byte[] plane, int sourceStride, int width, int height)
         {
@@ -169,38 +147,30 @@ namespace WorkSpacesClient.Windows.InSession.Mouse
             stream.Write(bytes, 0, bytes.Length);
         }
 
-        /// <summary>
-        /// The system takes a cursor's image as a resource: the hotspot, then the file's image.
-        /// (A cursor read from the file as a stream would lose its colours.)
-        /// </summary>
+        // The system takes a cursor's image as a resource: the hotspot, then the file's image (a
+        // cursor read from the file as a stream would lose its colours).
         private static Cursor ToCursor(CursorImage image)
         {
-            var file = ToCursorFile(image);
-            string key;
-            using (var sha = SHA256.Create())
-            {
-                key = Convert.ToBase64String(sha.ComputeHash(file));
-            }
-
+            var entry = image.IconEntry;
+            var resource = new byte[4 + entry.BytesInRes];
+            BitConverter.GetBytes(entry.HotspotX).CopyTo(resource, 0);
+            BitConverter.GetBytes(entry.HotspotY).CopyTo(resource, 2);
+            Buffer.BlockCopy(ToCursorFile(image), (int)entry.ImageOffset, resource, 4, (int)entry.BytesInRes);
+            var key = Convert.ToBase64String(resource);
             lock (KnownCursors)
             {
-                if (KnownCursors.TryGetValue(key, out var known))
+                if (!KnownCursors.TryGetValue(key, out var handle))
                 {
-                    return new Cursor(known);
+                    handle = CreateIconFromResourceEx(resource, resource.Length, false, 0x00030000, image.Width, image.Height, 0);
+                    if (handle == IntPtr.Zero)
+                    {
+                        Log.Warning($"The system refused a {image.Width}x{image.Height} cursor; the arrow is used");
+                        return System.Windows.Forms.Cursors.Arrow;
+                    }
+
+                    KnownCursors[key] = handle;
                 }
 
-                var resource = new byte[4 + image.IconEntry.BytesInRes];
-                BitConverter.GetBytes(image.IconEntry.HotspotX).CopyTo(resource, 0);
-                BitConverter.GetBytes(image.IconEntry.HotspotY).CopyTo(resource, 2);
-                Buffer.BlockCopy(file, (int)image.IconEntry.ImageOffset, resource, 4, (int)image.IconEntry.BytesInRes);
-                var handle = CreateIconFromResourceEx(resource, resource.Length, false, 0x00030000, image.Width, image.Height, 0);
-                if (handle == IntPtr.Zero)
-                {
-                    Log.Warning($"The system refused a {image.Width}x{image.Height} cursor; the arrow is used");
-                    return System.Windows.Forms.Cursors.Arrow;
-                }
-
-                KnownCursors[key] = handle;
                 return new Cursor(handle);
             }
         }
