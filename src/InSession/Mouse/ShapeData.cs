@@ -16,13 +16,8 @@ namespace WorkSpacesClient.Windows.InSession.Mouse
 
         public ShapeData(ShapeData shape)
         {
-            ShapeDataType = shape.ShapeDataType;
-            Width = shape.Width;
-            Height = shape.Height;
-            HotspotX = shape.HotspotX;
-            HotspotY = shape.HotspotY;
-            AndDepth = shape.AndDepth;
-            Data = shape.Data;
+            (ShapeDataType, Width, Height, HotspotX, HotspotY, AndDepth, Data) =
+                (shape.ShapeDataType, shape.Width, shape.Height, shape.HotspotX, shape.HotspotY, shape.AndDepth, shape.Data);
         }
 
         public ShapeDataType ShapeDataType { get; set; }
@@ -39,31 +34,15 @@ namespace WorkSpacesClient.Windows.InSession.Mouse
 
         public byte[] Data { get; set; }
 
-        /// <summary>
-        /// A cursor file holds at most 256 x 256 pixels, with the hotspot inside them.
-        /// </summary>
-        public bool IsValid()
-        {
-            if (Data == null || Width <= 0 || Height <= 0 || Width > 256 || Height > 256
-                || HotspotX < 0 || HotspotX >= Width || HotspotY < 0 || HotspotY >= Height)
-            {
-                return false;
-            }
+        // A cursor file holds at most 256 x 256 pixels, with the hotspot inside them.
+        public bool IsValid() =>
+            Data != null && Width > 0 && Height > 0 && Width <= 256 && Height <= 256
+            && HotspotX >= 0 && HotspotX < Width && HotspotY >= 0 && HotspotY < Height
+            && Data.Length == (ShapeDataType == ShapeDataType.Masked && AndDepth == 1 ? 2 * Height * ((Width + 7) / 8) : Width * Height * 4);
 
-            var expected = ShapeDataType == ShapeDataType.Masked && AndDepth == 1
-                ? 2 * Height * ((Width + 7) / 8)
-                : Width * Height * 4;
-            return Data.Length == expected;
-        }
+        public void LogCursor() => Log.Verbose($"Cursor data: {BitConverter.ToString(Data ?? new byte[0])}");
 
-        public void LogCursor()
-        {
-            Log.Verbose($"Cursor data: {BitConverter.ToString(Data ?? new byte[0])}");
-        }
-
-        public void LogCursorSummary()
-        {
+        public void LogCursorSummary() =>
             Log.Verbose($"Cursor {ShapeDataType} {Width}x{Height}, hotspot {HotspotX},{HotspotY}, AND depth {AndDepth}, {Data?.Length ?? 0} bytes");
-        }
     }
 }

@@ -7,24 +7,20 @@ namespace WorkSpacesClient.Windows.InSession.Mouse
     /// <summary>
     /// Sends a session window's pointer input to the desktop, with the buttons held so far.
     /// Positions are pixels of the window's display; agentPerceivedRect is that display's area
-    /// on the desktop.
+    /// on the desktop. Wheel deltas are in wheel units (120 a notch), positive away from the user.
     /// </summary>
     public class WindowsMouseEventHandler
     {
         private readonly IMouseEventProtocolAdapter _protocolAdapter;
-        private bool _leftPressed;
-        private bool _middlePressed;
-        private bool _rightPressed;
+        private bool _leftPressed, _middlePressed, _rightPressed;
 
         public WindowsMouseEventHandler(IMouseEventProtocolAdapter protocolAdapter)
         {
             _protocolAdapter = protocolAdapter;
         }
 
-        public void MouseMoved(int x, int y, Rectangle agentPerceivedRect)
-        {
+        public void MouseMoved(int x, int y, Rectangle agentPerceivedRect) =>
             _protocolAdapter.SendMouseMoveEvent(x, y, agentPerceivedRect, State(0));
-        }
 
         public void ButtonChanged(MouseAdapter.MouseButtonChanged button, bool isPressed, int x, int y, Rectangle agentPerceivedRect)
         {
@@ -46,23 +42,12 @@ namespace WorkSpacesClient.Windows.InSession.Mouse
             _protocolAdapter.SendMouseEvent(x, y, agentPerceivedRect, State(0), button);
         }
 
-        /// <summary>
-        /// delta is in wheel units (120 a notch), positive away from the user.
-        /// </summary>
-        public void WheelMoved(int delta, int x, int y, Rectangle agentPerceivedRect)
-        {
+        public void WheelMoved(int delta, int x, int y, Rectangle agentPerceivedRect) =>
             _protocolAdapter.SendMouseEvent(x, y, agentPerceivedRect, State(delta), MouseAdapter.MouseButtonChanged.Wheel);
-        }
 
-        private MouseAdapter.MouseButtonPressedState State(int wheelDelta)
+        private MouseAdapter.MouseButtonPressedState State(int wheelDelta) => new MouseAdapter.MouseButtonPressedState
         {
-            return new MouseAdapter.MouseButtonPressedState
-            {
-                LeftPressed = _leftPressed,
-                MiddlePressed = _middlePressed,
-                RightPressed = _rightPressed,
-                MouseWheelChangedY = wheelDelta
-            };
-        }
+            LeftPressed = _leftPressed, MiddlePressed = _middlePressed, RightPressed = _rightPressed, MouseWheelChangedY = wheelDelta
+        };
     }
 }

@@ -15,12 +15,7 @@ namespace WorkSpacesClient.Windows.InSession.Pcoip
         private struct NativeCursorShape
         {
             public int shape_type; // 0 image, 1 masked
-            public int width;
-            public int height;
-            public int hotspot_x;
-            public int hotspot_y;
-            public int and_depth;
-            public int data_size;
+            public int width, height, hotspot_x, hotspot_y, and_depth, data_size;
             public IntPtr data;
         }
 

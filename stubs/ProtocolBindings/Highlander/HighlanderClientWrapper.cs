@@ -2,34 +2,23 @@
 // the plugins register with), which no registry serves. It behaves as a client that reaches no
 // host: each connection attempt ends, on the client's own thread, through the state callback
 // (cause: host not found when no host is given, refused otherwise); so no policy, frame, lock-key
-// report or statistic ever comes, and input and layout requests are dropped.
+// report (bits: 1 Caps, 2 Num, 4 Scroll, 8 Kana) or statistic ever comes, and what the program
+// sends (keys, pointer, layout as x, y, width, height per display, display buffers) is dropped.
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 
 public delegate void CsCallback_session_state(int state, int cause, IntPtr user_arg);
 
-// locks: 1 Caps Lock, 2 Num Lock, 4 Scroll Lock, 8 Kana.
 public delegate void CsCallback_session_keyboard_locks(uint locks, IntPtr user_arg);
 
 public delegate void CsCallback_session_frame(int display, int x, int y, int width, int height, IntPtr user_arg);
 
 public static class HighlanderClientWrapper
 {
-    public const int SESSION_CONNECTED = 1;
-    public const int SESSION_RECONNECTING = 2;
-    public const int SESSION_DISCONNECTED = 3;
-
-    public const int CAUSE_NONE = 0;
-    public const int CAUSE_HOST_NOT_FOUND = 1;
-    public const int CAUSE_CONNECTION_REFUSED = 2;
-    public const int CAUSE_CONNECTION_LOST = 3;
-    public const int CAUSE_HOST_CLOSED = 4;
-    public const int CAUSE_USER_LOGGED_OFF = 5;
-
-    public const int STAT_SSIG_COMPLETED = 0;
-    public const int STAT_STREAMING = 1;
-    public const int STAT_ROUND_TRIP_TIME = 2;
+    public const int SESSION_CONNECTED = 1, SESSION_RECONNECTING = 2, SESSION_DISCONNECTED = 3;
+    public const int CAUSE_HOST_NOT_FOUND = 1, CAUSE_CONNECTION_REFUSED = 2, CAUSE_CONNECTION_LOST = 3, CAUSE_HOST_CLOSED = 4;
+    public const int STAT_SSIG_COMPLETED = 0, STAT_STREAMING = 1, STAT_ROUND_TRIP_TIME = 2;
 
     public static void session_connect(string host, int port, string session_id, string auth_token,
         CsCallback_session_state state_callback, CsCallback_session_keyboard_locks locks_callback, IntPtr user_arg)
@@ -42,24 +31,13 @@ public static class HighlanderClientWrapper
     {
     }
 
-    /// <summary>
-    /// The policies the host sent (plugin switches, 0 = off); none without a host.
-    /// </summary>
-    public static Dictionary<string, int> session_policies_get()
-    {
-        return new Dictionary<string, int>();
-    }
+    public static Dictionary<string, int> session_policies_get() => new Dictionary<string, int>();
 
-    /// <summary>
-    /// Where the display's frames are drawn (32-bit pixels); a zero buffer releases the display.
-    /// </summary>
+    // A zero buffer releases the display.
     public static void session_display_set(int display, IntPtr buffer, int width, int height, CsCallback_session_frame callback, IntPtr user_arg)
     {
     }
 
-    /// <summary>
-    /// areas: x, y, width and height of each display, the primary one at 0,0.
-    /// </summary>
     public static void session_layout_request(int[] areas)
     {
     }

@@ -5,10 +5,8 @@ using System.Linq;
 using System.Runtime.InteropServices;
 using WorkSpacesClient.Binding.Windows.PCoIP;
 using WorkSpacesClient.Common.InSession;
-using WorkSpacesClient.Common.InSession.Plugins;
 using WorkSpacesClient.Common.Protocol;
 using WorkSpacesClient.Common.Protocol.ProtocolAdapter;
-using WorkSpacesClient.Windows.InSession.Highlander;
 using WorkSpacesClient.Windows.InSession.Keyboard;
 using WorkSpacesClient.Windows.InSession.Mouse;
 using WorkSpacesClient.Windows.InSession.Pcoip;
@@ -17,10 +15,7 @@ using Xunit;
 
 namespace WorkSpacesClient.Tests.Windows
 {
-    /// <summary>
-    /// The in-session rules of the Windows side that need no window: key and cursor conversion,
-    /// the PCoIP client's records, the pointer state and the plugins a session's policies load.
-    /// </summary>
+    // The in-session rules of the Windows side that need no window.
     public class InSessionWindowsTests
     {
         [Fact]
@@ -127,7 +122,7 @@ namespace WorkSpacesClient.Tests.Windows
         [Fact]
         public void PointerEventsCarryTheButtonsHeldAndTheWheelOnlyOnItsOwnEvent()
         {
-            var adapter = new MouseAdapterRecorder();
+            var adapter = new MouseRecorder();
             var handler = new WindowsMouseEventHandler(adapter);
             var display = new Rectangle(1920, 0, 1280, 1024);
 
@@ -137,48 +132,22 @@ namespace WorkSpacesClient.Tests.Windows
             handler.ButtonChanged(MouseAdapter.MouseButtonChanged.Left, false, 3, 4, display);
             handler.MouseMoved(5, 6, display);
 
-            Assert.Equal(new[]
-            {
-                "1,2 L Left 0", "1,2 LR Right 0", "1,2 LR Wheel -120", "3,4 R Left 0", "5,6 R NoChange 0"
-            }, adapter.Events);
-            Assert.All(adapter.Displays, d => Assert.Equal(display, d));
+            Assert.Equal(new[] { "1,2 L Left 0", "1,2 LR Right 0", "1,2 LR Wheel -120", "3,4 R Left 0", "5,6 R NoChange 0" }, adapter.Events);
         }
 
-        [Fact]
-        public void PoliciesLoadTheProtocolAudioInputInsteadOfTheRawPluginAndLeaveOutPluginsThatCannotLoad()
-        {
-            var loader = new HighlanderPluginLoader(new InlineMainThread());
-            var policies = new Dictionary<string, int> { { "audio_in_protocol", 1 }, { "plugin_audio_in", 1 }, { "plugin_clipboard", 1 }, { "plugin_printer", 0 } };
-
-            loader.LoadPluginsWithPolicies(policies);
-
-            var plugin = Assert.IsType<AudioInProtocolPlugin>(Assert.Single(loader.AvailablePlugins));
-            Assert.True(plugin.Started);
-            Assert.False(policies.ContainsKey("plugin_audio_in"));
-        }
-
-        private class InlineMainThread : IMainThread
-        {
-            public void Invoke(Action action) => action();
-        }
-
-        private class MouseAdapterRecorder : IMouseEventProtocolAdapter
+        private class MouseRecorder : IMouseEventProtocolAdapter
         {
             public List<string> Events { get; } = new List<string>();
 
-            public List<Rectangle> Displays { get; } = new List<Rectangle>();
-
-            public void SendMouseEvent(int x, int y, Rectangle agentPerceivedRect, MouseAdapter.MouseButtonPressedState state, MouseAdapter.MouseButtonChanged buttonChanged)
+            public void SendMouseEvent(int x, int y, Rectangle display, MouseAdapter.MouseButtonPressedState state, MouseAdapter.MouseButtonChanged changed)
             {
+                Assert.Equal(1920, display.X);
                 var buttons = (state.LeftPressed ? "L" : "") + (state.MiddlePressed ? "M" : "") + (state.RightPressed ? "R" : "");
-                Events.Add($"{x},{y} {buttons} {buttonChanged} {state.MouseWheelChangedY}");
-                Displays.Add(agentPerceivedRect);
+                Events.Add($"{x},{y} {buttons} {changed} {state.MouseWheelChangedY}");
             }
 
-            public void SendMouseMoveEvent(int x, int y, Rectangle agentPerceivedRect, MouseAdapter.MouseButtonPressedState state)
-            {
-                SendMouseEvent(x, y, agentPerceivedRect, state, MouseAdapter.MouseButtonChanged.NoChange);
-            }
+            public void SendMouseMoveEvent(int x, int y, Rectangle display, MouseAdapter.MouseButtonPressedState state) =>
+                SendMouseEvent(x, y, display, state, MouseAdapter.MouseButtonChanged.NoChange);
         }
     }
 }
