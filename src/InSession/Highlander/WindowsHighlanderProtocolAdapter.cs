@@ -164,19 +164,13 @@ namespace WorkSpacesClient.Windows.InSession.Highlander
 
         public void SyncLockKeys(LockKeyStates newLockKeyStates, LockKeyStates existingLockKeyStates)
         {
-            if (newLockKeyStates == null || existingLockKeyStates == null)
+            var (now, was) = (newLockKeyStates, existingLockKeyStates);
+            var toggles = now == null || was == null ? new Keys[0] : new[]
             {
-                return;
-            }
-
-            var toggles = new[]
-            {
-                (newLockKeyStates.CapsLock != existingLockKeyStates.CapsLock, Keys.CapsLock),
-                (newLockKeyStates.NumLock != existingLockKeyStates.NumLock, Keys.NumLock),
-                (newLockKeyStates.ScrollLock != existingLockKeyStates.ScrollLock, Keys.Scroll),
-                (newLockKeyStates.Kana != existingLockKeyStates.Kana, Keys.KanaMode)
+                now.CapsLock != was.CapsLock ? Keys.CapsLock : 0, now.NumLock != was.NumLock ? Keys.NumLock : 0,
+                now.ScrollLock != was.ScrollLock ? Keys.Scroll : 0, now.Kana != was.Kana ? Keys.KanaMode : 0
             };
-            foreach (var (_, key) in toggles.Where(t => t.Item1))
+            foreach (var key in toggles.Where(k => k != 0))
             {
                 VirtualKeyCodeDown((int)key);
                 VirtualKeyCodeUp((int)key);

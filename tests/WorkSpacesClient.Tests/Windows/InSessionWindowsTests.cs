@@ -90,33 +90,26 @@ namespace WorkSpacesClient.Tests.Windows
         [Fact]
         public void ThePcoipKeyboardAndCursorReportsAreRead()
         {
+            // Test memory, left to the process.
             var memory = Marshal.AllocHGlobal(64);
             var pixels = Marshal.AllocHGlobal(8);
-            try
-            {
-                Marshal.StructureToPtr(new NativeKeyboardState { locks_is_valid = 1, locks = 0b1010 }, memory, false);
-                var locks = PcoipKeyboardStateMapper.MapFrom(PcoipKeyboardStateMapper.MapFrom(memory));
-                Assert.Equal((false, true, false, true), (locks.CapsLock, locks.NumLock, locks.ScrollLock, locks.Kana));
+            Marshal.StructureToPtr(new NativeKeyboardState { locks_is_valid = 1, locks = 0b1010 }, memory, false);
+            var locks = PcoipKeyboardStateMapper.MapFrom(PcoipKeyboardStateMapper.MapFrom(memory));
+            Assert.Equal((false, true, false, true), (locks.CapsLock, locks.NumLock, locks.ScrollLock, locks.Kana));
 
-                Marshal.Copy(new byte[] { 1, 2, 3, 4, 5, 6, 7, 8 }, 0, pixels, 8);
-                foreach (var (offset, value) in new[] { (0, 0), (4, 2), (8, 1), (12, 1), (16, 0), (20, 32), (24, 8) })
-                {
-                    Marshal.WriteInt32(memory, offset, value);
-                }
-
-                Marshal.WriteIntPtr(memory, IntPtr.Size == 8 ? 32 : 28, pixels);
-                var shape = PCoIPCursorCallbackMapper.MapPointerToShapeData(memory);
-                Assert.Equal((ShapeDataType.Image, 2, 1, 1, 32), (shape.ShapeDataType, shape.Width, shape.Height, shape.HotspotX, shape.AndDepth));
-                Assert.Equal(new byte[] { 1, 2, 3, 4, 5, 6, 7, 8 }, shape.Data);
-                Assert.True(shape.IsValid());
-                Assert.Equal(new Point(2, 1), PCoIPCursorCallbackMapper.MapPointerToCursorLocation(memory + 4));
-                Assert.False(PCoIPCursorCallbackMapper.MapPointerToVisibility(memory + 16));
-            }
-            finally
+            Marshal.Copy(new byte[] { 1, 2, 3, 4, 5, 6, 7, 8 }, 0, pixels, 8);
+            foreach (var (offset, value) in new[] { (0, 0), (4, 2), (8, 1), (12, 1), (16, 0), (20, 32), (24, 8) })
             {
-                Marshal.FreeHGlobal(memory);
-                Marshal.FreeHGlobal(pixels);
+                Marshal.WriteInt32(memory, offset, value);
             }
+
+            Marshal.WriteIntPtr(memory, IntPtr.Size == 8 ? 32 : 28, pixels);
+            var shape = PCoIPCursorCallbackMapper.MapPointerToShapeData(memory);
+            Assert.Equal((ShapeDataType.Image, 2, 1, 1, 32), (shape.ShapeDataType, shape.Width, shape.Height, shape.HotspotX, shape.AndDepth));
+            Assert.Equal(new byte[] { 1, 2, 3, 4, 5, 6, 7, 8 }, shape.Data);
+            Assert.True(shape.IsValid());
+            Assert.Equal(new Point(2, 1), PCoIPCursorCallbackMapper.MapPointerToCursorLocation(memory + 4));
+            Assert.False(PCoIPCursorCallbackMapper.MapPointerToVisibility(memory + 16));
         }
 
         [Fact]
