@@ -62,6 +62,8 @@ namespace WorkSpacesClient.Windows.InSession.Highlander
 
         public IAVPlugin AVPlugin => _pluginLoader.AvailablePlugins.OfType<IAVPlugin>().FirstOrDefault();
 
+        public HighlanderPluginLoader PluginLoader => _pluginLoader;
+
         public bool ShuttingDown { set => _isShuttingDown = value; }
 
         public bool SafeTerminateAfterExit => true;

@@ -7,6 +7,7 @@ using WorkSpacesClient.Common.InSession;
 using WorkSpacesClient.Common.UseCases.MenuUseCase;
 using WorkSpacesClient.Windows.Infrastructure;
 using WorkSpacesClient.Windows.Infrastructure.Dialog;
+using WorkSpacesClient.Windows.ipc;
 using WorkSpacesClient.Windows.InSession;
 using WorkSpacesClient.Windows.InSession.Highlander;
 using WorkSpacesClient.Windows.InSession.Pcoip;
@@ -54,12 +55,14 @@ namespace WorkSpacesClient.Windows.UI.Injection
                 .OnActivated(e => e.Instance.Scope = e.Context.Resolve<ILifetimeScope>());
             builder.RegisterType<DialogWindow>().AsSelf();
             builder.RegisterType<DispatcherMainThread>().As<IMainThread>().SingleInstance();
+            builder.RegisterType<AuthDelegatorClient>().AsSelf().SingleInstance();
 
             builder.RegisterType<WindowsSessionFactory>().AsSelf().AsImplementedInterfaces().SingleInstance();
             builder.RegisterType<WindowsPcoipProtocolAdapter>().AsSelf();
             builder.RegisterType<WindowsHighlanderProtocolAdapter>().AsSelf();
             builder.RegisterType<HighlanderPluginLoader>().AsSelf();
             builder.RegisterType<UsbDevicesWatcher>().AsImplementedInterfaces().SingleInstance();
+            builder.RegisterType<SessionRedirectableDevices>().AsImplementedInterfaces().SingleInstance();
             builder.RegisterType<WindowsDevice>().AsImplementedInterfaces().SingleInstance();
             builder.RegisterType<WindowsTimeZoneService>().AsImplementedInterfaces().SingleInstance();
             builder.RegisterType<WorkSpacesClient.Windows.Infrastructure.Diagnostics.PerformanceCounter>().AsImplementedInterfaces().SingleInstance();

@@ -1,6 +1,7 @@
 using WorkSpacesClient.Common.Entity;
 using WorkSpacesClient.Common.UseCases.ErrorUseCase;
 using WorkSpacesClient.Common.UseCases.HighlanderHomerunUseCase;
+using WorkSpacesClient.Common.UseCases.RegistrationUseCase;
 using WorkSpacesClient.Windows.Infrastructure;
 using WorkSpacesClient.Windows.InSession;
 using WorkSpacesClient.Windows.UseCases.ErrorUseCase;
