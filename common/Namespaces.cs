@@ -55,3 +55,10 @@ namespace WorkSpacesClient.Common.UseCases.CommonCompositionRoot
     {
     }
 }
+
+namespace WorkSpacesClient.Common.Resources.Properties
+{
+    internal static class NamespaceAnchor
+    {
+    }
+}
