@@ -32,14 +32,12 @@ namespace WorkSpacesClient.Windows.Extensions
                 if (!enumType.IsEnum)
                     throw new ArgumentException("Type must be an Enum.");
 
-                _enumType = value;
+                _enumType = enumType;
             }
         }
 
         public override object ProvideValue(IServiceProvider serviceProvider)
         {
-            // For a nullable type Enum.GetValues throws, because it is given the stored Nullable
-            // type rather than the underlying enum.
             return Enum.GetValues(EnumType)
                 .Cast<object>()
                 .Select(enumValue => new EnumerationMember
