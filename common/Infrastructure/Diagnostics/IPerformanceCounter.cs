@@ -2,7 +2,7 @@ namespace WorkSpacesClient.Common.Infrastructure.Diagnostics
 {
     public interface IPerformanceCounter
     {
-        int PrivateByte { get; }
+        long PrivateByte { get; }
 
         int ProcessorTime { get; }
     }

@@ -45,15 +45,13 @@ namespace WorkSpacesClient.Windows.Infrastructure.Diagnostics
         /// Use PerformanceCounters to count the private bytes of this process (AKA private working set)
         /// </summary>
         /// <returns>Bytes of memory being used or 0 on error</returns>
-        public int PrivateByte
+        public long PrivateByte
         {
             get
             {
                 if (privateByteCounter != null)
                 {
-                    // Private bytes is rounded to int, so values above about 2 GB overflow the
-                    // cast.
-                    return (int)Math.Round(privateByteCounter.NextValue());
+                    return (long)Math.Round(privateByteCounter.NextValue());
                 }
                 return 0;
             }
