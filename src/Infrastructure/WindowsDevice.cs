@@ -58,15 +58,14 @@ namespace WorkSpacesClient.Windows.Infrastructure
                 return "https://client-updates.example/";
             }
             
-            // May return null when the setting is absent, and GetCustomUpdateUrl would then yield
-            // just "custom".
+            // May return null when the setting is absent.
             return ConfigurationManager.AppSettings.Get(UPDATE_URL_KEY);
         }
 
         /// <inheritdoc />
         public string GetCustomUpdateUrl(Region region)
         {
-            return GetUpdateUrl(region) + "custom";
+            return GetUpdateUrl(region) is string updateUrl ? updateUrl + "custom" : null;
         }
 
         /// <inheritdoc />
@@ -82,9 +81,8 @@ namespace WorkSpacesClient.Windows.Infrastructure
             string result = null;
             try
             {
-                // Takes the first IPv4 unicast address of the first interface that is up. An
-                // interface with no IPv4 address yields null and ends the search, because
-                // FirstOrDefault stops on the first element even when it is null.
+                // Takes the first IPv4 unicast address of the interfaces that are up, skipping
+                // interfaces with no IPv4 address.
                 result = NetworkInterface.GetAllNetworkInterfaces()
                     .Where(nic => nic.OperationalStatus == OperationalStatus.Up)
                     .Select(nic =>
@@ -105,15 +103,14 @@ namespace WorkSpacesClient.Windows.Infrastructure
                             .FirstOrDefault(s => s.Address.AddressFamily == System.Net.Sockets.AddressFamily.InterNetwork)?.Address
                             .ToString();
                     })
-                    .FirstOrDefault();
+                    .FirstOrDefault(ip => ip != null);
             }
             catch (NetworkInformationException ex)
             {
                 Log.Debug($"GetAllNetworkInterfaces fails: {ex}");
             }
             
-            // Null, empty or whitespace results, including an interface with no IPv4 address, are
-            // all reported as "Unknown".
+            // Null, empty or whitespace results are all reported as "Unknown".
             if (!string.IsNullOrWhiteSpace(result))
             {
                 return result;
