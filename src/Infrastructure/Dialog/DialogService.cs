@@ -32,12 +32,13 @@ namespace WorkSpacesClient.Windows.Infrastructure.Dialog
             viewModel.SetDialogWindow(dialog);
             _viewToViewModelMapper.MapViewModelToView(dialog, viewModel);
 
-            // The presenter is disposed only when the window closes. A failure is logged and
-            // rethrown on the UI thread.
+            // The presenter and view model are disposed only when the window closes. A failure is
+            // logged and rethrown on the UI thread.
             dialog.Closed += (sender, args) =>
             {
                 try
                 {
+                    viewModel.OnDispose();
                     presenter.Dispose();
                 }
                 catch (Exception ex)

@@ -5,8 +5,8 @@ using WorkSpacesClient.Common.Services.Localization;
 namespace WorkSpacesClient.Windows.Infrastructure.Dialog
 {
     /// <summary>
-    /// Base for dialog view models. SetDialogWindow must run before any language change or
-    /// CloseDialog, or _dialogWindow is null.
+    /// Base for dialog view models. SetDialogWindow must run before CloseDialog, or _dialogWindow
+    /// is null.
     /// </summary>
     public abstract class DialogViewModelBase<TPresenterInput> : WindowsViewModelBase<TPresenterInput> where TPresenterInput : class
     {
@@ -16,14 +16,19 @@ namespace WorkSpacesClient.Windows.Infrastructure.Dialog
 
         protected DialogViewModelBase()
         {
-            // Subscribes to a shared manager and never unsubscribes, so the manager keeps this
-            // instance alive.
+            // Subscribes to a shared manager until OnDispose.
             LocalizedStrings.LocalizationManager.PropertyChanged += OnLanguageChanged;
         }
 
         protected void OnLanguageChanged(object sender, PropertyChangedEventArgs e)
         {
-            _dialogWindow.SetTitle(DialogTitle);
+            _dialogWindow?.SetTitle(DialogTitle);
+        }
+
+        public override void OnDispose()
+        {
+            LocalizedStrings.LocalizationManager.PropertyChanged -= OnLanguageChanged;
+            base.OnDispose();
         }
 
         public virtual void SetDialogWindow(IDialogWindow dialogWindow)
