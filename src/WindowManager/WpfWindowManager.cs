@@ -137,14 +137,10 @@ namespace WorkSpacesClient.Windows.WindowManager
         }
 
         /// <summary>
-        /// A null cursor is ignored rather than applied to the windows.
+        /// A null cursor hides the pointer in the windows.
         /// </summary>
         public void UpdateCursor(Cursor cursor)
         {
-            if (cursor == null)
-            {
-                return;
-            }
             ExecuteOnMainThread(() =>
             {
                 foreach (var window in _sessionWindows)
