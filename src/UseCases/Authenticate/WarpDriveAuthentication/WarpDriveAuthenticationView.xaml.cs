@@ -129,6 +129,7 @@ namespace WorkSpacesClient.Windows.UseCases.Authenticate.WarpDriveAuthentication
             // The URL is kept before loading so it is still on hand after navigation moves the
             // browser elsewhere.
             _wdUrl = url;
+            _isLoadStopped = false;
             CWBrowser.SafeLoadUrl(url);
         }
 
@@ -323,7 +324,7 @@ namespace WorkSpacesClient.Windows.UseCases.Authenticate.WarpDriveAuthentication
             }
 
             // Once a navigation has been intercepted and loading stopped, later state changes are
-            // ignored; the flag is never reset here.
+            // ignored until SetBrowserUrl loads a page again.
             if (!_isLoadStopped)
             {
                 var uri = new Uri(_loadingUrl);
