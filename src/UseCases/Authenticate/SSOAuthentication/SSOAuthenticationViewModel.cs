@@ -76,6 +76,7 @@ namespace WorkSpacesClient.Windows.UseCases.Authenticate.SSOAuthentication
         public void SetSignInUrl(string ssoInitiateUrl)
         {
             _ssoInitiateUrl = ssoInitiateUrl;
+            ShowErrorPage = false;
             StartAuthHandler();
         }
 
@@ -84,7 +85,7 @@ namespace WorkSpacesClient.Windows.UseCases.Authenticate.SSOAuthentication
             OpenSignInWithDefaultBrowser();
         }
 
-        private void StartAuthHandler()
+        private async void StartAuthHandler()
         {
             // Try to start _ssoAuthHandler once _ssoInitiateUrl is ready
             try
@@ -101,7 +102,7 @@ namespace WorkSpacesClient.Windows.UseCases.Authenticate.SSOAuthentication
                 _ssoAuthHandler = new SSOAuthenticationIpcHandler(
                     Presenter,
                     SynchronizationContext.Current);
-                _ssoAuthHandler.StartServer(sessionId);
+                await _ssoAuthHandler.StartServer(sessionId);
             }
             catch
             {
