@@ -1,10 +1,14 @@
+using System;
+using System.Threading.Tasks;
 using System.Windows;
 using Autofac;
 using WorkSpacesClient.Common.Infrastructure.Diagnostics;
 using WorkSpacesClient.Common.Services.Localization;
+using WorkSpacesClient.Common.UseCases.CommonGateways;
 using WorkSpacesClient.Common.UseCases.SettingUseCase;
 using WorkSpacesClient.Common.UseCases.ShellUseCase;
 using WorkSpacesClient.Common.UseCases.StartupUseCase;
+using WorkSpacesClient.Windows.ipc;
 using WorkSpacesClient.Windows.UI.Injection;
 using WorkSpacesClient.Windows.UseCases.ShellUseCase;
 using WorkSpacesClient.Windows.WindowManager;
@@ -41,6 +45,35 @@ namespace WorkSpacesClient.Windows
             Activated += (sender, args) => windowManager.HandleWindowActivated();
 
             _container.Resolve<StartupPresenter>().BeginUseCase(e.Args);
+            if (_container.Resolve<CliGateway>().StartUpConfig is AuthProcessConfig)
+            {
+                _ = TakeMainWindowPlaceAsync(mainWindow);
+            }
+        }
+
+        /// <summary>
+        /// The sign-in helper opens where the main process's window stands, then tells the main
+        /// process to hide its window while the helper's is up.
+        /// </summary>
+        private async Task TakeMainWindowPlaceAsync(Window window)
+        {
+            try
+            {
+                var client = _container.Resolve<AuthDelegatorClient>();
+                var config = await client.ReceiveAppConfigAsync().ConfigureAwait(true);
+                window.Left = config.Left;
+                window.Top = config.Top;
+                if (config.State == ipc.model.WindowZLayerState.Minimized)
+                {
+                    window.WindowState = WindowState.Minimized;
+                }
+
+                await client.SendUiReadyMessageAsync().ConfigureAwait(true);
+            }
+            catch (Exception ex)
+            {
+                Log.Warning($"The main process's window could not be followed: {ex.Message}");
+            }
         }
 
         protected override void OnExit(ExitEventArgs e)

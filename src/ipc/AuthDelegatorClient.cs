@@ -28,6 +28,18 @@ namespace WorkSpacesClient.Windows.ipc
             _cliGateway = cliGateway;
         }
 
+        public async Task<AppConfig> ReceiveAppConfigAsync()
+        {
+            var client = await ConnectAsync().ConfigureAwait(false);
+            return await client.ReceiveAppConfigAsync().ConfigureAwait(false);
+        }
+
+        public async Task SendUiReadyMessageAsync()
+        {
+            var client = await ConnectAsync().ConfigureAwait(false);
+            await client.SendUiReadyMessageAsync().ConfigureAwait(false);
+        }
+
         public async Task<string> ReceiveEncryptionKeyAsync()
         {
             var client = await ConnectAsync().ConfigureAwait(false);

@@ -13,6 +13,7 @@ using WorkSpacesClient.Common.UseCases.CommonGateways;
 using WorkSpacesClient.Tests.StartupMenu;
 using WorkSpacesClient.Windows.ipc;
 using WorkSpacesClient.Windows.ipc.model;
+using model = WorkSpacesClient.Windows.ipc.model;
 using WorkSpacesClient.Windows.UseCases.Authenticate.AuthDelegation;
 using WorkSpacesClient.Windows.UseCases.Authenticate.SSOAuthentication;
 using Xunit;
@@ -25,11 +26,13 @@ namespace WorkSpacesClient.Tests.Windows
     public class IpcTests
     {
         [Fact]
-        public async Task TheHelpersCredentialReachesTheMainProcessAndCompletesTheSignIn()
+        public async Task TheHelperFollowsTheMainWindowAndItsCredentialCompletesTheSignIn()
         {
             var (output, log) = Recorder.Of<IAuthDelegationPresenterOutput>();
             log.Returns["GetEncryptionKey"] = Task.FromResult("public-key");
             log.Returns["ReceiveCredential"] = Task.CompletedTask;
+            log.Returns["GetWindowPosition"] = Task.FromResult(new Point(30, 40));
+            log.Returns["GetWindowZLayerState"] = Task.FromResult(Common.Entity.WindowZLayerState.Minimized);
             var handler = new AuthDelegationHandler(output);
             var pipeName = "signin-test-" + Guid.NewGuid().ToString("N");
             await handler.StartServer(pipeName, "CODE");
@@ -38,6 +41,10 @@ namespace WorkSpacesClient.Tests.Windows
             var client = new AuthDelegatorClient(cli);
             try
             {
+                var mainWindow = await client.ReceiveAppConfigAsync();
+                Assert.Equal((30.0, 40.0, model.WindowZLayerState.Minimized), (mainWindow.Left, mainWindow.Top, mainWindow.State));
+                await client.SendUiReadyMessageAsync();
+                Assert.Contains("HideUi", log.Calls);
                 Assert.Equal("public-key", await client.ReceiveEncryptionKeyAsync());
                 await client.SendCredentialsAsync(new SecuredCredential { UserName = "user", AuthCode = "code" },
                     new AppConfig { Left = 10, Top = 20, ProxyConfig = new ProxyConfig() });
