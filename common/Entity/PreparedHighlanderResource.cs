@@ -8,8 +8,6 @@ namespace WorkSpacesClient.Common.Entity
     /// </summary>
     public class PreparedHighlanderResource
     {
-        public string WorkspaceId { get; set; }
-
         public string Host { get; set; }
 
         public int Port { get; set; }

@@ -25,10 +25,7 @@ namespace WorkSpacesClient.Common.WindowManager
         protected readonly IInSessionRouter _inSessionRouter;
         protected readonly DisconnectEvent _disconnectEvent;
         protected readonly ProtocolManager _protocolManager;
-        protected readonly IDialogService _dialogService;
         protected readonly ISettingsInteractor _settingsInteractor;
-        protected readonly MenuInteractor _menuInteractor;
-        protected readonly ISessionManager _sessionManager;
         protected readonly InSessionInteractor _inSessionInteractor;
 
         protected readonly List<TWindow> _sessionWindows = new List<TWindow>();
@@ -51,10 +48,7 @@ namespace WorkSpacesClient.Common.WindowManager
             _inSessionRouter = inSessionRouter;
             _disconnectEvent = disconnectEvent;
             _protocolManager = protocolManager;
-            _dialogService = dialogService;
             _settingsInteractor = settingsInteractor;
-            _menuInteractor = menuInteractor;
-            _sessionManager = sessionManager;
             _inSessionInteractor = inSessionInteractor;
         }
 

@@ -37,11 +37,6 @@ namespace WorkSpacesClient.Windows.UI
             }
         }
 
-        public void RaiseCanExecuteChanged()
-        {
-            CommandManager.InvalidateRequerySuggested();
-        }
-
         private static T Convert(object parameter)
         {
             if (parameter is T value)

@@ -104,7 +104,6 @@ namespace ServiceStandIn
 
                 return new BrokerAllocateResourceResponseDto
                 {
-                    WorkspaceId = desktop.WorkspaceId,
                     Protocol = desktop.Protocol,
                     Host = StreamingHost,
                     Port = _data.StreamingPort,

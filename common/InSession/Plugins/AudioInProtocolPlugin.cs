@@ -17,20 +17,13 @@ namespace WorkSpacesClient.Common.InSession.Plugins
 
         public PluginType PluginType => PluginType.AudioIn;
 
-        public bool Started { get; private set; }
-
         public void Start()
         {
-            _mainThread.Invoke(() =>
-            {
-                Started = true;
-                Log.Info("Audio input over the protocol started");
-            });
+            _mainThread.Invoke(() => Log.Info("Audio input over the protocol started"));
         }
 
         public void Cleanup()
         {
-            Started = false;
             Log.Info("Audio input over the protocol stopped");
         }
     }

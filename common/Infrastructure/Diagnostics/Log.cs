@@ -26,11 +26,7 @@ namespace WorkSpacesClient.Common.Infrastructure.Diagnostics
 
         public static void Info(string message) => Write(LogLevel.Info, message);
 
-        public static void Info(string format, params object[] args) => Write(LogLevel.Info, Format(format, args));
-
         public static void Warning(string message) => Write(LogLevel.Warning, message);
-
-        public static void Warning(string format, params object[] args) => Write(LogLevel.Warning, Format(format, args));
 
         public static void Error(string message) => Write(LogLevel.Error, message);
 

@@ -9,8 +9,6 @@ namespace WorkSpacesClient.Common.UseCases.CommonGateways
     /// </summary>
     public class BrokerAllocateResourceResponseDto
     {
-        public string WorkspaceId { get; set; }
-
         public Protocols Protocol { get; set; }
 
         public string Host { get; set; }
@@ -31,7 +29,7 @@ namespace WorkSpacesClient.Common.UseCases.CommonGateways
 
         public PreparedHighlanderResource ToPreparedHighlanderResource()
         {
-            return new PreparedHighlanderResource { WorkspaceId = WorkspaceId, Host = Host, Port = Port, SessionId = SessionId, AuthToken = ConnectionToken };
+            return new PreparedHighlanderResource { Host = Host, Port = Port, SessionId = SessionId, AuthToken = ConnectionToken };
         }
 
         public PcoipAllocatedResource ToPcoipAllocatedResource()

@@ -34,32 +34,21 @@ namespace WorkSpacesClient.Common.UseCases.HighlanderHomerunUseCase
 
         public Task Connect(HomerunConfig config)
         {
-            var hostIp = Field(Output.HostIP, config?.HostIP);
-            var hostname = Field(Output.Hostname, config?.Hostname);
-            var host = hostIp ?? hostname;
+            var host = Field(Output.HostIP) ?? Field(Output.Hostname);
             if (host == null)
             {
                 Output.SetStatus(LocalizedStrings.HOMERUN_ERROR_HOST);
                 return Task.CompletedTask;
             }
 
-            if (!int.TryParse(Field(Output.HostPort, config?.HostPort), out var port) || port < 1 || port > 65535)
+            if (!int.TryParse(Output.HostPort, out var port) || port < 1 || port > 65535)
             {
                 Output.SetStatus(LocalizedStrings.HOMERUN_ERROR_PORT);
                 return Task.CompletedTask;
             }
 
             Output.SetStatus(string.Format(LocalizedStrings.HOMERUN_CONNECTING, host, port));
-            var summary = new HighlanderResourceSummary
-            {
-                Host = host,
-                Hostname = hostname ?? host,
-                Port = port,
-                BrokerUrl = Field(Output.CsbUrl, config?.CsbUrl),
-                Username = Field(Output.CsbUsername, config?.CsbUsername),
-                Password = Field(Output.CsbPassword, config?.CsbPassword),
-                ClientVersion = Field(Output.ClientVersion, config?.ClientVersion)
-            };
+            var summary = new HighlanderResourceSummary { Host = host, Port = port };
             try
             {
                 _router.NavigateToHighlanderStreaming(summary);
@@ -74,12 +63,8 @@ namespace WorkSpacesClient.Common.UseCases.HighlanderHomerunUseCase
         }
 
         /// <summary>
-        /// What the form holds, else the config's value; null when both are blank.
+        /// What the form holds, trimmed; null when blank.
         /// </summary>
-        private static string Field(string formValue, string configValue)
-        {
-            var value = string.IsNullOrWhiteSpace(formValue) ? configValue : formValue;
-            return string.IsNullOrWhiteSpace(value) ? null : value.Trim();
-        }
+        private static string Field(string value) => string.IsNullOrWhiteSpace(value) ? null : value.Trim();
     }
 }

@@ -7,7 +7,7 @@ namespace WorkSpacesClient.Common.UseCases.HighlanderHomerunUseCase
     public interface IHighlanderHomerunPresenterInput : IPresenterInputBase
     {
         /// <summary>
-        /// Connects to the host the form names; the form's own fields win over the config given.
+        /// Connects to the host and port the form holds.
         /// </summary>
         Task Connect(HomerunConfig config);
     }

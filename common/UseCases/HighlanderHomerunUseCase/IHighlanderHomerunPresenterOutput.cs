@@ -13,18 +13,10 @@ namespace WorkSpacesClient.Common.UseCases.HighlanderHomerunUseCase
 
         void SetStatus(string message);
 
-        string CsbUrl { get; }
-
-        string CsbUsername { get; }
-
-        string CsbPassword { get; }
-
         string HostIP { get; }
 
         string Hostname { get; }
 
         string HostPort { get; }
-
-        string ClientVersion { get; }
     }
 }

@@ -20,15 +20,13 @@ namespace WorkSpacesClient.Common.UseCases.PrepareWorkspaceUseCase
     public class PrepareWorkspacePresenter : SessionStatusPresenterBase<IPrepareWorkspacePresenterOutput, IPrepareWorkspaceRouter>, IPrepareWorkspacePresenterInput
     {
         private readonly IWsBrokerGateway _broker;
-        private readonly IInstanceSettingsInteractor _instanceSettingsInteractor;
         private readonly IWspGAChecker _wspGAChecker;
 
         public PrepareWorkspacePresenter(IWsBrokerGateway broker, ISessionManager sessionManager, ICobrandingInteractor cobrandingInteractor,
-            IInstanceSettingsInteractor instanceSettingsInteractor, IWspGAChecker wspGAChecker, IPrepareWorkspaceRouter router)
+            IWspGAChecker wspGAChecker, IPrepareWorkspaceRouter router)
             : base(sessionManager, cobrandingInteractor, router)
         {
             _broker = broker;
-            _instanceSettingsInteractor = instanceSettingsInteractor;
             _wspGAChecker = wspGAChecker;
         }
 
@@ -84,7 +82,6 @@ namespace WorkSpacesClient.Common.UseCases.PrepareWorkspaceUseCase
             Output.SetMessage(string.Format(LocalizedStrings.PREPARE_WORKSPACE_STARTING, workspace.WorkspaceName));
             var resource = await _broker.AllocateResourceAsync(session.CachedAuthCode, workspace.WorkspaceId);
             session.SessionIds.Add(resource.SessionId);
-            _instanceSettingsInteractor.SaveCurrentInstance(resource);
             if (resource.IsSmartCardPinRequired)
             {
                 return r => r.NavigateToSmartCardPinUseCase(resource);

@@ -54,8 +54,6 @@ namespace WorkSpacesClient.Common.UseCases.SettingUseCase
         /// </summary>
         HealthCheckEndpoints HealthCheckEndpoints { get; }
 
-        void SaveHealthCheckEndpoints(HealthCheckEndpoints endpoints);
-
         bool IsWindowFullScreen { get; }
 
         void SaveIsWindowFullScreen(bool isFullScreen);

@@ -83,8 +83,6 @@ namespace WorkSpacesClient.Common.UseCases.SettingUseCase
 
         public HealthCheckEndpoints HealthCheckEndpoints => _settings.HealthCheckEndpoints ?? new HealthCheckEndpoints();
 
-        public void SaveHealthCheckEndpoints(HealthCheckEndpoints endpoints) => Update(s => s.HealthCheckEndpoints = endpoints);
-
         public bool IsWindowFullScreen => _settings.IsWindowFullScreen;
 
         public void SaveIsWindowFullScreen(bool isFullScreen) => Update(s => s.IsWindowFullScreen = isFullScreen);

@@ -1,22 +1,10 @@
 namespace WorkSpacesClient.Common.UseCases.StartupUseCase
 {
     /// <summary>
-    /// The connection-test form: where to connect and as whom.
+    /// The connection-test form's start-up value: the broker address given on the command line.
     /// </summary>
     public class HomerunConfig
     {
         public string CsbUrl { get; set; }
-
-        public string CsbUsername { get; set; }
-
-        public string CsbPassword { get; set; }
-
-        public string HostIP { get; set; }
-
-        public string Hostname { get; set; }
-
-        public string HostPort { get; set; }
-
-        public string ClientVersion { get; set; }
     }
 }

@@ -1,5 +1,5 @@
 // Stand-in for the PCoIP client SDK binding's display-layout array, whose name the program never
-// writes (it is reached through var): native memory for Count display records of five 32-bit
+// writes (it is reached through var): native memory for a number of display records of five 32-bit
 // integers each (x, y, width, height, rotation), the layout the display-layout callback reports
 // too. Its members are left to the mapper that fills one.
 using System;
@@ -13,7 +13,6 @@ namespace WorkSpacesClient.Binding.Windows.PCoIP
 
         public NativeTopologyArray(int count)
         {
-            Count = count;
             Pointer = Marshal.AllocHGlobal(Math.Max(count, 1) * RecordSize);
         }
 
@@ -21,8 +20,6 @@ namespace WorkSpacesClient.Binding.Windows.PCoIP
         {
             Marshal.FreeHGlobal(Pointer);
         }
-
-        public int Count { get; }
 
         public IntPtr Pointer { get; }
     }

@@ -4,6 +4,7 @@ using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading.Tasks;
+using Newtonsoft.Json;
 using WorkSpacesClient.Common.Infrastructure;
 using WorkSpacesClient.Common.UseCases.CoBrandingUseCase;
 using WorkSpacesClient.Common.UseCases.HealthCheckUseCase;
@@ -35,15 +36,11 @@ namespace WorkSpacesClient.Tests.RegistrationSettings
                 var datagram = await echo.ReceiveAsync();
                 await echo.SendAsync(datagram.Buffer, datagram.Buffer.Length, datagram.RemoteEndPoint);
             });
-            var settings = new SettingsInteractor(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName(), "settings.json"));
-            var interactor = new HealthCheckInteractor(settings);
 
-            settings.SaveHealthCheckEndpoints(new HealthCheckEndpoints { InternetHost = "127.0.0.1", InternetPort = open, ServiceHost = "127.0.0.1", ServicePort = closed, GatewayHost = "127.0.0.1", StreamingPort = open, WspPort = open });
-            await RunAsync(interactor, settings);
+            await RunAsync(new HealthCheckEndpoints { InternetHost = "127.0.0.1", InternetPort = open, ServiceHost = "127.0.0.1", ServicePort = closed, GatewayHost = "127.0.0.1", StreamingPort = open, WspPort = open });
             var allOpen = _statuses.Last();
             var roundTripTime = RoundTripTime;
-            settings.SaveHealthCheckEndpoints(new HealthCheckEndpoints { GatewayHost = "127.0.0.1", StreamingPort = closed, WspPort = open });
-            await RunAsync(interactor, settings);
+            await RunAsync(new HealthCheckEndpoints { GatewayHost = "127.0.0.1", StreamingPort = closed, WspPort = open });
             listener.Stop();
 
             Assert.Equal(new[] { Succeeded, Failed, Succeeded, Succeeded, Succeeded }, allOpen.Skip(1));
@@ -52,9 +49,13 @@ namespace WorkSpacesClient.Tests.RegistrationSettings
             Assert.All(_statuses, s => Assert.Equal(6, s.Count));
         }
 
-        private async Task RunAsync(IHealthCheckInteractor interactor, ISettingsInteractor settings)
+        // The endpoints come from the user's settings file alone.
+        private async Task RunAsync(HealthCheckEndpoints endpoints)
         {
-            using var presenter = new HealthCheckPresenter(interactor, settings, new StateManager(), new CobrandingInteractor());
+            var file = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            File.WriteAllText(file, JsonConvert.SerializeObject(new { HealthCheckEndpoints = endpoints }));
+            var settings = new SettingsInteractor(file);
+            using var presenter = new HealthCheckPresenter(new HealthCheckInteractor(settings), settings, new StateManager(), new CobrandingInteractor());
             presenter.SetPresenterOutput(this);
             await presenter.BeginUseCase();
         }

@@ -28,7 +28,6 @@ namespace WorkSpacesClient.Tests.SessionUseCases
     {
         private readonly BrokerStandIn _broker = new BrokerStandIn();
         private readonly SessionManager _sessionManager = new SessionManager();
-        private readonly InstanceSettingsInteractor _instances = new InstanceSettingsInteractor();
         private readonly Recorder _view = new Recorder();
 
         private string SignIn(string user, string authCode = null)
@@ -48,7 +47,7 @@ namespace WorkSpacesClient.Tests.SessionUseCases
             return presenter;
         }
 
-        private Task Prepare() => Attach(new PrepareWorkspacePresenter(_broker, _sessionManager, new CobrandingInteractor(), _instances, new WspGAChecker(), _view)).BeginUseCase();
+        private Task Prepare() => Attach(new PrepareWorkspacePresenter(_broker, _sessionManager, new CobrandingInteractor(), new WspGAChecker(), _view)).BeginUseCase();
 
         [Theory]
         [InlineData("alice", "Highlander WSP")]
@@ -61,8 +60,7 @@ namespace WorkSpacesClient.Tests.SessionUseCases
 
             Assert.Equal(new[] { "SetTitle " + LocalizedStrings.PREPARE_WORKSPACE_TITLE, "SetUsername " + user, "SetRegistrationCode SLiad+ABC123", "SetCancelButton" }, _view.Calls.Take(4));
             Assert.Equal(route, _view.Calls.Last());
-            Assert.Equal(Environment.MachineName, _instances.CurrentInstance.Host);
-            Assert.Equal(_instances.CurrentInstance.SessionId, _sessionManager.CurrentSession.SessionIds.Single());
+            Assert.Single(_sessionManager.CurrentSession.SessionIds);
         }
 
         [Fact]
@@ -104,7 +102,7 @@ namespace WorkSpacesClient.Tests.SessionUseCases
         [Fact]
         public async Task TheConnectionTestFormConnectsToTheHostAndPortItHolds()
         {
-            var presenter = Attach(new HighlanderHomerunPresenter(_view) { startUpConfigDto = new HomerunConfig { CsbUrl = "https://broker.test", HostPort = "4195" } });
+            var presenter = Attach(new HighlanderHomerunPresenter(_view) { startUpConfigDto = new HomerunConfig { CsbUrl = "https://broker.test" } });
             await presenter.BeginUseCase();
             await presenter.Connect(_view.Config);
             _view.Hostname = "localhost";
@@ -114,7 +112,7 @@ namespace WorkSpacesClient.Tests.SessionUseCases
             await presenter.Connect(_view.Config);
 
             Assert.Equal(new[] { "Status " + LocalizedStrings.HOMERUN_ERROR_HOST, "Status " + LocalizedStrings.HOMERUN_ERROR_PORT, "Status " + string.Format(LocalizedStrings.HOMERUN_CONNECTING, "localhost", 4196), "HomerunStreaming" }, _view.Calls);
-            Assert.Equal(new object[] { "localhost", 4196, "https://broker.test" }, new object[] { _view.Summary.Host, _view.Summary.Port, _view.Summary.BrokerUrl });
+            Assert.Equal(new object[] { "localhost", 4196 }, new object[] { _view.Summary.Host, _view.Summary.Port });
         }
 
         [Fact]
@@ -210,13 +208,9 @@ namespace WorkSpacesClient.Tests.SessionUseCases
 
             public void SetHomerunConfig(HomerunConfig homerunConfig) => Config = homerunConfig;
             public void SetStatus(string message) => Calls.Add("Status " + message);
-            public string CsbUrl { get; set; }
-            public string CsbUsername { get; set; }
-            public string CsbPassword { get; set; }
             public string HostIP { get; set; }
             public string Hostname { get; set; }
             public string HostPort { get; set; }
-            public string ClientVersion { get; set; }
             public void NavigateToHighlanderStreaming(HighlanderResourceSummary summary) { Calls.Add("HomerunStreaming"); Summary = summary; }
 
             public void PopulateDeviceList(List<DeviceRedirectionDTO> deviceList) => Calls.Add("Listed " + string.Join(",", deviceList.Select(d => d.DeviceUniqueID)));

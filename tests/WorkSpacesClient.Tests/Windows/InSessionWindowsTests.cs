@@ -82,7 +82,7 @@ namespace WorkSpacesClient.Tests.Windows
             };
 
             var records = TopologyCallbackMapper.MapTopologiesToPcoip(layout);
-            var read = TopologyCallbackMapper.MapPointerToTopologies((uint)records.Count, records.Pointer);
+            var read = TopologyCallbackMapper.MapPointerToTopologies((uint)layout.Count, records.Pointer);
 
             Assert.Equal(layout.Select(t => (t.ScreenArea, t.Rotation)), read.Select(t => (t.ScreenArea, t.Rotation)));
         }
