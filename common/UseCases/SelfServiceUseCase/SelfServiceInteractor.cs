@@ -1,8 +1,6 @@
-using System;
 using System.Threading.Tasks;
 using WorkSpacesClient.Common.Infrastructure;
 using WorkSpacesClient.Common.Infrastructure.Diagnostics;
-using WorkSpacesClient.Common.Services.Localization;
 using WorkSpacesClient.Common.UseCases.CommonGateways.WsBroker;
 using WorkSpacesClient.Common.UseCases.CommonGateways.WsBroker.PerformResourceAction;
 
@@ -39,39 +37,6 @@ namespace WorkSpacesClient.Common.UseCases.SelfServiceUseCase
             request.WorkspaceId = workspace.WorkspaceId;
             Log.Info($"Self-service {request.Action} for desktop {request.WorkspaceId}");
             await _broker.PerformResourceActionAsync(AuthCode, request);
-        }
-
-        /// <summary>
-        /// Runs a request: null when it succeeded, else the message the dialog shows.
-        /// </summary>
-        public static async Task<string> RunAsync(Func<Task> request)
-        {
-            try
-            {
-                await request();
-                return null;
-            }
-            catch (Exception ex)
-            {
-                return ErrorMessageFor(ex);
-            }
-        }
-
-        /// <summary>
-        /// The message a dialog shows for a failed request.
-        /// </summary>
-        public static string ErrorMessageFor(Exception exception)
-        {
-            Log.Warning($"Self-service request failed: {exception.Message}");
-            switch ((exception as WsBrokerException)?.ErrorCode)
-            {
-                case BrokerErrorCode.Unauthorized:
-                    return LocalizedStrings.SELF_SERVICE_ERROR_SIGN_IN;
-                case BrokerErrorCode.WorkspaceBusy:
-                    return LocalizedStrings.SELF_SERVICE_ERROR_BUSY;
-                default:
-                    return LocalizedStrings.SELF_SERVICE_ERROR_FAILED;
-            }
         }
     }
 }

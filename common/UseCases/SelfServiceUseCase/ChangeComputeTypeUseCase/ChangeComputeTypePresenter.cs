@@ -1,5 +1,4 @@
 using System.Threading.Tasks;
-using WorkSpacesClient.Common.Infrastructure;
 using WorkSpacesClient.Common.UseCases.CommonGateways.WsBroker.PerformResourceAction;
 
 namespace WorkSpacesClient.Common.UseCases.SelfServiceUseCase.ChangeComputeTypeUseCase
@@ -8,41 +7,36 @@ namespace WorkSpacesClient.Common.UseCases.SelfServiceUseCase.ChangeComputeTypeU
     /// Offers the compute types with the desktop's current one preselected, and sends the chosen
     /// one to the broker.
     /// </summary>
-    public class ChangeComputeTypePresenter : PresenterBase<IChangeComputeTypePresenterOutput>, IChangeComputeTypePresenterInput
+    public class ChangeComputeTypePresenter : SelfServicePresenterBase<IChangeComputeTypePresenterOutput>, IChangeComputeTypePresenterInput
     {
-        private readonly SelfServiceInteractor _interactor;
         private string _currentComputeType;
 
-        public ChangeComputeTypePresenter(SelfServiceInteractor interactor)
+        public ChangeComputeTypePresenter(SelfServiceInteractor interactor) : base(interactor)
         {
-            _interactor = interactor;
         }
 
         public override async Task BeginUseCase()
         {
-            string currentComputeType = null;
-            var error = await SelfServiceInteractor.RunAsync(async () => currentComputeType = (await _interactor.DescribeWorkspaceAsync()).ComputeType);
-            if (IsDisposed)
+            var workspace = await DescribeWorkspaceAsync();
+            if (workspace == null)
             {
+                if (!IsDisposed)
+                {
+                    Output.CloseDialog();
+                }
+
                 return;
             }
 
-            if (error != null)
-            {
-                Output.ShowErrorWithoutRetry(error);
-                Output.CloseDialog();
-                return;
-            }
-
-            _currentComputeType = currentComputeType;
+            _currentComputeType = workspace.ComputeType;
             var offered = ComputeTypes.FullNames;
-            if (!offered.Contains(currentComputeType))
+            if (!offered.Contains(_currentComputeType))
             {
                 // A type no longer offered is still listed, so that the current one shows.
-                offered.Insert(0, currentComputeType);
+                offered.Insert(0, _currentComputeType);
             }
 
-            Output.SetComputeTypeList(offered, GetShortComputeType(currentComputeType));
+            Output.SetComputeTypeList(offered, GetShortComputeType(_currentComputeType));
         }
 
         public string GetShortComputeType(string computeType)
@@ -62,20 +56,9 @@ namespace WorkSpacesClient.Common.UseCases.SelfServiceUseCase.ChangeComputeTypeU
                 return;
             }
 
-            var error = await SelfServiceInteractor.RunAsync(() => _interactor.PerformAsync(
-                new ResourceActionRequest { Action = ResourceAction.ModifyComputeType, ComputeType = computeType }));
-            if (IsDisposed)
-            {
-                return;
-            }
-
-            if (error == null)
+            if (await PerformAsync(new ResourceActionRequest { Action = ResourceAction.ModifyComputeType, ComputeType = computeType }))
             {
                 Output.CloseDialog();
-            }
-            else
-            {
-                Output.ShowErrorWithoutRetry(error);
             }
         }
     }

@@ -1,8 +1,6 @@
-using WorkSpacesClient.Common.Infrastructure;
-
 namespace WorkSpacesClient.Common.UseCases.SelfServiceUseCase.IncreaseVolumeSizeUseCase
 {
-    public interface IIncreaseVolumeSizePresenterOutput : IPresenterOutputBase
+    public interface IIncreaseVolumeSizePresenterOutput : ISelfServicePresenterOutput
     {
         /// <summary>
         /// The sizes of the root drive (C) and the user drive (D), in GiB.
@@ -18,10 +16,6 @@ namespace WorkSpacesClient.Common.UseCases.SelfServiceUseCase.IncreaseVolumeSize
         /// Both drives have their largest size: nothing is offered.
         /// </summary>
         void SetMaximumUserVolumeSizeUi();
-
-        void ShowErrorWithoutRetry(string localizedMessage);
-
-        void ShowErrorWithRetry(string localizedMessage);
 
         void CloseDialog();
     }

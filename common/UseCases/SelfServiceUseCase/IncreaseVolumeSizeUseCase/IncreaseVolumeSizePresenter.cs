@@ -1,7 +1,5 @@
 using System.Linq;
 using System.Threading.Tasks;
-using WorkSpacesClient.Common.Infrastructure;
-using WorkSpacesClient.Common.UseCases.CommonGateways.WsBroker;
 using WorkSpacesClient.Common.UseCases.CommonGateways.WsBroker.PerformResourceAction;
 
 namespace WorkSpacesClient.Common.UseCases.SelfServiceUseCase.IncreaseVolumeSizeUseCase
@@ -11,7 +9,7 @@ namespace WorkSpacesClient.Common.UseCases.SelfServiceUseCase.IncreaseVolumeSize
     /// root drive first, up to its largest step, then the user drive; when both are at their
     /// largest step nothing is offered.
     /// </summary>
-    public class IncreaseVolumeSizePresenter : PresenterBase<IIncreaseVolumeSizePresenterOutput>, IIncreaseVolumeSizePresenterInput
+    public class IncreaseVolumeSizePresenter : SelfServicePresenterBase<IIncreaseVolumeSizePresenterOutput>, IIncreaseVolumeSizePresenterInput
     {
         public enum DriveToIncrease
         {
@@ -22,30 +20,21 @@ namespace WorkSpacesClient.Common.UseCases.SelfServiceUseCase.IncreaseVolumeSize
         private static readonly int[] RootVolumeStepsGib = { 80, 175 };
         private static readonly int[] UserVolumeStepsGib = { 10, 50, 100, 250, 500, 1000, 2000 };
 
-        private readonly SelfServiceInteractor _interactor;
         private readonly IIncreaseVolumeSizeRouter _router;
         private DriveToIncrease _drive;
         private int _oldSizeGib;
         private int? _newSizeGib;
 
-        public IncreaseVolumeSizePresenter(SelfServiceInteractor interactor, IIncreaseVolumeSizeRouter router)
+        public IncreaseVolumeSizePresenter(SelfServiceInteractor interactor, IIncreaseVolumeSizeRouter router) : base(interactor)
         {
-            _interactor = interactor;
             _router = router;
         }
 
         public override async Task BeginUseCase()
         {
-            WorkspaceDescription workspace = null;
-            var error = await SelfServiceInteractor.RunAsync(async () => workspace = await _interactor.DescribeWorkspaceAsync());
-            if (IsDisposed)
+            var workspace = await DescribeWorkspaceAsync();
+            if (workspace == null)
             {
-                return;
-            }
-
-            if (error != null)
-            {
-                Output.ShowErrorWithoutRetry(error);
                 return;
             }
 
@@ -76,20 +65,10 @@ namespace WorkSpacesClient.Common.UseCases.SelfServiceUseCase.IncreaseVolumeSize
                 Action = _drive == DriveToIncrease.C ? ResourceAction.IncreaseRootVolume : ResourceAction.IncreaseUserVolume,
                 VolumeSizeGib = _newSizeGib.Value
             };
-            var error = await SelfServiceInteractor.RunAsync(() => _interactor.PerformAsync(request));
-            if (IsDisposed)
-            {
-                return;
-            }
-
-            if (error == null)
+            if (await PerformAsync(request))
             {
                 _router.ShowConfirmationPage(_drive, _oldSizeGib.ToString(), _newSizeGib.ToString());
                 Output.CloseDialog();
-            }
-            else
-            {
-                Output.ShowErrorWithoutRetry(error);
             }
         }
 

@@ -1,13 +1,7 @@
-using WorkSpacesClient.Common.Infrastructure;
-
 namespace WorkSpacesClient.Common.UseCases.SelfServiceUseCase.RebootPresenter
 {
-    public interface IRebootPresenterOutput : IPresenterOutputBase
+    public interface IRebootPresenterOutput : ISelfServicePresenterOutput
     {
-        void ShowErrorWithoutRetry(string localizedMessage);
-
-        void ShowErrorWithRetry(string localizedMessage);
-
         void Close();
     }
 }

@@ -1,4 +1,3 @@
-using WorkSpacesClient.Common.Infrastructure;
 using WorkSpacesClient.Common.UseCases.CommonGateways.WsBroker.PerformResourceAction;
 
 namespace WorkSpacesClient.Common.UseCases.SelfServiceUseCase.RebootPresenter
@@ -6,31 +5,17 @@ namespace WorkSpacesClient.Common.UseCases.SelfServiceUseCase.RebootPresenter
     /// <summary>
     /// Restarts the desktop once the user confirms, then closes the dialog.
     /// </summary>
-    public class RebootPresenter : PresenterBase<IRebootPresenterOutput>, IRebootPresenterInput
+    public class RebootPresenter : SelfServicePresenterBase<IRebootPresenterOutput>, IRebootPresenterInput
     {
-        private readonly SelfServiceInteractor _interactor;
-
-        public RebootPresenter(SelfServiceInteractor interactor)
+        public RebootPresenter(SelfServiceInteractor interactor) : base(interactor)
         {
-            _interactor = interactor;
         }
 
         public async void Reboot()
         {
-            var error = await SelfServiceInteractor.RunAsync(
-                () => _interactor.PerformAsync(new ResourceActionRequest { Action = ResourceAction.Reboot }));
-            if (IsDisposed)
-            {
-                return;
-            }
-
-            if (error == null)
+            if (await PerformAsync(new ResourceActionRequest { Action = ResourceAction.Reboot }))
             {
                 Output.Close();
-            }
-            else
-            {
-                Output.ShowErrorWithoutRetry(error);
             }
         }
     }

@@ -1,13 +1,7 @@
-using WorkSpacesClient.Common.Infrastructure;
-
 namespace WorkSpacesClient.Common.UseCases.SelfServiceUseCase.RebuildPresenter
 {
-    public interface IRebuildPresenterOutput : IPresenterOutputBase
+    public interface IRebuildPresenterOutput : ISelfServicePresenterOutput
     {
-        void ShowErrorWithoutRetry(string localizedMessage);
-
-        void ShowErrorWithRetry(string localizedMessage);
-
         void Close();
     }
 }

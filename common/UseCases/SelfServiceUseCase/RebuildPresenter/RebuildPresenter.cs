@@ -1,4 +1,3 @@
-using WorkSpacesClient.Common.Infrastructure;
 using WorkSpacesClient.Common.UseCases.CommonGateways.WsBroker.PerformResourceAction;
 
 namespace WorkSpacesClient.Common.UseCases.SelfServiceUseCase.RebuildPresenter
@@ -6,31 +5,17 @@ namespace WorkSpacesClient.Common.UseCases.SelfServiceUseCase.RebuildPresenter
     /// <summary>
     /// Rebuilds the desktop once the user confirms, then closes the dialog.
     /// </summary>
-    public class RebuildPresenter : PresenterBase<IRebuildPresenterOutput>, IRebuildPresenterInput
+    public class RebuildPresenter : SelfServicePresenterBase<IRebuildPresenterOutput>, IRebuildPresenterInput
     {
-        private readonly SelfServiceInteractor _interactor;
-
-        public RebuildPresenter(SelfServiceInteractor interactor)
+        public RebuildPresenter(SelfServiceInteractor interactor) : base(interactor)
         {
-            _interactor = interactor;
         }
 
         public async void Rebuild()
         {
-            var error = await SelfServiceInteractor.RunAsync(
-                () => _interactor.PerformAsync(new ResourceActionRequest { Action = ResourceAction.Rebuild }));
-            if (IsDisposed)
-            {
-                return;
-            }
-
-            if (error == null)
+            if (await PerformAsync(new ResourceActionRequest { Action = ResourceAction.Rebuild }))
             {
                 Output.Close();
-            }
-            else
-            {
-                Output.ShowErrorWithoutRetry(error);
             }
         }
     }

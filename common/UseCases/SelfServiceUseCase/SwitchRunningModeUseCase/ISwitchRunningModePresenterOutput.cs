@@ -1,19 +1,14 @@
 using System.Collections.Generic;
-using WorkSpacesClient.Common.Infrastructure;
 using WorkSpacesClient.Common.UseCases.CommonGateways.WsBroker.PerformResourceAction;
 
 namespace WorkSpacesClient.Common.UseCases.SelfServiceUseCase.SwitchRunningModeUseCase
 {
-    public interface ISwitchRunningModePresenterOutput : IPresenterOutputBase
+    public interface ISwitchRunningModePresenterOutput : ISelfServicePresenterOutput
     {
         /// <summary>
         /// The offered modes by their exact <see cref="RunningMode"/> names, and the current mode.
         /// </summary>
         void SetRunningModeList(List<string> runningModeList, RunningMode currentRunningMode);
-
-        void ShowErrorWithoutRetry(string localizedMessage);
-
-        void ShowErrorWithRetry(string localizedMessage);
 
         void CloseDialog();
     }

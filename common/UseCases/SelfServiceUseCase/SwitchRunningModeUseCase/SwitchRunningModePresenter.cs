@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using System.Threading.Tasks;
-using WorkSpacesClient.Common.Infrastructure;
 using WorkSpacesClient.Common.UseCases.CommonGateways.WsBroker.PerformResourceAction;
 
 namespace WorkSpacesClient.Common.UseCases.SelfServiceUseCase.SwitchRunningModeUseCase
@@ -10,37 +9,28 @@ namespace WorkSpacesClient.Common.UseCases.SelfServiceUseCase.SwitchRunningModeU
     /// Offers the running modes with the current one selected, asks the broker for the chosen
     /// one and hands over to the transition dialog.
     /// </summary>
-    public class SwitchRunningModePresenter : PresenterBase<ISwitchRunningModePresenterOutput>, ISwitchRunningModePresenterInput
+    public class SwitchRunningModePresenter : SelfServicePresenterBase<ISwitchRunningModePresenterOutput>, ISwitchRunningModePresenterInput
     {
-        private readonly SelfServiceInteractor _interactor;
         private readonly ISwitchRunningModeRouter _router;
         private RunningMode? _currentRunningMode;
 
-        public SwitchRunningModePresenter(SelfServiceInteractor interactor, ISwitchRunningModeRouter router)
+        public SwitchRunningModePresenter(SelfServiceInteractor interactor, ISwitchRunningModeRouter router) : base(interactor)
         {
-            _interactor = interactor;
             _router = router;
         }
 
         public override async Task BeginUseCase()
         {
-            RunningMode current = default;
-            var error = await SelfServiceInteractor.RunAsync(async () => current = (await _interactor.DescribeWorkspaceAsync()).RunningMode);
-            if (IsDisposed)
+            var workspace = await DescribeWorkspaceAsync();
+            if (workspace == null)
             {
                 return;
             }
 
-            if (error != null)
-            {
-                Output.ShowErrorWithoutRetry(error);
-                return;
-            }
-
-            _currentRunningMode = current;
+            _currentRunningMode = workspace.RunningMode;
             // The view parses each name back with Enum.Parse, so the enum's own names are sent.
             var modes = Enum.GetValues(typeof(RunningMode)).Cast<RunningMode>().Select(m => m.ToString()).ToList();
-            Output.SetRunningModeList(modes, current);
+            Output.SetRunningModeList(modes, workspace.RunningMode);
         }
 
         public async void SwitchRunningMode(RunningMode runningMode)
@@ -50,21 +40,10 @@ namespace WorkSpacesClient.Common.UseCases.SelfServiceUseCase.SwitchRunningModeU
                 return;
             }
 
-            var error = await SelfServiceInteractor.RunAsync(() => _interactor.PerformAsync(
-                new ResourceActionRequest { Action = ResourceAction.ModifyRunningMode, RunningMode = runningMode }));
-            if (IsDisposed)
-            {
-                return;
-            }
-
-            if (error == null)
+            if (await PerformAsync(new ResourceActionRequest { Action = ResourceAction.ModifyRunningMode, RunningMode = runningMode }))
             {
                 _router.ShowTransitionPage(runningMode);
                 Output.CloseDialog();
-            }
-            else
-            {
-                Output.ShowErrorWithoutRetry(error);
             }
         }
     }

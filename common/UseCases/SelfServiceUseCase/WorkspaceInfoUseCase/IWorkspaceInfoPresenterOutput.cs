@@ -1,13 +1,7 @@
-using WorkSpacesClient.Common.Infrastructure;
-
 namespace WorkSpacesClient.Common.UseCases.SelfServiceUseCase.WorkspaceInfoUseCase
 {
-    public interface IWorkspaceInfoPresenterOutput : IPresenterOutputBase
+    public interface IWorkspaceInfoPresenterOutput : ISelfServicePresenterOutput
     {
         void SetWorkspaceInfo(WorkspaceInfoDto wsInfoDto);
-
-        void ShowErrorWithoutRetry(string localizedMessage);
-
-        void ShowErrorWithRetry(string localizedMessage);
     }
 }

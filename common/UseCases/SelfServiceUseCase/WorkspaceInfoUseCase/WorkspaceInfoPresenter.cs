@@ -11,31 +11,22 @@ namespace WorkSpacesClient.Common.UseCases.SelfServiceUseCase.WorkspaceInfoUseCa
     /// Shows the desktop's details: what the broker says of it, with the user, registration and
     /// streaming sessions of this sign-in.
     /// </summary>
-    public class WorkspaceInfoPresenter : PresenterBase<IWorkspaceInfoPresenterOutput>, IWorkspaceInfoPresenterInput
+    public class WorkspaceInfoPresenter : SelfServicePresenterBase<IWorkspaceInfoPresenterOutput>, IWorkspaceInfoPresenterInput
     {
         private const string StreamingProtocolTermsUrl = "https://cloud-desktop.example/streaming-protocol-terms/";
 
-        private readonly SelfServiceInteractor _interactor;
         private readonly ISessionManager _sessionManager;
 
-        public WorkspaceInfoPresenter(SelfServiceInteractor interactor, ISessionManager sessionManager)
+        public WorkspaceInfoPresenter(SelfServiceInteractor interactor, ISessionManager sessionManager) : base(interactor)
         {
-            _interactor = interactor;
             _sessionManager = sessionManager;
         }
 
         public override async Task BeginUseCase()
         {
-            WorkspaceDescription workspace = null;
-            var error = await SelfServiceInteractor.RunAsync(async () => workspace = await _interactor.DescribeWorkspaceAsync());
-            if (IsDisposed)
+            var workspace = await DescribeWorkspaceAsync();
+            if (workspace == null)
             {
-                return;
-            }
-
-            if (error != null)
-            {
-                Output.ShowErrorWithoutRetry(error);
                 return;
             }
 
