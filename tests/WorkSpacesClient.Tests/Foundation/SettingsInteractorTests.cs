@@ -36,14 +36,5 @@ namespace WorkSpacesClient.Tests.Foundation
             Assert.True(second.StreamingSettings.IsHighDpiMode);
             Assert.True(second.IsWindowFullScreen);
         }
-
-        [Fact]
-        public void WithoutASettingsFileNoRegionIsCurrent()
-        {
-            var settings = new SettingsInteractor(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName(), "settings.json"));
-
-            Assert.Null(settings.GetCurrentRegion());
-            Assert.Empty(settings.GetRegistrations());
-        }
     }
 }

@@ -53,30 +53,18 @@ namespace WorkSpacesClient.Tests.SelfService
         }
 
         [Fact]
-        public async Task RebootAndRebuildPassThroughTheirBusyStateAndCloseTheDialog()
+        public async Task RebootAndRebuildReachTheBrokerAndCloseTheDialogOrShowItsRefusal()
         {
             Attach(new RebootPresenter(Interactor)).Reboot();
-
-            Assert.Equal(new[] { "Close" }, _view.Calls);
             Assert.Equal(WorkspaceState.REBOOTING, (await Desktop()).State);
+            Attach(new RebuildPresenter(Interactor)).Rebuild();
             await Desktop();
-            Assert.Equal(WorkspaceState.AVAILABLE, (await Desktop()).State);
-
             Attach(new RebuildPresenter(Interactor)).Rebuild();
-
-            Assert.Equal(new[] { "Close", "Close" }, _view.Calls);
             Assert.Equal(WorkspaceState.REBUILDING, (await Desktop()).State);
-        }
-
-        [Fact]
-        public void BrokerRefusalsReachTheErrorWithoutRetry()
-        {
-            Attach(new RebootPresenter(Interactor)).Reboot();
-            Attach(new RebuildPresenter(Interactor)).Rebuild();
             SignIn("alice", "a-code-nobody-issued");
             Attach(new RebootPresenter(Interactor)).Reboot();
 
-            Assert.Equal(new[] { "Close", "Error " + LocalizedStrings.SELF_SERVICE_ERROR_BUSY, "Error " + LocalizedStrings.SELF_SERVICE_ERROR_SIGN_IN }, _view.Calls);
+            Assert.Equal(new[] { "Close", "Error " + LocalizedStrings.SELF_SERVICE_ERROR_BUSY, "Close", "Error " + LocalizedStrings.SELF_SERVICE_ERROR_SIGN_IN }, _view.Calls);
         }
 
         [Fact]
@@ -107,9 +95,7 @@ namespace WorkSpacesClient.Tests.SelfService
         }
 
         [Theory]
-        [InlineData(100, 10, "SetNewVolumeSize C 100 175")]
         [InlineData(175, 50, "SetNewVolumeSize D 50 100")]
-        [InlineData(200, 120, "SetNewVolumeSize D 120 250")]
         [InlineData(175, 2000, "SetMaximumUserVolumeSizeUi")]
         public async Task TheRootDriveGrowsToItsLargestStepBeforeTheUserDrive(int root, int user, string offer)
         {

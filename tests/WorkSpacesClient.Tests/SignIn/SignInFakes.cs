@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
-using System.Threading.Tasks;
 using ServiceStandIn;
 using WorkSpacesClient.Common.Entity;
 using WorkSpacesClient.Common.Infrastructure;
@@ -14,42 +12,6 @@ using WorkSpacesClient.Common.UseCases.SettingUseCase;
 
 namespace WorkSpacesClient.Tests.SignIn
 {
-    /// <summary>
-    /// Records the calls made through an interface; answers defaults, a completed task, or Answers.
-    /// </summary>
-    public class Recorder<T> : DispatchProxy where T : class
-    {
-        public List<(string Name, object[] Args)> Calls { get; } = new List<(string, object[])>();
-
-        public Dictionary<string, Func<object[], object>> Answers { get; } = new Dictionary<string, Func<object[], object>>();
-
-        public T Proxy { get; private set; }
-
-        public static Recorder<T> New()
-        {
-            var proxy = Create<T, Recorder<T>>();
-            var recorder = (Recorder<T>)(object)proxy;
-            recorder.Proxy = proxy;
-            return recorder;
-        }
-
-        public int Count(string name) => Calls.Count(c => c.Name == name);
-
-        public object[] Last(string name) => Calls.Last(c => c.Name == name).Args;
-
-        protected override object Invoke(MethodInfo method, object[] args)
-        {
-            Calls.Add((method.Name, args));
-            if (Answers.TryGetValue(method.Name, out var answer))
-            {
-                return answer(args);
-            }
-
-            var type = method.ReturnType;
-            return type == typeof(Task) ? Task.CompletedTask : type.IsValueType && type != typeof(void) ? Activator.CreateInstance(type) : null;
-        }
-    }
-
     public class FakeTimers : ITimerService
     {
         private readonly List<Action> _pending = new List<Action>();

@@ -45,26 +45,26 @@ namespace WorkSpacesClient.Tests.StartupMenu
         [Fact]
         public void ShellAboutAndFeedbackReachTheirTargets()
         {
-            var (router, routerLog) = Recorder.Of<IShellRouter>();
-            new ShellPresenter(router).NavigateToManageRegistrations();
-            Assert.Equal(new[] { "NavigateToRegisterUseCase" }, routerLog.Calls);
+            var router = Recorder<IShellRouter>.New();
+            new ShellPresenter(router.Proxy).NavigateToManageRegistrations();
+            Assert.Equal(new[] { "NavigateToRegisterUseCase" }, router.Names);
 
-            var (device, deviceLog) = Recorder.Of<IDevice>();
-            deviceLog.Returns["get_ProductVersion"] = "5.1.0";
-            deviceLog.Returns["get_ClientReleaseDate"] = "2024-05-01";
-            deviceLog.Returns["get_Platform"] = "Windows";
-            deviceLog.Returns["get_AssetsDirectory"] = Path.Combine(Path.GetTempPath(), "Assets");
-            var (about, aboutLog) = Recorder.Of<IAboutWorkspacePresenterOutput>();
-            var presenter = new AboutWorkspacePresenter(device);
-            presenter.SetPresenterOutput(about);
+            var device = Recorder<IDevice>.New();
+            device.Answers["get_ProductVersion"] = _ => "5.1.0";
+            device.Answers["get_ClientReleaseDate"] = _ => "2024-05-01";
+            device.Answers["get_Platform"] = _ => "Windows";
+            device.Answers["get_AssetsDirectory"] = _ => Path.Combine(Path.GetTempPath(), "Assets");
+            var about = Recorder<IAboutWorkspacePresenterOutput>.New();
+            var presenter = new AboutWorkspacePresenter(device.Proxy);
+            presenter.SetPresenterOutput(about.Proxy);
             presenter.BeginUseCase();
 
-            Assert.Equal(new[] { "SetVersion", "SetCreditsUrl" }, aboutLog.Calls);
-            Assert.Equal(new object[] { "5.1.0", "2024-05-01" }, aboutLog.Args[0]);
-            Assert.StartsWith("file:///", (string)aboutLog.Args[1][0]);
-            Assert.EndsWith("/Assets/credits.html", (string)aboutLog.Args[1][0]);
+            Assert.Equal(new[] { "SetVersion", "SetCreditsUrl" }, about.Names);
+            Assert.Equal(new object[] { "5.1.0", "2024-05-01" }, about.Last("SetVersion"));
+            Assert.StartsWith("file:///", (string)about.Last("SetCreditsUrl")[0]);
+            Assert.EndsWith("/Assets/credits.html", (string)about.Last("SetCreditsUrl")[0]);
 
-            var mail = new SendFeedbackInteractor(device).GetEmailLaunchString();
+            var mail = new SendFeedbackInteractor(device.Proxy).GetEmailLaunchString();
             Assert.Equal("mailto:feedback@support.example?subject=Client%20feedback%20%28Windows%205.1.0%29", mail);
         }
     }

@@ -24,16 +24,16 @@ namespace WorkSpacesClient.Tests.StartupMenu
 
         private readonly StateManager _state = new StateManager();
         private readonly RecordingOutput _output = new RecordingOutput();
-        private readonly (IMenuRouter Fake, Recorder Log) _router = Recorder.Of<IMenuRouter>();
-        private readonly (IToggleFullScreenMenuAction Fake, Recorder Log) _fullScreen = Recorder.Of<IToggleFullScreenMenuAction>();
-        private readonly (ISendCtrlAltDeleteMenuAction Fake, Recorder Log) _ctrlAltDel = Recorder.Of<ISendCtrlAltDeleteMenuAction>();
+        private readonly Recorder<IMenuRouter> _router = Recorder<IMenuRouter>.New();
+        private readonly Recorder<IToggleFullScreenMenuAction> _fullScreen = Recorder<IToggleFullScreenMenuAction>.New();
+        private readonly Recorder<ISendCtrlAltDeleteMenuAction> _ctrlAltDel = Recorder<ISendCtrlAltDeleteMenuAction>.New();
         private readonly MenuPresenter _presenter;
 
         public MenuTests()
         {
             // Wired as StartupRouter does it: setters first, then rendering begins.
-            _presenter = new MenuPresenter(new Lazy<IMenuRouter>(() => _router.Fake),
-                new Lazy<IToggleFullScreenMenuAction>(() => _fullScreen.Fake), new Lazy<ISendCtrlAltDeleteMenuAction>(() => _ctrlAltDel.Fake));
+            _presenter = new MenuPresenter(new Lazy<IMenuRouter>(() => _router.Proxy),
+                new Lazy<IToggleFullScreenMenuAction>(() => _fullScreen.Proxy), new Lazy<ISendCtrlAltDeleteMenuAction>(() => _ctrlAltDel.Proxy));
             _presenter.SetMenuInteractor(new MenuInteractor(_state));
             _presenter.SetPresenterOutput(_output);
             _presenter.InitMenuRendering();
@@ -97,10 +97,10 @@ namespace WorkSpacesClient.Tests.StartupMenu
             Click("SendCtrlAltDelete");
             _presenter.OnMenuItemClick(new ActionContext { ActionName = "Settings" });
 
-            Assert.Equal(new[] { "ShowAboutWorkspaceDialog", "NavigateToRebootUseCase", "NavigateToDeviceRedirectionUseCase", "QuitWorkspace" }, _router.Log.Calls);
-            Assert.Equal("NavigateToDeviceRedirectionUseCase", ((ActionContext)_router.Log.Args[2][0]).ActionName);
-            Assert.Equal(new[] { "ToggleFullScreenMode" }, _fullScreen.Log.Calls);
-            Assert.Equal(new[] { "SendCtrlAltDelete" }, _ctrlAltDel.Log.Calls);
+            Assert.Equal(new[] { "ShowAboutWorkspaceDialog", "NavigateToRebootUseCase", "NavigateToDeviceRedirectionUseCase", "QuitWorkspace" }, _router.Names);
+            Assert.Equal("NavigateToDeviceRedirectionUseCase", ((ActionContext)_router.Last("NavigateToDeviceRedirectionUseCase")[0]).ActionName);
+            Assert.Equal(new[] { "ToggleFullScreenMode" }, _fullScreen.Names);
+            Assert.Equal(new[] { "SendCtrlAltDelete" }, _ctrlAltDel.Names);
         }
     }
 }

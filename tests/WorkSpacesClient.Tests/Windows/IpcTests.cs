@@ -10,7 +10,6 @@ using WorkSpacesClient.Common.Entity;
 using WorkSpacesClient.Common.UseCases.Authenticate.AuthDelegation;
 using WorkSpacesClient.Common.UseCases.Authenticate.SSOAuthentication;
 using WorkSpacesClient.Common.UseCases.CommonGateways;
-using WorkSpacesClient.Tests.StartupMenu;
 using WorkSpacesClient.Windows.ipc;
 using WorkSpacesClient.Windows.ipc.model;
 using WorkSpacesClient.Windows.UseCases.Authenticate.AuthDelegation;
@@ -27,10 +26,9 @@ namespace WorkSpacesClient.Tests.Windows
         [Fact]
         public async Task TheHelpersCredentialReachesTheMainProcessAndCompletesTheSignIn()
         {
-            var (output, log) = Recorder.Of<IAuthDelegationPresenterOutput>();
-            log.Returns["GetEncryptionKey"] = Task.FromResult("public-key");
-            log.Returns["ReceiveCredential"] = Task.CompletedTask;
-            var handler = new AuthDelegationHandler(output);
+            var output = Recorder<IAuthDelegationPresenterOutput>.New();
+            output.Answers["GetEncryptionKey"] = _ => Task.FromResult("public-key");
+            var handler = new AuthDelegationHandler(output.Proxy);
             var pipeName = "signin-test-" + Guid.NewGuid().ToString("N");
             await handler.StartServer(pipeName, "CODE");
             var cli = new CliGateway();
@@ -48,18 +46,17 @@ namespace WorkSpacesClient.Tests.Windows
                 handler.StopServer();
             }
 
-            var credential = (SecuredCredential)log.Args[log.Calls.IndexOf("ReceiveCredential")][0];
+            var credential = (SecuredCredential)output.Last("ReceiveCredential")[0];
             Assert.Equal(("user", "code"), (credential.UserName, credential.AuthCode));
-            Assert.Equal("ShowUi", log.Calls.Last());
+            Assert.Equal("ShowUi", output.Names.Last());
         }
 
         [Fact]
         public async Task TheSingleSignOnResultIsTakenOnceFromThePipeNamedAfterTheState()
         {
-            var (presenter, log) = Recorder.Of<ISSOAuthenticationPresenterInput>();
-            log.Returns["CompleteUseCaseAsync"] = Task.CompletedTask;
+            var presenter = Recorder<ISSOAuthenticationPresenterInput>.New();
             var state = "sso-test-" + Guid.NewGuid().ToString("N");
-            var handler = new SSOAuthenticationIpcHandler(presenter, new InlineContext());
+            var handler = new SSOAuthenticationIpcHandler(presenter.Proxy, new InlineContext());
             await handler.StartServer(state);
             try
             {
@@ -77,8 +74,8 @@ namespace WorkSpacesClient.Tests.Windows
                 handler.StopServer();
             }
 
-            Assert.Equal("CompleteUseCaseAsync", Assert.Single(log.Calls));
-            Assert.Equal(new object[] { state, "code" }, log.Args[0]);
+            Assert.Equal(new object[] { state, "code" }, presenter.Last("CompleteUseCaseAsync"));
+            Assert.Single(presenter.Calls);
         }
 
         private class InlineContext : SynchronizationContext

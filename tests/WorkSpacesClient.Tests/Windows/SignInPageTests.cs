@@ -1,6 +1,5 @@
 using System;
 using WorkSpacesClient.Common.UseCases.Authenticate.WarpDriveAuthentication;
-using WorkSpacesClient.Tests.StartupMenu;
 using WorkSpacesClient.Windows.UseCases.Authenticate.SSOAuthentication;
 using WorkSpacesClient.Windows.UseCases.Authenticate.WarpDriveAuthentication.DCAWarpDriveAuthentication;
 using Xunit;
@@ -12,18 +11,18 @@ namespace WorkSpacesClient.Tests.Windows
         [Fact]
         public void ARetriedPageLoadsWithoutTheErrorPageAndSendsItsMessagesToThePresenter()
         {
-            var (presenter, presenterLog) = Recorder.Of<IWarpDriveAuthenticationPresenterInput>();
-            var (view, viewLog) = Recorder.Of<IWarpDriveAuthenticationView>();
-            var viewModel = new DCAWarpDriveAuthenticationViewModel { Presenter = presenter };
-            viewModel.SetView(view);
+            var presenter = Recorder<IWarpDriveAuthenticationPresenterInput>.New();
+            var view = Recorder<IWarpDriveAuthenticationView>.New();
+            var viewModel = new DCAWarpDriveAuthenticationViewModel { Presenter = presenter.Proxy };
+            viewModel.SetView(view.Proxy);
             viewModel.AuthFailed("refused");
 
             viewModel.LoadUrl("https://signin.test/");
-            ((Action<string>)viewLog.Args[viewLog.Calls.IndexOf("SetupJSObject")][0])("page message");
+            ((Action<string>)view.Last("SetupJSObject")[0])("page message");
 
             Assert.False(viewModel.ShowErrorPage);
-            Assert.Equal(new[] { "SetupJSObject", "SetBrowserUrl" }, viewLog.Calls);
-            Assert.Equal("page message", presenterLog.Args[presenterLog.Calls.IndexOf("ReceiveJsMessage")][0]);
+            Assert.Equal(new[] { "SetupJSObject", "SetBrowserUrl" }, view.Names);
+            Assert.Equal("page message", presenter.Last("ReceiveJsMessage")[0]);
         }
 
         [Fact]
