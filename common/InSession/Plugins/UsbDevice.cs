@@ -1,4 +1,3 @@
-using System;
 using WorkSpacesClient.Common.Protocol;
 
 namespace WorkSpacesClient.Common.InSession.Plugins

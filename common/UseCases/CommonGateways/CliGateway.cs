@@ -34,7 +34,9 @@ namespace WorkSpacesClient.Common.UseCases.CommonGateways
         /// </summary>
         public StartUpConfigDto StartUpConfig { get; private set; } = new StartUpConfigDto();
 
-        /// <summary>The connection-test form's values, or null when not started for it.</summary>
+        /// <summary>
+        /// The connection-test form's values, or null when not started for it.
+        /// </summary>
         public HomerunConfig HomerunConfig { get; private set; }
 
         public bool IsDirectStreaming { get; private set; }
