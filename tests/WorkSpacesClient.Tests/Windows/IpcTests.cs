@@ -10,7 +10,6 @@ using WorkSpacesClient.Common.Entity;
 using WorkSpacesClient.Common.UseCases.Authenticate.AuthDelegation;
 using WorkSpacesClient.Common.UseCases.Authenticate.SSOAuthentication;
 using WorkSpacesClient.Common.UseCases.CommonGateways;
-using WorkSpacesClient.Tests.StartupMenu;
 using WorkSpacesClient.Windows.ipc;
 using WorkSpacesClient.Windows.ipc.model;
 using model = WorkSpacesClient.Windows.ipc.model;
@@ -28,12 +27,11 @@ namespace WorkSpacesClient.Tests.Windows
         [Fact]
         public async Task TheHelperFollowsTheMainWindowAndItsCredentialCompletesTheSignIn()
         {
-            var (output, log) = Recorder.Of<IAuthDelegationPresenterOutput>();
-            log.Returns["GetEncryptionKey"] = Task.FromResult("public-key");
-            log.Returns["ReceiveCredential"] = Task.CompletedTask;
-            log.Returns["GetWindowPosition"] = Task.FromResult(new Point(30, 40));
-            log.Returns["GetWindowZLayerState"] = Task.FromResult(Common.Entity.WindowZLayerState.Minimized);
-            var handler = new AuthDelegationHandler(output);
+            var output = Recorder<IAuthDelegationPresenterOutput>.New();
+            output.Answers["GetEncryptionKey"] = _ => Task.FromResult("public-key");
+            output.Answers["GetWindowPosition"] = _ => Task.FromResult(new Point(30, 40));
+            output.Answers["GetWindowZLayerState"] = _ => Task.FromResult(Common.Entity.WindowZLayerState.Minimized);
+            var handler = new AuthDelegationHandler(output.Proxy);
             var pipeName = "signin-test-" + Guid.NewGuid().ToString("N");
             await handler.StartServer(pipeName, "CODE");
             var cli = new CliGateway();
@@ -44,7 +42,7 @@ namespace WorkSpacesClient.Tests.Windows
                 var mainWindow = await client.ReceiveAppConfigAsync();
                 Assert.Equal((30.0, 40.0, model.WindowZLayerState.Minimized), (mainWindow.Left, mainWindow.Top, mainWindow.State));
                 await client.SendUiReadyMessageAsync();
-                Assert.Contains("HideUi", log.Calls);
+                Assert.Contains("HideUi", output.Names);
                 Assert.Equal("public-key", await client.ReceiveEncryptionKeyAsync());
                 await client.SendCredentialsAsync(new SecuredCredential { UserName = "user", AuthCode = "code" },
                     new AppConfig { Left = 10, Top = 20, ProxyConfig = new ProxyConfig() });
@@ -55,18 +53,17 @@ namespace WorkSpacesClient.Tests.Windows
                 handler.StopServer();
             }
 
-            var credential = (SecuredCredential)log.Args[log.Calls.IndexOf("ReceiveCredential")][0];
+            var credential = (SecuredCredential)output.Last("ReceiveCredential")[0];
             Assert.Equal(("user", "code"), (credential.UserName, credential.AuthCode));
-            Assert.Equal("ShowUi", log.Calls.Last());
+            Assert.Equal("ShowUi", output.Names.Last());
         }
 
         [Fact]
         public async Task TheSingleSignOnResultIsTakenOnceFromThePipeNamedAfterTheState()
         {
-            var (presenter, log) = Recorder.Of<ISSOAuthenticationPresenterInput>();
-            log.Returns["CompleteUseCaseAsync"] = Task.CompletedTask;
+            var presenter = Recorder<ISSOAuthenticationPresenterInput>.New();
             var state = "sso-test-" + Guid.NewGuid().ToString("N");
-            var handler = new SSOAuthenticationIpcHandler(presenter, new InlineContext());
+            var handler = new SSOAuthenticationIpcHandler(presenter.Proxy, new InlineContext());
             await handler.StartServer(state);
             try
             {
@@ -84,8 +81,8 @@ namespace WorkSpacesClient.Tests.Windows
                 handler.StopServer();
             }
 
-            Assert.Equal("CompleteUseCaseAsync", Assert.Single(log.Calls));
-            Assert.Equal(new object[] { state, "code" }, log.Args[0]);
+            Assert.Equal(new object[] { state, "code" }, presenter.Last("CompleteUseCaseAsync"));
+            Assert.Single(presenter.Calls);
         }
 
         private class InlineContext : SynchronizationContext
