@@ -141,22 +141,23 @@ namespace WorkSpacesClient.Windows.UseCases.DesktopDeviceRedirectionUseCase
     }
 
     /// <summary>
-    /// Unknown device types get a null icon path.
+    /// Unknown device types get a null icon path. The leading slash roots each path at the
+    /// application, since a binding resolves a relative path against the view's own folder.
     /// </summary>
     private string GetIconPath(RedirectedDeviceType deviceType)
     {
       switch (deviceType)
       {
         case RedirectedDeviceType.Audio:
-          return "Assets/icon/device_audio.png";
+          return "/Assets/icon/device_audio.png";
         case RedirectedDeviceType.Video:
-          return "Assets/icon/device_video.png";
+          return "/Assets/icon/device_video.png";
         case RedirectedDeviceType.Storage:
-          return "Assets/icon/device_storage.png";
+          return "/Assets/icon/device_storage.png";
         case RedirectedDeviceType.Scanner:
-          return "Assets/icon/device_scanner.png";
+          return "/Assets/icon/device_scanner.png";
         case RedirectedDeviceType.Smartcard:
-          return "Assets/icon/device_smartcard.png";
+          return "/Assets/icon/device_smartcard.png";
         default:
           return null;
       }
