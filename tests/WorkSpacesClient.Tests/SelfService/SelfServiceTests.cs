@@ -90,7 +90,7 @@ namespace WorkSpacesClient.Tests.SelfService
             await presenter.BeginUseCase();
             presenter.IncreaseVolumeSize();
 
-            Assert.Equal(new[] { "SetCurrentVolumeSizes 80 50", "SetNewVolumeSize C 80 175", "ShowConfirmationPage C 80 175", "CloseDialog" }, _view.Calls);
+            Assert.Equal(new[] { "SetCurrentVolumeSizes 80 50", "SetNewVolumeSize C 80 175", "CloseDialog", "ShowConfirmationPage C 80 175" }, _view.Calls);
             Assert.Equal(175, (await Desktop()).RootVolumeSizeGib);
         }
 
@@ -115,7 +115,7 @@ namespace WorkSpacesClient.Tests.SelfService
             await presenter.BeginUseCase();
             presenter.SwitchRunningMode(RunningMode.ALWAYS_ON);
 
-            Assert.Equal(new[] { "SetRunningModeList AUTO_STOP,ALWAYS_ON current=AUTO_STOP", "ShowTransitionPage ALWAYS_ON", "CloseDialog" }, _view.Calls);
+            Assert.Equal(new[] { "SetRunningModeList AUTO_STOP,ALWAYS_ON current=AUTO_STOP", "CloseDialog", "ShowTransitionPage ALWAYS_ON" }, _view.Calls);
             Assert.Equal(RunningMode.AUTO_STOP, (await Desktop()).RunningMode);
 
             var transition = Attach(new SwitchRunningModeTransitionPresenter(Interactor, TimeSpan.FromMilliseconds(1), TimeSpan.FromSeconds(10)));
@@ -140,7 +140,7 @@ namespace WorkSpacesClient.Tests.SelfService
             cancelled.CancelPolling();
             await polling;
 
-            Assert.Equal(new[] { "ShowTransitionPage ALWAYS_ON", "CloseDialog", "ShowError" }, _view.Calls);
+            Assert.Equal(new[] { "CloseDialog", "ShowTransitionPage ALWAYS_ON", "ShowError" }, _view.Calls);
         }
 
         [Fact]

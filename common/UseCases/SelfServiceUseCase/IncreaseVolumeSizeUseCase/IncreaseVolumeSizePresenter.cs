@@ -67,8 +67,9 @@ namespace WorkSpacesClient.Common.UseCases.SelfServiceUseCase.IncreaseVolumeSize
             };
             if (await PerformAsync(request))
             {
-                _router.ShowConfirmationPage(_drive, _oldSizeGib.ToString(), _newSizeGib.ToString());
+                // The dialog closes first: a page opened from it would be owned by it, and close with it.
                 Output.CloseDialog();
+                _router.ShowConfirmationPage(_drive, _oldSizeGib.ToString(), _newSizeGib.ToString());
             }
         }
 

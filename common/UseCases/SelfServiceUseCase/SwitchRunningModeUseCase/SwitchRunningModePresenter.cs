@@ -42,8 +42,9 @@ namespace WorkSpacesClient.Common.UseCases.SelfServiceUseCase.SwitchRunningModeU
 
             if (await PerformAsync(new ResourceActionRequest { Action = ResourceAction.ModifyRunningMode, RunningMode = runningMode }))
             {
-                _router.ShowTransitionPage(runningMode);
+                // The dialog closes first: a page opened from it would be owned by it, and close with it.
                 Output.CloseDialog();
+                _router.ShowTransitionPage(runningMode);
             }
         }
     }
