@@ -67,13 +67,13 @@ namespace WorkSpacesClient.Common.UseCases.BaseWorkspaceStatusUseCase
             {
                 // The session factory could not start the session.
                 Log.Error("Leaving the status page failed", ex);
-                _router.NavigateToErrorUseCase(new ErrorContextDto { Message = LocalizedStrings.SESSION_START_FAILED });
+                _router.NavigateToErrorUseCase(new ErrorContextDto { Message = LocalizedStrings.SESSION_START_FAILED, CanRetry = true, CanChangeRegistration = true });
             }
         }
 
         protected void LeaveWithError(string message)
         {
-            Leave(r => r.NavigateToErrorUseCase(new ErrorContextDto { Message = message }));
+            Leave(r => r.NavigateToErrorUseCase(new ErrorContextDto { Message = message, CanRetry = true, CanChangeRegistration = true }));
         }
 
         /// <summary>

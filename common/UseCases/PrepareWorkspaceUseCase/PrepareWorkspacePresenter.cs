@@ -76,7 +76,7 @@ namespace WorkSpacesClient.Common.UseCases.PrepareWorkspaceUseCase
 
             if (workspace.Protocol == Protocols.WSP && !_wspGAChecker.IsWspAvailable(session.RegistrationCode.Region))
             {
-                return r => r.NavigateToErrorUseCase(new ErrorContextDto { Message = LocalizedStrings.PREPARE_WORKSPACE_ERROR_PROTOCOL });
+                return r => r.NavigateToErrorUseCase(new ErrorContextDto { Message = LocalizedStrings.PREPARE_WORKSPACE_ERROR_PROTOCOL, CanRetry = true, CanChangeRegistration = true });
             }
 
             Output.SetMessage(string.Format(LocalizedStrings.PREPARE_WORKSPACE_STARTING, workspace.WorkspaceName));

@@ -78,6 +78,19 @@ namespace WorkSpacesClient.Tests.SessionUseCases
         }
 
         [Fact]
+        public async Task ABusyDesktopsErrorOffersRetryBackToThePreSessionPage()
+        {
+            await _broker.PerformResourceActionAsync(SignIn("bob"), new ResourceActionRequest { WorkspaceId = "ws-8r3t6w1z", Action = ResourceAction.Reboot });
+            await Prepare();
+            var error = new ErrorPresenter(_view);
+            error.SetErrorContext(_view.Error);
+            error.Retry();
+
+            Assert.Equal(new[] { "Error " + LocalizedStrings.SELF_SERVICE_ERROR_BUSY, "BeginPreSession" }, _view.Calls.TakeLast(2));
+            Assert.True(_view.Error.CanChangeRegistration);
+        }
+
+        [Fact]
         public async Task ProvisioningResolvesTheHostAndReportsAFailedStart()
         {
             var resource = new PcoipAllocatedResource { Host = "localhost", Port = 4172, SessionId = "s-1", ConnectionTag = "tag" };
@@ -160,12 +173,13 @@ namespace WorkSpacesClient.Tests.SessionUseCases
         }
 
         private class Recorder : IPrepareWorkspacePresenterOutput, ISessionProvisionPresenterOutput, ISessionEndedPresenterOutput, IPrepareWorkspaceRouter, ISessionProvisionRouter,
-            ISessionEndedRouter, IHighlanderHomerunPresenterOutput, IHighlanderHomerunRouter, IDesktopDeviceRedirectionPresenterOutput, IUsbDevicesWatcher, IRedirectableDevices
+            ISessionEndedRouter, IErrorRouter, IHighlanderHomerunPresenterOutput, IHighlanderHomerunRouter, IDesktopDeviceRedirectionPresenterOutput, IUsbDevicesWatcher, IRedirectableDevices
         {
             public List<string> Calls { get; } = new List<string>();
             public PreparedResource Prepared;
             public HighlanderResourceSummary Summary;
             public SessionEndedDto Ended;
+            public ErrorContextDto Error;
             public HomerunConfig Config;
             public bool StreamingFails;
             public List<DeviceRedirectionDTO> Devices = new List<DeviceRedirectionDTO>();
@@ -190,7 +204,7 @@ namespace WorkSpacesClient.Tests.SessionUseCases
             public void NavigateToReconnectUseCase() => Calls.Add("Reconnect");
             public void NavigateToBeginPreSessionUseCase() => Calls.Add("BeginPreSession");
             public void NavigateToRegisterUseCase() => Calls.Add("Register");
-            public void NavigateToErrorUseCase(ErrorContextDto context) => Calls.Add("Error " + context.Message);
+            public void NavigateToErrorUseCase(ErrorContextDto context) { Calls.Add("Error " + context.Message); Error = context; }
             public void NavigateToSessionEndedUseCase() => Calls.Add("SessionEnded");
             public void NavigateToPcoipSessionProvisionUseCase(PcoipAllocatedResource resource) => Calls.Add("PcoipProvision");
             public void NavigateToHighlanderStreamingUseCase(PreparedHighlanderResource resource) => Calls.Add("Highlander " + (resource.Host == Environment.MachineName ? "WSP" : "?"));
