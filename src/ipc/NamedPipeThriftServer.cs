@@ -21,6 +21,9 @@ namespace WorkSpacesClient.Windows.ipc
         private readonly TSimpleAsyncServer _server;
         private readonly CancellationTokenSource _stop = new CancellationTokenSource();
         private readonly TaskCompletionSource<bool> _listening = new TaskCompletionSource<bool>(TaskCreationOptions.RunContinuationsAsynchronously);
+        private readonly object _clientsLock = new object();
+        private int _clients;
+        private bool _stopRequested;
 
         protected NamedPipeThriftServer(string pipeName, ITAsyncProcessor processor)
         {
@@ -29,7 +32,7 @@ namespace WorkSpacesClient.Windows.ipc
             _server = new TSimpleAsyncServer(new TSingletonProcessorFactory(processor), transport,
                 new TBufferedTransport.Factory(), new TBufferedTransport.Factory(),
                 new TBinaryProtocol.Factory(), new TBinaryProtocol.Factory(), NullLogger.Instance);
-            _server.SetEventHandler(new ListeningSignal(_listening));
+            _server.SetEventHandler(new ListeningSignal(this));
         }
 
         /// <summary>
@@ -42,30 +45,63 @@ namespace WorkSpacesClient.Windows.ipc
             await await Task.WhenAny(_listening.Task, serving).ConfigureAwait(false);
         }
 
+        /// <summary>
+        /// Stops at once when no client is connected, else once the last one has gone, so that a
+        /// call in flight gets its answer.
+        /// </summary>
         public void Stop()
         {
+            lock (_clientsLock)
+            {
+                _stopRequested = true;
+                if (_clients > 0)
+                {
+                    return;
+                }
+            }
+
             _stop.Cancel();
             _server.Stop();
         }
 
         private class ListeningSignal : ITServerEventHandler
         {
-            private readonly TaskCompletionSource<bool> _listening;
+            private readonly NamedPipeThriftServer _server;
 
-            public ListeningSignal(TaskCompletionSource<bool> listening)
+            public ListeningSignal(NamedPipeThriftServer server)
             {
-                _listening = listening;
+                _server = server;
             }
 
             public Task PreServeAsync(CancellationToken cancellationToken)
             {
-                _listening.TrySetResult(true);
+                _server._listening.TrySetResult(true);
                 return Task.CompletedTask;
             }
 
-            public Task<object> CreateContextAsync(TProtocol input, TProtocol output, CancellationToken cancellationToken) => Task.FromResult<object>(null);
+            public Task<object> CreateContextAsync(TProtocol input, TProtocol output, CancellationToken cancellationToken)
+            {
+                lock (_server._clientsLock)
+                {
+                    _server._clients++;
+                }
 
-            public Task DeleteContextAsync(object serverContext, TProtocol input, TProtocol output, CancellationToken cancellationToken) => Task.CompletedTask;
+                return Task.FromResult<object>(null);
+            }
+
+            public Task DeleteContextAsync(object serverContext, TProtocol input, TProtocol output, CancellationToken cancellationToken)
+            {
+                lock (_server._clientsLock)
+                {
+                    if (--_server._clients > 0 || !_server._stopRequested)
+                    {
+                        return Task.CompletedTask;
+                    }
+                }
+
+                _server.Stop();
+                return Task.CompletedTask;
+            }
 
             public Task ProcessContextAsync(object serverContext, TTransport transport, CancellationToken cancellationToken) => Task.CompletedTask;
         }

@@ -32,6 +32,8 @@ namespace WorkSpacesClient.Tests.Windows
             output.Answers["GetWindowPosition"] = _ => Task.FromResult(new Point(30, 40));
             output.Answers["GetWindowZLayerState"] = _ => Task.FromResult(Common.Entity.WindowZLayerState.Minimized);
             var handler = new AuthDelegationHandler(output.Proxy);
+            // The main side moves on (and stops its server) as soon as the credential arrives.
+            output.Answers["ReceiveCredential"] = _ => { handler.StopServer(); return Task.CompletedTask; };
             var pipeName = "signin-test-" + Guid.NewGuid().ToString("N");
             await handler.StartServer(pipeName, "CODE");
             var cli = new CliGateway();
