@@ -16,9 +16,9 @@ using WorkSpacesClient.Windows.WindowManager;
 namespace WorkSpacesClient.Windows
 {
     /// <summary>
-    /// Starts the client, and the sign-in helper process too (the command line tells them apart):
-    /// the main window exists before the start-up use case runs, since that registers it with the
-    /// menu and shows the first page in it.
+    /// Starts the client, and the sign-in helper process and the single sign-on callback too (the
+    /// command line tells them apart): the main window exists before the start-up use case runs,
+    /// since that registers it with the menu and shows the first page in it.
     /// </summary>
     public partial class App : Application
     {
@@ -28,6 +28,12 @@ namespace WorkSpacesClient.Windows
         {
             base.OnStartup(e);
             DispatcherUnhandledException += (sender, args) => Log.Error($"Unhandled exception: {args.Exception}");
+            if (CliGateway.TryReadSsoCallback(e.Args, out var ssoState, out var ssoCode))
+            {
+                _ = HandOverSsoResultAsync(ssoState, ssoCode);
+                return;
+            }
+
             _container = ContainerConfig.Build();
             LocalizedStrings.LocalizationManager.SetLocale(_container.Resolve<ISettingsInteractor>().Locale);
 
@@ -74,6 +80,16 @@ namespace WorkSpacesClient.Windows
             {
                 Log.Warning($"The main process's window could not be followed: {ex.Message}");
             }
+        }
+
+        /// <summary>
+        /// The single sign-on callback hands its result to the waiting client and ends, showing no
+        /// window.
+        /// </summary>
+        private async Task HandOverSsoResultAsync(string state, string code)
+        {
+            await SSOAuthenticationClient.SendAsync(state, code).ConfigureAwait(true);
+            Shutdown();
         }
 
         protected override void OnExit(ExitEventArgs e)

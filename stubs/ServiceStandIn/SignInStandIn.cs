@@ -1,7 +1,8 @@
 // Stand-in for the sign-in service: its pages' addresses come from Data/users.json, and it
 // accepts only the user names and passwords (and enrolled devices) listed there. Nothing serves
 // the pages here; a page that signs a user in sends the browser to SignInCallback.Url with the
-// user's name and password in the query. Each accepted sign-in gets an auth code from AuthCodes,
+// user's name and password in the query; the single sign-on page returns to CliGateway.SsoCallbackUrl
+// with the sign-in's state and an auth code. Each accepted sign-in gets an auth code from AuthCodes,
 // the codes the broker stand-in accepts.
 using System;
 using System.Collections.Generic;
@@ -30,7 +31,7 @@ namespace ServiceStandIn
 
         public string GetSsoSignInUrl(Registration registration, string state)
         {
-            return $"{_data.SsoPageUrl}?registration={Uri.EscapeDataString(registration.Code)}&state={Uri.EscapeDataString(state)}";
+            return $"{_data.SsoPageUrl}?registration={Uri.EscapeDataString(registration.Code)}&state={Uri.EscapeDataString(state)}&redirect_uri={Uri.EscapeDataString(CliGateway.SsoCallbackUrl)}";
         }
 
         public Task<SignInResult> SignInAsync(Registration registration, string userName, SecureString password)

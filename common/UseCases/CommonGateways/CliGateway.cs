@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using WorkSpacesClient.Common.Infrastructure.Diagnostics;
 using WorkSpacesClient.Common.UseCases.StartupUseCase;
 
@@ -13,6 +14,7 @@ namespace WorkSpacesClient.Common.UseCases.CommonGateways
     /// homerun [--csb-url URL]                               connection-test form
     /// stream                                                stream directly
     /// --disable-cef                                         flag, with any of the above
+    /// clouddesktop://sso?state=STATE&amp;code=CODE              single sign-on callback (read apart)
     /// </code>
     /// An unknown word is ignored; an authenticator command without both pipe values starts
     /// normally, since the helper could not reach the main process.
@@ -26,6 +28,12 @@ namespace WorkSpacesClient.Common.UseCases.CommonGateways
         public const string PipeHandleOption = "--pipe-handle";
         public const string CsbUrlOption = "--csb-url";
         public const string DisableCefFlag = "--disable-cef";
+
+        /// <summary>
+        /// The client's own address, with which the browser ends single sign-on; the system starts
+        /// the client with it, the sign-in's state and code in its query.
+        /// </summary>
+        public const string SsoCallbackUrl = "clouddesktop://sso";
 
         public bool DisableCEF { get; private set; }
 
@@ -47,6 +55,24 @@ namespace WorkSpacesClient.Common.UseCases.CommonGateways
         public static string BuildAuthenticatorArguments(string pipeName, string pipeHandle)
         {
             return $"{AuthenticatorCommand} {PipeNameOption} {pipeName} {PipeHandleOption} {pipeHandle}";
+        }
+
+        /// <summary>
+        /// Whether the client was started by the single sign-on callback; its state and code.
+        /// </summary>
+        public static bool TryReadSsoCallback(IReadOnlyList<string> args, out string state, out string code)
+        {
+            state = code = null;
+            var callback = args.FirstOrDefault(a => a.StartsWith(SsoCallbackUrl, StringComparison.OrdinalIgnoreCase));
+            if (callback == null || !Uri.TryCreate(callback, UriKind.Absolute, out var uri))
+            {
+                return false;
+            }
+
+            var query = SignInCallback.ReadQuery(uri);
+            query.TryGetValue("state", out state);
+            query.TryGetValue("code", out code);
+            return !string.IsNullOrEmpty(state);
         }
 
         public void Parse(IReadOnlyList<string> args)

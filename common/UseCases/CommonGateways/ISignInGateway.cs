@@ -23,7 +23,8 @@ namespace WorkSpacesClient.Common.UseCases.CommonGateways
 
         /// <summary>
         /// The absolute address that starts single sign-on in the system browser; its query
-        /// carries state=<paramref name="state"/>.
+        /// carries state=<paramref name="state"/>. When the user is done, the browser opens
+        /// <see cref="CliGateway.SsoCallbackUrl"/> with the state and a code in the query.
         /// </summary>
         string GetSsoSignInUrl(Registration registration, string state);
 

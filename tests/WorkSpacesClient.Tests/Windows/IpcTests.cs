@@ -1,7 +1,9 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
+using ServiceStandIn;
 using Thrift;
 using Thrift.Protocol;
 using Thrift.Transport;
@@ -9,12 +11,14 @@ using Thrift.Transport.Client;
 using WorkSpacesClient.Common.Entity;
 using WorkSpacesClient.Common.UseCases.Authenticate.AuthDelegation;
 using WorkSpacesClient.Common.UseCases.Authenticate.SSOAuthentication;
+using WorkSpacesClient.Common.Services.Localization;
 using WorkSpacesClient.Common.UseCases.CommonGateways;
 using WorkSpacesClient.Windows.ipc;
 using WorkSpacesClient.Windows.ipc.model;
 using model = WorkSpacesClient.Windows.ipc.model;
 using WorkSpacesClient.Windows.UseCases.Authenticate.AuthDelegation;
 using WorkSpacesClient.Windows.UseCases.Authenticate.SSOAuthentication;
+using WorkSpacesClient.Tests.SignIn;
 using Xunit;
 
 namespace WorkSpacesClient.Tests.Windows
@@ -85,6 +89,45 @@ namespace WorkSpacesClient.Tests.Windows
 
             Assert.Equal(new object[] { state, "code" }, presenter.Last("CompleteUseCaseAsync"));
             Assert.Single(presenter.Calls);
+        }
+
+        [Fact]
+        public async Task ASingleSignOnCallbackStartSignsInTheWaitingPage()
+        {
+            var world = new SignInWorld("SSO");
+            var presenter = new SSOAuthenticationPresenter(world.Router.Proxy, world.Sessions, world.States, world.SignIn, world.Cobranding, world.Timers);
+            var output = Recorder<ISSOAuthenticationPresenterOutput>.New();
+            SSOAuthenticationIpcHandler server = null;
+            Task listening = null;
+            // As the page's view model: each sign-in address gets a server on the pipe named after its state.
+            output.Answers["SetSignInUrl"] = args =>
+            {
+                server = new SSOAuthenticationIpcHandler(presenter, new InlineContext());
+                listening = server.StartServer(SignInCallback.ReadQuery(new Uri((string)args[0]))["state"]);
+                return null;
+            };
+            output.Answers["CleanAuthResources"] = _ => { server?.StopServer(); return null; };
+            presenter.SetPresenterOutput(output.Proxy);
+            await presenter.BeginUseCase();
+            var firstSignIn = SignInCallback.ReadQuery(new Uri((string)output.Last("SetSignInUrl")[0]));
+            async Task BrowserReturns(IDictionary<string, string> signIn, string code)
+            {
+                await listening;
+                var start = new[] { $"{signIn["redirect_uri"]}?state={signIn["state"]}&code={Uri.EscapeDataString(code)}" };
+                Assert.True(CliGateway.TryReadSsoCallback(start, out var state, out var authCode));
+                await SSOAuthenticationClient.SendAsync(state, authCode);
+            }
+
+            await BrowserReturns(firstSignIn, "a-code-nobody-issued");
+            Assert.Equal(LocalizedStrings.SIGN_IN_REFUSED, output.Last("AuthFailed")[0]);
+            presenter.Retry();
+            var code = AuthCodes.Issue(SignInWorld.GoodUser);
+            await BrowserReturns(firstSignIn, code);
+            Assert.Empty(world.Router.Calls);
+            await BrowserReturns(SignInCallback.ReadQuery(new Uri((string)output.Last("SetSignInUrl")[0])), code);
+
+            Assert.Equal("NavigateToAuthenticationCompleteUseCase", Assert.Single(world.Router.Calls).Name);
+            Assert.Equal(SignInWorld.GoodUser, world.Session.CachedUsername);
         }
 
         private class InlineContext : SynchronizationContext

@@ -41,9 +41,11 @@ namespace WorkSpacesClient.Common.UseCases.Authenticate.DeviceAuthentication
         {
             Output.SetTitle(LocalizedStrings.SIGN_IN_WITH_DEVICE);
             SignInResult result;
+            string deviceId = null;
             try
             {
-                result = await _signInGateway.SignInDeviceAsync(_sessionManager.CurrentSession.RegistrationCode, _device.GetDeviceUUID());
+                deviceId = _device.GetDeviceUUID();
+                result = await _signInGateway.SignInDeviceAsync(_sessionManager.CurrentSession.RegistrationCode, deviceId);
             }
             catch (Exception e)
             {
@@ -54,6 +56,7 @@ namespace WorkSpacesClient.Common.UseCases.Authenticate.DeviceAuthentication
 
             if (result == null)
             {
+                Log.Warning($"This device is not enrolled for sign-in: {deviceId}");
                 Metric.Emit(Operation.Login, MetricResult.Failure);
                 _router.NavigateToErrorUseCase(new ErrorContextDto { Message = LocalizedStrings.SIGN_IN_DEVICE_NOT_ENROLLED, CanChangeRegistration = true });
                 return;
