@@ -14,7 +14,7 @@ namespace WorkSpacesClient.Common.UseCases.CommonGateways
     /// homerun [--csb-url URL]                               connection-test form
     /// stream                                                stream directly
     /// --disable-cef                                         flag, with any of the above
-    /// clouddesktop://sso?state=STATE&amp;code=CODE              single sign-on callback (read apart)
+    /// clouddesktop://sso?state=STATE&amp;code=CODE          single sign-on callback (TryReadSsoCallback)
     /// </code>
     /// An unknown word is ignored; an authenticator command without both pipe values starts
     /// normally, since the helper could not reach the main process.
