@@ -84,7 +84,7 @@ namespace WorkSpacesClient.Windows.UseCases.HealthCheckUseCase
             _messagingTextLink = null;
         }
 
-        private static bool IsBrowsableLink(string url)
+        internal static bool IsBrowsableLink(string url)
         {
             return Uri.TryCreate(url, UriKind.Absolute, out var uri)
                 && (uri.Scheme == Uri.UriSchemeHttp
@@ -94,7 +94,7 @@ namespace WorkSpacesClient.Windows.UseCases.HealthCheckUseCase
 
         public void HealthCheckPopUpView_OnDataContextChanged(object sender, DependencyPropertyChangedEventArgs e)
         {
-            ViewModel.SetView(this);
+            ViewModel?.SetView(this);
         }
 
         /// <summary>

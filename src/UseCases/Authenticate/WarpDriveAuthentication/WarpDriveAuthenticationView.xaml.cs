@@ -13,6 +13,7 @@ using WorkSpacesClient.Common.Entity;
 using WorkSpacesClient.Common.Infrastructure.Diagnostics;
 using WorkSpacesClient.Common.UseCases.CommonGateways.HttpClientWorker;
 using WorkSpacesClient.Windows.UI.WebControl;
+using WorkSpacesClient.Windows.UseCases.HealthCheckUseCase;
 using Application = System.Windows.Application;
 using Cursors = System.Windows.Input.Cursors;
 using Key = System.Windows.Input.Key;
@@ -218,7 +219,7 @@ namespace WorkSpacesClient.Windows.UseCases.Authenticate.WarpDriveAuthentication
         {
             // Each new data context is handed this view, which also starts page loading in the
             // view model.
-            ViewModel.SetView(this);
+            ViewModel?.SetView(this);
         }
 
         private async void OnRememberMeClicked(object sender, RoutedEventArgs e)
@@ -358,9 +359,12 @@ namespace WorkSpacesClient.Windows.UseCases.Authenticate.WarpDriveAuthentication
                 return;
             }
 
-            // The shell opens the link in the default handler; clearing it afterwards ensures each
-            // click opens only once.
-            Process.Start(new ProcessStartInfo() { FileName = _legalTextLink, UseShellExecute = true });
+            // The shell opens a web or mail link in the default handler, and drops any other;
+            // clearing it afterwards ensures each click opens only once.
+            if (HealthCheckPopupItem.IsBrowsableLink(_legalTextLink))
+            {
+                Process.Start(new ProcessStartInfo() { FileName = _legalTextLink, UseShellExecute = true });
+            }
             _legalTextLink = null;
         }
 
