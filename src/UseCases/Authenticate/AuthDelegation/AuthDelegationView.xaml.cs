@@ -28,9 +28,9 @@ namespace WorkSpacesClient.Windows.UseCases.Authenticate.AuthDelegation
 
         private void AuthDelegationView_OnDataContextChanged(object sender, DependencyPropertyChangedEventArgs e)
         {
-            // Triggered from the XAML DataContextChanged hook; this assumes the new DataContext is
-            // an AuthDelegationViewModel.
-            ViewModel.SetView(this);
+            // Triggered from the XAML DataContextChanged hook; a new DataContext that is not an
+            // AuthDelegationViewModel is not handed this view.
+            ViewModel?.SetView(this);
         }
         
         public Common.Entity.Point GetWindowPostion()

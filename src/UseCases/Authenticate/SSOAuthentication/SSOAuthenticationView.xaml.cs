@@ -46,8 +46,8 @@ namespace WorkSpacesClient.Windows.UseCases.Authenticate.SSOAuthentication
         private void SSOAuthenticationView_OnDataContextChanged(object sender, DependencyPropertyChangedEventArgs e)
         {
             // ViewModel is null when the new DataContext is not an SSOAuthenticationViewModel,
-            // including when it is cleared, and this call would then throw.
-            ViewModel.SetView(this);
+            // including when it is cleared, and nothing is handed on then.
+            ViewModel?.SetView(this);
         }
 
         void IDisposable.Dispose()

@@ -138,7 +138,7 @@ namespace WorkSpacesClient.Windows.UseCases.Authenticate.WarpDriveAuthentication
         /// </summary>
         private void WarpDriveAuthenticationView_OnDataContextChanged(object sender, DependencyPropertyChangedEventArgs e)
         {
-            ViewModel.SetView(this);
+            ViewModel?.SetView(this);
         }
 
         private async void OnRememberMeClicked(object sender, RoutedEventArgs e)
