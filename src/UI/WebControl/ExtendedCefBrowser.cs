@@ -541,8 +541,8 @@ namespace WorkSpacesClient.Windows.UI.WebControl
 
                     X509Certificate2 cert = selection[0];
 
-                    // The caller is told which certificate was chosen before CEF receives it.
-                    _certSelectionCallback(cert);
+                    // The caller, if any, is told which certificate was chosen before CEF receives it.
+                    _certSelectionCallback?.Invoke(cert);
                     Log.Debug($"User selected certificate Name : {cert.GetNameInfo(X509NameType.SimpleName, true)}, Subject : {cert.Subject}");
 
                     callback.Select(cert);
