@@ -56,12 +56,8 @@ namespace WorkSpacesClient.Windows.UseCases.BaseWorkspaceStatusUseCase
     private string _reconnectName;
     private string _cancelName;
     private bool _isStatusIconSpinning = true;
-    /// <summary>
-    /// These two have no initializer, so they start at the enum default, Visible, unlike the other
-    /// visibilities.
-    /// </summary>
-    private Visibility _backToLoginVisibility;
-    private Visibility _changeRegistrationVisibility;
+    private Visibility _backToLoginVisibility = Visibility.Hidden;
+    private Visibility _changeRegistrationVisibility = Visibility.Hidden;
     private ImageSource _iconImageSource;
     private string _topLogoPath;
     private RelayCommand _contextActionCommand;
