@@ -139,7 +139,8 @@ namespace WorkSpacesClient.Windows.Utils
             }
 
             Log.Verbose($"Setting window handle [{aboveWindowHandle.ToInt32()}] on top of window handle {belowWindowHandle.ToInt32()}");
-            SetWindowPos(aboveWindowHandle, belowWindowHandle, 0, 0, 0, 0, SWP_SHOWWINDOW | SWP_NOSIZE | SWP_NOMOVE | SWP_NOACTIVATE);
+            // SetWindowPos places its first window directly behind the insert-after window.
+            SetWindowPos(belowWindowHandle, aboveWindowHandle, 0, 0, 0, 0, SWP_SHOWWINDOW | SWP_NOSIZE | SWP_NOMOVE | SWP_NOACTIVATE);
         }
 
         /// <summary>
