@@ -309,6 +309,8 @@ namespace WorkSpacesClient.Windows.InSession.Highlander
         public void Dispose()
         {
             Plugin?.Dispose();
+            if (_coreInitGcHandle.IsAllocated)
+                _coreInitGcHandle.Free();
 
             ExternalApis.FreeLibrary(_libraryPointer);
         }

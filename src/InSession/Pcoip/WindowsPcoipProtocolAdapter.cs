@@ -103,7 +103,7 @@ namespace WorkSpacesClient.Windows.InSession.Pcoip
             if (pcoipKeyboardState.locks_is_valid == 1 && _updateWorkspaceLockKeyStatesAction != null)
             {
                 var lockKeyStates = PcoipKeyboardStateMapper.MapFrom(pcoipKeyboardState);
-                _updateWorkspaceLockKeyStatesAction.Invoke(lockKeyStates);
+                _updateWorkspaceLockKeyStatesAction?.Invoke(lockKeyStates);
             }
         }
 

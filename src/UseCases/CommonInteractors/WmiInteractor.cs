@@ -17,10 +17,14 @@ namespace WorkSpacesClient.Windows.UseCases.CommonInteractors
       {
         // wmiClass and property are concatenated directly into the WQL text.
         using (var searcher = new ManagementObjectSearcher(new ObjectQuery("SELECT " + property + " FROM " + wmiClass)))
+        using (var results = searcher.Get())
         {
-          foreach (ManagementObject obj in searcher.Get())
+          foreach (ManagementObject obj in results)
           {
-            result = obj[property].ToString();
+            using (obj)
+            {
+              result = obj[property].ToString();
+            }
           }
         }
       }

@@ -221,10 +221,8 @@ namespace WorkSpacesClient.Windows.UseCases.HealthCheckUseCase
             NetworkCheckString = LocalizedStrings.CONNECTION_IN_PROGRESS_NETWORK;
             InternetCheckString = LocalizedStrings.CONNECTION_IN_PROGRESS_INTERNET;
             WorkSpacesCheckString = LocalizedStrings.CONNECTION_IN_PROGRESS_WORKSPACES;
-            // Unlike the in-progress data arrays, these initial strings are not formatted with the
-            // port, so any placeholder stays as it is until the first status arrives.
-            TcpCheckString = LocalizedStrings.CONNECTION_IN_PROGRESS_TCP;
-            UdpCheckString = LocalizedStrings.CONNECTION_IN_PROGRESS_UDP;
+            TcpCheckString = string.Format(LocalizedStrings.CONNECTION_IN_PROGRESS_TCP, PORT_TCP);
+            UdpCheckString = string.Format(LocalizedStrings.CONNECTION_IN_PROGRESS_UDP, PORT_UDP);
             RoundTripTimeCheckString = LocalizedStrings.CONNECTION_IN_PROGRESS_ROUND_TRIP_TIME;
 
             NetworkCheckTextColor = TextColorUnknown;

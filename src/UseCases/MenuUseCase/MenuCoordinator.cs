@@ -86,8 +86,13 @@ namespace WorkSpacesClient.Windows.UseCases.MenuUseCase
             try
             {
                 // Iterates over a snapshot so the loop can tolerate registrations during
-                // rendering. The copy is taken without the lock.
-                foreach (var window in _windows.ToList())
+                // rendering. The copy is taken under the lock.
+                List<Window> windows;
+                lock (syncObject)
+                {
+                    windows = _windows.ToList();
+                }
+                foreach (var window in windows)
                 {
                     foreach (var topMenu in GetTopMenus(window))
                     {

@@ -48,9 +48,18 @@ namespace WorkSpacesClient.Windows.UseCases.Authenticate.AuthDelegation
             ReadPipeServer.OnMessageReceived += OnCredentialsReceived;
             ReadPipeServer.StartReader();
             _authDelegationServer = new AuthDelegatorServer(pipeName, this);
-            await _authDelegationServer.Start();
-            // State becomes ServerStarted only after Start completes; if Start throws, the state
-            // stays ServerStopped and StopServer returns early.
+            try
+            {
+                await _authDelegationServer.Start();
+            }
+            catch
+            {
+                // The state stays ServerStopped and StopServer returns early, so the pipe reader
+                // is released here.
+                ReadPipeServer.Dispose();
+                throw;
+            }
+            // State becomes ServerStarted only after Start completes.
             CurrentState = AuthDelegationState.ServerStarted;
         }
 
