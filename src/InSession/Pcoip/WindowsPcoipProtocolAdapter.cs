@@ -81,7 +81,7 @@ namespace WorkSpacesClient.Windows.InSession.Pcoip
 
             connectionStateCallback = PcoipClientConnectionStateCallback;
             topologyCallback = TopologyCallback;
-            displayBufferUpdate = TestCsCallback_pcoip_client_display_buffer_set;
+            displayBufferUpdate = DisplayBufferSetCallback;
 
 
             _cursorCallback = CursorCallback;
@@ -185,15 +185,15 @@ namespace WorkSpacesClient.Windows.InSession.Pcoip
 
             var topologiesToProtocolFormat = TopologyCallbackMapper.MapTopologiesToPcoip(monitorTopologies);
             var numberDisplays = (uint)monitorTopologies.Count;
-            var numberOfDisplaysSent = PCoIPClientDesktopMode.PCOIP_TOPOLOGY;
+            var desktopMode = PCoIPClientDesktopMode.PCOIP_TOPOLOGY;
             // A single monitor is sent as desktop mode. Two or more are sent as a topology.
-            if (numberDisplays == 1) numberOfDisplaysSent = PCoIPClientDesktopMode.PCOIP_DESKTOP;
+            if (numberDisplays == 1) desktopMode = PCoIPClientDesktopMode.PCOIP_DESKTOP;
             // The primary display is the one whose area starts at (0,0). First throws if no
             // display sits at the origin, so the window manager must always supply one.
             var primaryIndex = monitorTopologies.Select((topology, index) => new {topology, index})
                 .First(e => e.topology.ScreenArea.X == 0 && e.topology.ScreenArea.Y == 0).index;
            
-            PcoipCoreWrapper.pcoip_client_display_topology_request(numberDisplays, topologiesToProtocolFormat, (uint)primaryIndex, numberOfDisplaysSent);
+            PcoipCoreWrapper.pcoip_client_display_topology_request(numberDisplays, topologiesToProtocolFormat, (uint)primaryIndex, desktopMode);
         }
 
         public List<Common.Protocol.Topology> AdjustScreenLocationsBasedOnProtocol(List<Common.Protocol.Topology> topologies)
@@ -274,22 +274,22 @@ namespace WorkSpacesClient.Windows.InSession.Pcoip
 
         public void SendMouseEvent(int x, int y, Rectangle agentPerceivedRect, MouseAdapter.MouseButtonPressedState mouseButtonPressedState, MouseAdapter.MouseButtonChanged buttonChanged)
         {
-            var numOfDisplays = _windowManager.GetBoundingRectangle();
+            var boundingRectangle = _windowManager.GetBoundingRectangle();
 
             // The bounds are inclusive. For a 1920x1080 area at (0,0), maxX is 1919 and maxY is
             // 1079.
-            var maxX = numOfDisplays.Right - 1; //Monitor.Right = Monitor.Left + Monitor.Width
-            var maxY = numOfDisplays.Bottom - 1; //Monitor.Bottom = Monitor.Top + Monitor.Height
-            var XminusW = numOfDisplays.Width - 1;
-            var YminusH = numOfDisplays.Height - 1;
+            var maxX = boundingRectangle.Right - 1; //Monitor.Right = Monitor.Left + Monitor.Width
+            var maxY = boundingRectangle.Bottom - 1; //Monitor.Bottom = Monitor.Top + Monitor.Height
+            var XminusW = boundingRectangle.Width - 1;
+            var YminusH = boundingRectangle.Height - 1;
 
             var cursorX = agentPerceivedRect.X + x;
             var cursorY = agentPerceivedRect.Y + y;
 
             //if cursor is out of bound (left offset), adjust the cursor to monitor's left boundary. if we do not adjust, we will get negative coordinate for cursor.
             //if cursor is out of bound (right offset), adjust the cursor to monitor's right boundary.
-            var cursorXInBound = Math.Clamp(cursorX, numOfDisplays.Left, maxX);
-            var cursorYInBounds = Math.Clamp(cursorY, numOfDisplays.Top, maxY);
+            var cursorXInBound = Math.Clamp(cursorX, boundingRectangle.Left, maxX);
+            var cursorYInBounds = Math.Clamp(cursorY, boundingRectangle.Top, maxY);
 
             //map the point coords into a range of [0,0] to [65535,65535], as required by PCoIPClient
             var factorX = ((double)0xFFFF) / XminusW;
@@ -297,8 +297,8 @@ namespace WorkSpacesClient.Windows.InSession.Pcoip
 
             // The clamped point is made relative to the bounding rectangle's origin, so a negative
             // Left still maps from 0.
-            var mappedX = (int)((cursorXInBound - numOfDisplays.X) * factorX);
-            var mappedY = (int)((cursorYInBounds - numOfDisplays.Y) * factorY);
+            var mappedX = (int)((cursorXInBound - boundingRectangle.X) * factorX);
+            var mappedY = (int)((cursorYInBounds - boundingRectangle.Y) * factorY);
 
             //build flag values
             uint flags = 0;
@@ -502,7 +502,7 @@ namespace WorkSpacesClient.Windows.InSession.Pcoip
             _windowManager.UpdateCursor(cursor);
         }
 
-        private void TestCsCallback_pcoip_client_display_buffer_set(int display_id, int x, int y, int w, int h, IntPtr user_arg)
+        private void DisplayBufferSetCallback(int display_id, int x, int y, int w, int h, IntPtr user_arg)
         {
             if (_isInitialized == false)
             {

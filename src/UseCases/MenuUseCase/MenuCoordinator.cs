@@ -43,13 +43,13 @@ namespace WorkSpacesClient.Windows.UseCases.MenuUseCase
         /// <summary>
         /// The window is added under the lock, but InitMenuRendering is called outside it.
         /// </summary>
-        public void RegisterWindow(Window window, bool intMenuRendering)
+        public void RegisterWindow(Window window, bool initMenuRendering)
         {
             lock (syncObject)
             {
                 _windows.Add(window);
             }
-            if (intMenuRendering)
+            if (initMenuRendering)
                 _menuPresenterInput.InitMenuRendering();
         }
 
