@@ -61,7 +61,7 @@ namespace WorkSpacesClient.Windows.InSession
             // Positions are measured against the sender when it is an input element, so y is
             // relative to the element that raised the event; otherwise they are measured against
             // this window.
-            var srcElement = sender is IInputElement ? sender as IInputElement : this as IInputElement;
+            var srcElement = sender is IInputElement ? sender as IInputElement : this;
             var p = e.GetPosition(srcElement);
             MouseMovedInGrid(p.Y);
         }

@@ -37,7 +37,7 @@ namespace WorkSpacesClient.Windows.InSession
             _protocolManager = protocolManager;
             _mainThread = mainThread;
             _focusEvent = focusEvent;
-            ((IWindowManager) _windowManager).SetSessionFactory(this);
+            _windowManager.SetSessionFactory(this);
         }
 
         public void ConstructHighlanderSession(PreparedHighlanderResource resource)

@@ -259,12 +259,12 @@ namespace WorkSpacesClient.Windows.InSession.Pcoip
 
         public void UnicodeDown(char unicodeCharacter)
         {
-            PcoipCoreWrapper.pcoip_client_keyboard_key_send((uint)unicodeCharacter, (byte)pcoip_keyboard_event_enum.KEYBOARD_EVENT_UNICODEPRESS);
+            PcoipCoreWrapper.pcoip_client_keyboard_key_send(unicodeCharacter, (byte)pcoip_keyboard_event_enum.KEYBOARD_EVENT_UNICODEPRESS);
         }
 
         public void UnicodeUp(char unicodeCharacter)
         {
-            PcoipCoreWrapper.pcoip_client_keyboard_key_send((uint)unicodeCharacter, (byte)pcoip_keyboard_event_enum.KEYBOARD_EVENT_UNICODERELEASE);
+            PcoipCoreWrapper.pcoip_client_keyboard_key_send(unicodeCharacter, (byte)pcoip_keyboard_event_enum.KEYBOARD_EVENT_UNICODERELEASE);
         }
 
         public bool SetKeyboardLanguage(string language)
