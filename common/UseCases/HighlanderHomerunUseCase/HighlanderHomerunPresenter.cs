@@ -1,4 +1,5 @@
 using System;
+using System.Net;
 using System.Threading.Tasks;
 using WorkSpacesClient.Common.Entity;
 using WorkSpacesClient.Common.Infrastructure;
@@ -41,7 +42,7 @@ namespace WorkSpacesClient.Common.UseCases.HighlanderHomerunUseCase
                 return Task.CompletedTask;
             }
 
-            if (!int.TryParse(Output.HostPort, out var port) || port < 1 || port > 65535)
+            if (!int.TryParse(Output.HostPort, out var port) || port < 1 || port > IPEndPoint.MaxPort)
             {
                 Output.SetStatus(LocalizedStrings.HOMERUN_ERROR_PORT);
                 return Task.CompletedTask;

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;
+using System.Net;
 using System.Threading.Tasks;
 using WorkSpacesClient.Common.Infrastructure;
 using WorkSpacesClient.Common.UseCases.CommonGateways.HttpClientWorker;
@@ -45,7 +46,7 @@ namespace WorkSpacesClient.Common.UseCases.ProxyUseCase
                     invalidFields.Add(nameof(ProxySettings.ProxyAddress));
                 }
 
-                if (!int.TryParse(settings.ProxyPort, out var port) || port < 1 || port > 65535)
+                if (!int.TryParse(settings.ProxyPort, out var port) || port < 1 || port > IPEndPoint.MaxPort)
                 {
                     invalidFields.Add(nameof(ProxySettings.ProxyPort));
                 }
