@@ -8,8 +8,7 @@ namespace WorkSpacesClient.Windows.UseCases.DesktopDeviceRedirectionUseCase
     public partial class DevicePopupItem : UserControl
     {
         /// <summary>
-        /// Default constructor is required so XAML can instantiate this entry; markup defines no
-        /// content yet.
+        /// Default constructor is required so XAML can instantiate this entry.
         /// </summary>
         public DevicePopupItem()
         {

@@ -8,7 +8,7 @@ namespace WorkSpacesClient.Windows.UseCases.DesktopDeviceRedirectionUseCase
     public partial class DevicePopupView : UserControl
     {
         /// <summary>
-        /// Default constructor lets XAML create the popup; its markup is currently empty.
+        /// Default constructor lets XAML create the popup.
         /// </summary>
         public DevicePopupView()
         {

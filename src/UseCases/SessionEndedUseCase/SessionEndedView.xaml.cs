@@ -8,7 +8,7 @@ namespace WorkSpacesClient.Windows.UseCases.SessionEndedUseCase
     public partial class SessionEndedView : UserControl
     {
         /// <summary>
-        /// Loads the empty grid from SessionEndedView.xaml; keep this call first.
+        /// Loads the layout from SessionEndedView.xaml; keep this call first.
         /// </summary>
         public SessionEndedView()
         {

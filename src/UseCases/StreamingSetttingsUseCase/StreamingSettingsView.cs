@@ -4,7 +4,7 @@ using WorkSpacesClient.Windows.Infrastructure;
 namespace WorkSpacesClient.Windows.UseCases.StreamingSetttingsUseCase
 {
     /// <summary>
-    /// Opens the high-DPI help link in the system browser; nothing else opens HighDpiHelpUrl.
+    /// Opens the high-DPI help link in the system browser.
     /// </summary>
     public partial class StreamingSettingsView
     {

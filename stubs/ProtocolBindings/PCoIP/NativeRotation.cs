@@ -1,5 +1,4 @@
-// Stand-in for the PCoIP client SDK binding's display rotation, whose name the program never
-// writes (it is reached through var). Its values are left to the mapper that picks one.
+// Stand-in for the PCoIP client SDK binding's display rotation.
 namespace WorkSpacesClient.Binding.Windows.PCoIP
 {
     public enum NativeRotation

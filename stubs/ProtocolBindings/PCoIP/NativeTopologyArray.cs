@@ -1,7 +1,6 @@
-// Stand-in for the PCoIP client SDK binding's display-layout array, whose name the program never
-// writes (it is reached through var): native memory for a number of display records of five 32-bit
-// integers each (x, y, width, height, rotation), the layout the display-layout callback reports
-// too. Its members are left to the mapper that fills one.
+// Stand-in for the PCoIP client SDK binding's display-layout array: native memory for a number of
+// display records of five 32-bit integers each (x, y, width, height, rotation), the layout the
+// display-layout callback reports too.
 using System;
 using System.Runtime.InteropServices;
 

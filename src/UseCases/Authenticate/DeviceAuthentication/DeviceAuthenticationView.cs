@@ -1,7 +1,7 @@
 namespace WorkSpacesClient.Windows.UseCases.Authenticate.DeviceAuthentication
 {
     /// <summary>
-    /// The constructor the code-behind lacks: without it the XAML never loads.
+    /// Loads the view's XAML.
     /// </summary>
     public partial class DeviceAuthenticationView
     {

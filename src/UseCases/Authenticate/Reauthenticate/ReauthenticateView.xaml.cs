@@ -14,8 +14,8 @@ namespace WorkSpacesClient.Windows.UseCases.Authenticate.Reauthenticate
         /// </summary>
         public ReauthenticateView()
         {
-            // Loads the XAML layout: a 15-unit title bar row above the browser, which spans all
-            // three columns.
+            // Loads the XAML layout: a 15-unit title bar row above the transition page, which sits
+            // in the middle column.
             InitializeComponent();
         }
 

@@ -14,7 +14,7 @@ namespace WorkSpacesClient.Windows.UseCases.Authenticate.Reconnect
         /// </summary>
         public ReconnectView()
         {
-            // Builds the XAML tree, including the title bar and the embedded browser, so named
+            // Builds the XAML tree, including the title bar and the transition page, so named
             // elements exist only after this call returns.
             InitializeComponent();
         }

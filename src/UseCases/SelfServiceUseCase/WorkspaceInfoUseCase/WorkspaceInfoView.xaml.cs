@@ -8,7 +8,7 @@ namespace WorkSpacesClient.Windows.UseCases.SelfServiceUseCase.WorkspaceInfoUseC
     public partial class WorkspaceInfoView : UserControl
     {
         /// <summary>
-        /// Loads the empty grid from WorkspaceInfoView.xaml; keep this call first.
+        /// Loads the layout from WorkspaceInfoView.xaml; keep this call first.
         /// </summary>
         public WorkspaceInfoView()
         {
