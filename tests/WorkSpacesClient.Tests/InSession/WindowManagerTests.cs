@@ -193,8 +193,8 @@ namespace WorkSpacesClient.Tests.InSession
 
     internal class RecordingWindowManager : WindowManagerBase<RecordingWindow>, IWindowManager
     {
-        public RecordingWindowManager(WindowManagerTests.Session s, ISettingsInteractor settings)
-            : base(s.State, s, s.Disconnect, s.Protocols, null, settings, new MenuInteractor(s.State), new SessionManager(), new InSessionInteractor())
+        public RecordingWindowManager(WindowManagerTests.Session session, ISettingsInteractor settings)
+            : base(session.State, session, session.Disconnect, session.Protocols, null, settings, new MenuInteractor(session.State), new SessionManager(), new InSessionInteractor())
         {
         }
 
